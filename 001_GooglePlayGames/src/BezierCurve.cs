@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class BezierCurve : MonoBehaviour
+{
+/// <summary>
+/// Needs at least four points, in local space.
+/// </summary>
+public Vector3[] points;
+
+public Vector3 GetPoint(float t)
+{
+    return transform.TransformPoint(Bezier.GetPoint(points[0], points[1], points[2], points[3], t));
+}
+
+public Vector3 GetVelocity(float t)
+{
+    // Subtracting the position turns the transformed point into a direction that keeps rotation
+    // and scale but not translation.
+    return transform.TransformPoint(Bezier.GetFirstDerivative(points[0], points[1], points[2], points[3], t)) - transform.position;
+}
+
+public Vector3 GetDirection(float t)
+{
+    return GetVelocity(t).normalized;
+}
+
+/// <summary>
+/// Unity calls this when the component is added or reset. It makes a straight line along x.
+/// </summary>
+public void Reset()
+{
+    points = new Vector3[]{
+        new Vector3(1f, 0f, 0f),
+        new Vector3(2f, 0f, 0f),
+        new Vector3(3f, 0f, 0f),
+        new Vector3(4f, 0f, 0f)
+    };
+}
+}

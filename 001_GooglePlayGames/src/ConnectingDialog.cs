@@ -1,0 +1,7 @@
+using Galretix.Framework.Util;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ConnectingDialog : DialogBehaviour
+{
+}

@@ -1,0 +1,13 @@
+namespace GooglePlayGames.BasicApi
+{
+    /// <summary>
+    /// Enumeration of data sources to use when loading data.
+    /// </summary>
+    public enum DataSource {
+        /// <summary>
+        /// ReadCacheOrNetwork is 0, so it is the default source.
+        /// </summary>
+        ReadCacheOrNetwork = 0,
+        ReadNetworkOnly = 1,
+    }
+}

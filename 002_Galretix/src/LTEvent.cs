@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Pairs an event id with an untyped payload; callers cast data themselves.
+/// </summary>
+public class LTEvent{ 
+	public int id;
+	public object data;
+	public LTEvent(int id, object data){
+		this.id = id;
+		this.data = data;
+	}
+}
