@@ -164,9 +164,7 @@ public class CloudSaveManager : MonoBehaviour
                 result.GameProgress.CurrentStayEvent = (int)gameProgressNode.GetNumber("CurrentStayEvent");
                 result.GameProgress.CurrentStayRegion = (int)gameProgressNode.GetNumber("CurrentStayRegion");
                 result.GameProgress.StoryProgress = gameProgressNode.GetArray("StoryProgress").Select(o => (int)o.Number).ToList();
-                // The value comes from the key "LastUnlockedLevelId", which is not the field's own
-                // name.
-                result.GameProgress.LastUnlockedEvent = (int)gameProgressNode.GetNumber("LastUnlockedLevelId");
+                result.GameProgress.LastUnlockedEvent = (int)gameProgressNode.GetNumber("LastUnlockedEvent");
                 result.GameProgress.SeenSkillPoint = gameProgressNode.GetBoolean("SeenSkillPoint");
             }
 

@@ -11,7 +11,7 @@ public class ConflictDialogManager : MonoBehaviour {
 		conflictDialog.Init();
 	}
 
-	public void ShowDialog(GameProgress local, GameProgress remote, Action<bool> onResponseCallback, Action onDismissCallback) {
+	public void ShowDialog(GameProgress local, GameProgress remote, Action<bool> onResponseCallback, Action onDismissCallback = null) {
 		conflictDialog.Show(local, remote, onResponseCallback, onDismissCallback);
 	}
 

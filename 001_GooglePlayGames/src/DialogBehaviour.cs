@@ -24,7 +24,7 @@ public abstract class DialogBehaviour : MonoBehaviour
 	/// Shows this dialog.
 	/// </summary>
 	/// <param name="onEndDismissCallback">Callback when dialog hide animation is done</param>
-	public void Show(System.Action onEndDismissCallback)
+	public void Show(System.Action onEndDismissCallback = null)
 	{
 		if (this.isShowing)
 			return;

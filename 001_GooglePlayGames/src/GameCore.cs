@@ -346,7 +346,7 @@ public class GameCore : MonoBehaviour
 
 		// Rewards
 
-		if (GameDataManager.Instance.GameData.GamePlayMode == GamePlayMode.FREEPLAY )
+		if (GameDataManager.Instance.GameData.GamePlayMode == GamePlayMode.INGAME )
 		{
 			// Coins computation.
 			if (isWin)

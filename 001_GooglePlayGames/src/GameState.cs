@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Flag bits 1, 2, 4, 8 and 16 can combine, e.g. Serve | Normal = 17. The value 0 has no name.
+/// Flag bits 1, 2, 4, 8, 16 and 32 can combine, e.g. Serve | Normal = 17. The value 0 has no name.
 /// </summary>
 [FlagsAttribute]
 public enum GameState
@@ -10,5 +10,7 @@ public enum GameState
 	DefendServe = 1 << 1,
 	CounterAttack = 1 << 2,
 	DefendCounterAttack = 1 << 3,
-	Normal = 1 << 4
+	Normal = 1 << 4,
+	Attacking = 1 << 5,
+	All = Serve | DefendServe | CounterAttack | DefendCounterAttack | Normal | Attacking
 }

@@ -2,11 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum KeyEvent
-{
-    none,KEY_DOWN,KEY_HOLD, KEY_UP
-}
-
 public class KeyBoard : MonoBehaviour {
 
     public System.Action<Hashtable,PlayerSlot> onKeyPress;

@@ -92,7 +92,7 @@ public class LoadingManager : Singleton<LoadingManager>
 		}
 		
 		// Activation waits for the fade-out duration plus one second.
-		DelayedActivateScene(ScreenFadeManager.Instance.FadeOut() + 1.0f);
+		DelayedActivateScene(MagicCurtain.Instance.FadeOut() + 1.0f);
 	}
 
 	private void DelayedActivateScene (float delay)
@@ -109,7 +109,7 @@ public class LoadingManager : Singleton<LoadingManager>
 			async.allowSceneActivation = true;
 		}
 		
-		ScreenFadeManager.Instance.FadeIn();
+		MagicCurtain.Instance.FadeIn();
 		
 		// Loading is marked finished only after activation is allowed, so LoadLevel rejects calls
 		// until then.

@@ -173,7 +173,7 @@ public abstract class PlayerProgressNode : MonoBehaviour {
 
 	public abstract void Invalidate(LevelData levelData, int rating = 0);
 	public abstract void Lock();
-	public abstract void Unlock(bool isInstant, Action onCompleteCallback);
+	public abstract void Unlock(bool isInstant, Action onCompleteCallback = null);
 
 	public void RegisterOnSelectedCallback(Action<int> callback) {
 		// Removing first keeps one registration even when called repeatedly.

@@ -126,7 +126,7 @@ public class PlayerProgressView : MonoBehaviour {
 		levelRewardDialog.Close();
 	}
 
-	public void MoveFocusTo(int id, bool isInstant, Action onCompleteCallback) { 
+	public void MoveFocusTo(int id, bool isInstant = false, Action onCompleteCallback = null) { 
 		// The id is clamped to the last node. The region is the node's x divided by the viewport
 		// width, floored; e.g. x 2500 with width 1080 gives region 2.
 		RectTransform target = (RectTransform) nodes[Mathf.Min(id, nodes.Count - 1)].transform;
@@ -136,7 +136,7 @@ public class PlayerProgressView : MonoBehaviour {
 		MoveFocusToRegion(targetRegion, isInstant, onCompleteCallback);
 	}
 
-	public void MoveFocusToRegion(int region, bool isInstant, Action onCompleteCallback) {
+	public void MoveFocusToRegion(int region, bool isInstant = false, Action onCompleteCallback = null) {
 		Enqueue(() => StartCoroutine(DoMoveFocusTo(region, isInstant, onCompleteCallback + ResolveQueue)));
 	}
 
@@ -145,7 +145,7 @@ public class PlayerProgressView : MonoBehaviour {
 		Enqueue(() => StartCoroutine(DoRevealPathTo(id, onCompleteCallback + ResolveQueue)));
 	}
 
-	public void Unlock(int id, bool isInstant, Action onCompleteCallback) {
+	public void Unlock(int id, bool isInstant = false, Action onCompleteCallback = null) {
 		Debug.Log("id: " + id);
 		Enqueue(() => nodes[id].Unlock(isInstant, onCompleteCallback + ResolveQueue));
 	}
@@ -206,7 +206,7 @@ public class PlayerProgressView : MonoBehaviour {
 
 	private void CloseMessageBox(bool isPositive, MessageEvent e) {
 		Singleton<BackNavigation>.Instance.RemoveEvent();
-		GameAudio.Instance.Play(isPositive ? UISoundEffect.PositiveClick : UISoundEffect.Cancel);
+		GameAudio.Instance.Play(isPositive ? UISoundEffect.SOFT_BUTTON : UISoundEffect.BACK_BUTTON);
 		MessageBox.Close(e);
 	}
 

@@ -230,7 +230,7 @@ public void OnDoneRolling(UiScrollEvent uiEvent)
             {
                 StartCoroutine(puzzleAnimation.StorePuzzleFail(1.7f, 0.5f, "Try Again!"));
             }
-            else if (LuckyDrawPiece.Result == ItemResult.Succeed)
+            else if (LuckyDrawPiece.Result == ItemResult.Earned)
             {
                 StartCoroutine (puzzleAnimation.StorePuzzleSuccess (PieceIndex,1.7f, "Great!"));
             }

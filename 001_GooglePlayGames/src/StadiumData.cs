@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class StadiumData {
 
-    public StadiumData(string stadiumID, string stadiumName, string stadiumNickName, string stadiumFileName, string stadiumFlagID, bool unlockDefault, float probability)
+    public StadiumData(string stadiumID, string stadiumName, string stadiumNickName, string stadiumFileName, string stadiumFlagID, bool defaultData, float probability)
     {
-        SetStadiumData(stadiumID, stadiumName, stadiumNickName, stadiumFileName, stadiumFlagID, unlockDefault, probability);
+        SetStadiumData(stadiumID, stadiumName, stadiumNickName, stadiumFileName, stadiumFlagID, defaultData, probability);
     }
 
     public string StadiumID { get { return stadiumID; } }

@@ -446,7 +446,7 @@ public class TeamOpponentAI : MonoBehaviour
 
 			// The action's own strength flag, not GetIsStrongAttack, decides both the command type
 			// and the aiming path.
-			GameCommandEvent cmdType = actions[pickAction].isStrongAttack ? GameCommandEvent.STRONGATTACK : GameCommandEvent.PASSSHOT;
+			GameCommandEvent cmdType = actions[pickAction].isStrongAttack ? GameCommandEvent.STRONG : GameCommandEvent.WEAK;
 
 			var ballPos = ShootAiming(gameState, isSuccess, actions[pickAction].isStrongAttack);
 			// The BALL command is added before the action command, so consumers receive the target

@@ -30,7 +30,7 @@ public class TestUnlockSystem : MonoBehaviour
         dbManager = this.gameObject.AddComponent<DatabaseManager>();
         dbManager.LoadDatabase(DatabaseType.ItemDatabase);
         unlockSystem.Init(dbManager.ItemDatabase);
-        progressData = new ItemData("Test", "Test", 464, ItemType.TeamItem, false, 0, null);
+        progressData = new ItemData("Test", "Test", 464, ItemType.TeamItem, false, 0, null, false, null);
     }
 
     // Update is called once per frame

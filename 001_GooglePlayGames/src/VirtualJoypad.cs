@@ -2,11 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum TouchEvent
-{
-    TOUCH_BEGIN,TOUCH_HOLD, TOUCH_END
-}
-
 public class VirtualJoypad : MonoBehaviour {
 
     public System.Action<Hashtable,PlayerSlot> onTouchPress;

@@ -1,0 +1,21 @@
+// Stand-in for plugins the game only imports (PlayMaker, Lion): each namespace needs one type to exist.
+
+namespace HutongGames.PlayMaker
+{
+    /// <summary>
+    /// Keeps the namespace that TeamSelection imports.
+    /// </summary>
+    public static class NamespaceMarker
+    {
+    }
+}
+
+namespace Lion
+{
+    /// <summary>
+    /// Keeps the namespace that StoryModeManager imports.
+    /// </summary>
+    public static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,420 @@
+// Stand-in for the Unity player loop (UnityEngine): runs simulated frames, level loads and object lifecycles for the host.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// The host's handle on the engine: step frames, register and load scenes, press keys, reset between tests.
+    /// Internally it keeps the live objects, scripts and coroutines and sends Unity's messages in Unity's order.
+    /// </summary>
+    public static class Engine
+    {
+        private static readonly List<GameObject> objects = new List<GameObject>();
+        private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        private static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private static readonly List<Object> doomed = new List<Object>();
+        private static readonly List<string> pendingLevels = new List<string>();
+        private static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
+        private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        private static bool inFrame;
+        private static int building;
+
+        /// <summary>Length of one simulated frame in seconds (default 1/60).</summary>
+        public static float FrameTime { get; set; } = 1f / 60f;
+
+        /// <summary>What Application.internetReachability reports.</summary>
+        public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>Set when the game calls Application.Quit.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        /// <summary>The last URL the game passed to Application.OpenURL.</summary>
+        public static string LastUrl { get; internal set; }
+
+        /// <summary>Exceptions thrown by scripts' messages and coroutines (Unity logs them and carries on, so does this).</summary>
+        public static List<Exception> Exceptions { get; } = new List<Exception>();
+
+        internal static string LevelName { get; private set; } = "";
+
+        internal static bool Building { get { return building > 0; } }
+
+        internal static IEnumerable<GameObject> Objects { get { return objects; } }
+
+        /// <summary>
+        /// Runs one frame: Destroy calls made between frames take effect, time advances by FrameTime (scaled by
+        /// Time.timeScale), then Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, deferred
+        /// Destroy and level loads requested during the frame.
+        /// </summary>
+        public static void Step()
+        {
+            FlushDestroys();
+            inFrame = true;
+            Time.Advance(FrameTime);
+            Input.NextFrame();
+            Each(null);
+            Each("Update");
+            Resume(false);
+            Each("LateUpdate");
+            foreach (Event e in Input.Events())
+            {
+                Event.current = e;
+                Each("OnGUI");
+            }
+            Event.current = null;
+            Resume(true);
+            FlushDestroys();
+            inFrame = false;
+            string[] levels = pendingLevels.ToArray();
+            pendingLevels.Clear();
+            Array.ForEach(levels, LoadNow);
+            foreach (AsyncOperation op in loads.ToArray())
+            {
+                op.progress = 0.9f;
+                if (op.allowSceneActivation)
+                {
+                    loads.Remove(op);
+                    LoadNow(op.level);
+                    op.progress = 1f;
+                    op.isDone = true;
+                }
+            }
+        }
+
+        /// <summary>Steps frames until the given unscaled time has passed.</summary>
+        public static void Run(float seconds)
+        {
+            for (int i = (int)Math.Ceiling(seconds / FrameTime - 1e-4); i > 0; i--)
+            {
+                Step();
+            }
+        }
+
+        /// <summary>
+        /// Registers the builder that creates a level's objects when Application.LoadLevel(name) loads it. As in a
+        /// Unity scene load, Awake/OnEnable of what it creates run after it returns (so it can wire fields first).
+        /// </summary>
+        public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+
+        /// <summary>Presses the key for the next frame (GetKeyDown/GetKey, an OnGUI key event); GetKeyUp is true the frame after.</summary>
+        public static void PressKey(KeyCode key) { Input.Press(key); }
+
+        /// <summary>Sends OnApplicationFocus(!paused) and OnApplicationPause(paused) to every live script.</summary>
+        public static void Pause(bool paused)
+        {
+            Each("OnApplicationFocus", !paused);
+            Each("OnApplicationPause", paused);
+        }
+
+        /// <summary>Sends OnApplicationQuit to every live script.</summary>
+        public static void Quit() { Each("OnApplicationQuit"); }
+
+        /// <summary>
+        /// For tests: destroys every object (kept ones too), drops coroutines and pending work, and resets Time, Input,
+        /// the level name, the in-memory PlayerPrefs (empty; the file is left alone) and the Resources cache.
+        /// Scene registrations stay.
+        /// </summary>
+        public static void Reset()
+        {
+            for (int pass = 0; pass < 10 && objects.Count > 0; pass++)
+            {
+                // OnDestroy handlers may make new objects (e.g. a singleton's Instance); those go too.
+                Array.ForEach(objects.Where(g => g.tr.parentTransform == null).ToArray(), DestroyNow);
+            }
+            objects.Clear();
+            behaviours.Clear();
+            coroutines.Clear();
+            doomed.Clear();
+            pendingLevels.Clear();
+            loads.Clear();
+            inFrame = false;
+            building = 0;
+            LevelName = "";
+            QuitRequested = false;
+            LastUrl = null;
+            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Exceptions.Clear();
+            Time.Reset();
+            Input.Reset();
+            PlayerPrefs.Clear();
+            Resources.ClearCache();
+        }
+
+        internal static void LoadLevel(string name)
+        {
+            if (!Known(name))
+            {
+                return;
+            }
+            if (inFrame)
+            {
+                pendingLevels.Add(name);
+            }
+            else
+            {
+                LoadNow(name);
+            }
+        }
+
+        internal static AsyncOperation LoadLevelAsync(string name)
+        {
+            if (!Known(name))
+            {
+                return null;
+            }
+            AsyncOperation op = new AsyncOperation { level = name };
+            loads.Add(op);
+            return op;
+        }
+
+        private static bool Known(string name)
+        {
+            if (!scenes.ContainsKey(name))
+            {
+                Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered.");
+            }
+            return scenes.ContainsKey(name);
+        }
+
+        private static void LoadNow(string name)
+        {
+            Array.ForEach(objects.Where(g => g.tr.parentTransform == null && !g.keepOnLoad).ToArray(), DestroyNow);
+            LevelName = name;
+            building++;
+            try
+            {
+                scenes[name]();
+            }
+            catch (Exception e)
+            {
+                Report(e);
+            }
+            building--;
+            Array.ForEach(objects.Where(g => g.tr.parentTransform == null).ToArray(), Cascade);
+        }
+
+        internal static void Register(GameObject g) { objects.Add(g); }
+
+        internal static void Register(MonoBehaviour b) { behaviours.Add(b); }
+
+        /// <summary>Brings every script in the object's hierarchy up to date with its active state.</summary>
+        internal static void Cascade(GameObject g)
+        {
+            foreach (GameObject o in GameObject.Below(g).ToArray())
+            {
+                Array.ForEach(o.components.OfType<MonoBehaviour>().ToArray(), Refresh);
+            }
+        }
+
+        /// <summary>
+        /// Sends Awake the first time the script's object is active, and OnEnable/OnDisable when its enabled-and-active
+        /// state changes; an inactive object's scripts lose their coroutines. Nothing wakes while a scene is built.
+        /// </summary>
+        internal static void Refresh(MonoBehaviour b)
+        {
+            if (b.destroyed)
+            {
+                return;
+            }
+            bool active = b.go.activeInHierarchy && building == 0;
+            if (active && !b.awoken)
+            {
+                b.awoken = true;
+                Send(b, "Awake");
+            }
+            if (!b.go.activeInHierarchy)
+            {
+                StopCoroutines(b, null);
+            }
+            bool live = active && b.enabled && !b.destroyed && b.go.activeInHierarchy;
+            if (live != b.live)
+            {
+                b.live = live;
+                Send(b, live ? "OnEnable" : "OnDisable");
+            }
+        }
+
+        internal static void QueueDestroy(Object obj)
+        {
+            if (obj != null && !doomed.Contains(obj))
+            {
+                doomed.Add(obj);
+            }
+        }
+
+        private static void FlushDestroys()
+        {
+            while (doomed.Count > 0)
+            {
+                Object[] batch = doomed.ToArray();
+                doomed.Clear();
+                Array.ForEach(batch, DestroyNow);
+            }
+        }
+
+        /// <summary>Destroys now: OnDisable for live scripts, then OnDestroy for awoken ones; a GameObject takes its children along.</summary>
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj == null || obj is Transform)
+            {
+                return;
+            }
+            GameObject g = obj as GameObject;
+            if (g != null)
+            {
+                g.dying = true;
+            }
+            List<GameObject> all = g == null ? new List<GameObject>() : GameObject.Below(g).ToList();
+            Component[] parts = g == null ? new[] { obj as Component } : all.SelectMany(o => o.components).ToArray();
+            foreach (MonoBehaviour b in parts.OfType<MonoBehaviour>().ToArray())
+            {
+                b.isEnabled = g != null && b.isEnabled;
+                Refresh(b);
+            }
+            foreach (MonoBehaviour b in parts.OfType<MonoBehaviour>().Where(b => b.awoken).ToArray())
+            {
+                Send(b, "OnDestroy");
+            }
+            foreach (Component c in parts.Where(c => c != null))
+            {
+                c.destroyed = true;
+                c.go.components.Remove(c);
+                if (c is MonoBehaviour b)
+                {
+                    behaviours.Remove(b);
+                    StopCoroutines(b, null);
+                }
+            }
+            all.ForEach(o => objects.Remove(o));
+            all.ForEach(o => o.destroyed = true);
+            g?.tr.parentTransform?.children.Remove(g.tr);
+            obj.destroyed = true;
+        }
+
+        /// <summary>Sends the message to every live script (null: Start to those not started; others only after Start).</summary>
+        private static void Each(string message, params object[] args)
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray().Where(b => b.live && !b.destroyed))
+            {
+                if (message == null && !b.started)
+                {
+                    b.started = true;
+                    Send(b, "Start");
+                }
+                else if (message != null && (b.started || args.Length > 0 || message == "OnApplicationQuit"))
+                {
+                    Send(b, message, args);
+                }
+            }
+        }
+
+        /// <summary>Calls the script's method of that name (any access) if it has one; an IEnumerator result runs as a coroutine.</summary>
+        private static void Send(MonoBehaviour b, string message, params object[] args)
+        {
+            if (!messages.TryGetValue((b.GetType(), message), out MethodInfo method))
+            {
+                Type[] parameters = args.Length == 1 ? new[] { typeof(bool) } : Type.EmptyTypes;
+                for (Type t = b.GetType(); method == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
+                }
+                messages[(b.GetType(), message)] = method;
+            }
+            try
+            {
+                if (method?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null) is IEnumerator routine && !b.destroyed)
+                {
+                    StartCoroutine(b, routine);
+                }
+            }
+            catch (Exception e)
+            {
+                Report(e);
+            }
+        }
+
+        private static void Report(Exception e)
+        {
+            Exceptions.Add(e);
+            Debug.LogException(e);
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            Coroutine c = new Coroutine { owner = owner, routine = routine };
+            coroutines.Add(c);
+            Advance(c);
+            return c;
+        }
+
+        /// <summary>Stops the owner's coroutines running the routine (all of them for null).</summary>
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        {
+            foreach (Coroutine c in coroutines.Where(c => ReferenceEquals(c.owner, owner) && (routine == null || c.routine == routine)).ToArray())
+            {
+                c.done = true;
+                coroutines.Remove(c);
+            }
+        }
+
+        /// <summary>Runs the coroutine to its next yield and records what it waits on; a finished one resumes its waiter.</summary>
+        private static void Advance(Coroutine c)
+        {
+            bool more = false;
+            try
+            {
+                more = c.routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Report(e);
+            }
+            if (c.done)
+            {
+                return;
+            }
+            if (!more)
+            {
+                c.done = true;
+                coroutines.Remove(c);
+                if (c.waiter != null && !c.waiter.done)
+                {
+                    Advance(c.waiter);
+                }
+                return;
+            }
+            c.frame = Time.frameCount;
+            c.wait = c.routine.Current is IEnumerator nested ? StartCoroutine(c.owner, nested) : c.routine.Current;
+            c.resumeAt = Time.exactTime + ((c.wait as WaitForSeconds)?.seconds ?? 0f);
+            if (c.wait is Coroutine inner && !inner.done)
+            {
+                inner.waiter = c;
+            }
+        }
+
+        /// <summary>Resumes the coroutines whose wait is over, or at the end of the frame those waiting for it.</summary>
+        private static void Resume(bool endOfFrame)
+        {
+            foreach (Coroutine c in coroutines.ToArray())
+            {
+                bool later = Time.frameCount > c.frame;
+                bool ready = c.wait switch
+                {
+                    WaitForEndOfFrame _ => endOfFrame,
+                    WaitForSeconds _ => !endOfFrame && later && Time.exactTime >= c.resumeAt,
+                    Coroutine inner => !endOfFrame && later && inner.done,
+                    AsyncOperation op => !endOfFrame && op.isDone,
+                    _ => !endOfFrame && later,
+                };
+                if (ready && !c.done && c.owner != null)
+                {
+                    Advance(c);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for Unity's WWW (UnityEngine): reads local files (a path or file:// URL) synchronously.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A download that only reaches local files; it is complete as soon as it is made.
+    /// </summary>
+    public class WWW
+    {
+        /// <summary>Reads the file at the path or file:// URL; anything else gives empty text and a warning.</summary>
+        public WWW(string url)
+        {
+            string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
+            text = File.Exists(path) ? File.ReadAllText(path) : "";
+            if (!File.Exists(path))
+            {
+                Debug.LogWarning("WWW: cannot read " + url);
+            }
+        }
+
+        /// <summary>The file's text.</summary>
+        public string text { get; private set; }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for Unity's UI Graphic (UnityEngine.UI): base of drawn UI elements (nothing is drawn).
+namespace UnityEngine.UI
+{
+    /// <summary>
+    /// Base of UI elements that have a colour and sit on a RectTransform under a Canvas.
+    /// </summary>
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : Behaviour
+    {
+        /// <summary>Tint of the element.</summary>
+        public virtual Color color { get; set; } = Color.white;
+
+        /// <summary>The nearest Canvas on this object or its parents.</summary>
+        public Canvas canvas
+        {
+            get { return GetComponentInParent<Canvas>(); }
+        }
+
+        /// <summary>This element's RectTransform.</summary>
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+
+        /// <summary>
+        /// The renderer alpha that CrossFadeAlpha sets (Unity multiplies it with color; color is
+        /// left unchanged).
+        /// </summary>
+        internal float crossFadeAlpha = 1f;
+
+        /// <summary>Fades the renderer alpha to alpha; here it takes the value at once.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            crossFadeAlpha = alpha;
+        }
+
+        /// <summary>Sizes the element to its picture: nothing to do without real art.</summary>
+        public virtual void SetNativeSize()
+        {
+        }
+    }
+}
