@@ -19,13 +19,3 @@ namespace com.galretixgame.GoogleMobileAds
     {
     }
 }
-
-namespace Galretix.Framework.NorroNor
-{
-    /// <summary>
-    /// Keeps the namespace that EffectSelection and GallerySelection import.
-    /// </summary>
-    internal static class NamespaceMarker
-    {
-    }
-}

@@ -96,7 +96,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Registers the builder that creates a level's objects when Application.LoadLevel(name) loads it. As in a
-        /// Unity scene load, Awake/OnEnable of what it creates run after it returns (so it can wire fields first).
+        /// Unity scene load, Awake/OnEnable of what it creates run after it returns (so it can wire fields first),
+        /// and the references it leaves null are filled as a scene file would fill them (see Wire).
         /// </summary>
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -185,9 +186,11 @@ namespace UnityEngine
             Array.ForEach(objects.Where(g => g.tr.parentTransform == null && !g.keepOnLoad).ToArray(), DestroyNow);
             LevelName = name;
             building++;
+            int first = objects.Count;
             try
             {
                 scenes[name]();
+                Wire(objects.Skip(first).ToList());
             }
             catch (Exception e)
             {
@@ -195,6 +198,53 @@ namespace UnityEngine
             }
             building--;
             Array.ForEach(objects.Where(g => g.tr.parentTransform == null).ToArray(), Cascade);
+        }
+
+        /// <summary>
+        /// What a scene file does for the builder's objects: in each script (theirs and those of the objects made
+        /// here), a serialized reference (public or [SerializeField] field of a GameObject or component type) left
+        /// null gets, for a script type or Canvas, the builder's object of that type if it made exactly one;
+        /// otherwise a new GameObject named after the field, holding a new component of that type (an abstract
+        /// type stays null).
+        /// </summary>
+        private static void Wire(List<GameObject> scene)
+        {
+            Object[] made = scene.SelectMany(g => g.components).Where(c => c is Canvas || c.GetType().Assembly != typeof(Object).Assembly).ToArray();
+            for (int i = 0; i < scene.Count; i++)
+            {
+                foreach (MonoBehaviour b in scene[i].components.OfType<MonoBehaviour>().Where(b => b.GetType().Assembly != typeof(Object).Assembly).ToArray())
+                {
+                    foreach (FieldInfo f in Serialized(b.GetType()).Where(f => f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                    {
+                        Object[] found = f.GetValue(b) as Object != null ? null : made.Where(f.FieldType.IsInstanceOfType).Take(2).ToArray();
+                        if (found?.Length == 1)
+                        {
+                            f.SetValue(b, found[0]);
+                        }
+                        else if (found != null && !f.FieldType.IsAbstract)
+                        {
+                            GameObject g = new GameObject(f.Name);
+                            scene.Add(g);
+                            f.SetValue(b, f.FieldType == typeof(GameObject) ? g : (object)g.AddComponent(f.FieldType));
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>The script type's serialized fields: public or [SerializeField], not readonly or [NonSerialized].</summary>
+        private static IEnumerable<FieldInfo> Serialized(Type type)
+        {
+            for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)))
+                    {
+                        yield return f;
+                    }
+                }
+            }
         }
 
         internal static void Register(GameObject g) { objects.Add(g); }
@@ -224,6 +274,11 @@ namespace UnityEngine
             if (active && !b.awoken)
             {
                 b.awoken = true;
+                // As Unity's serializer leaves them, a script's serialized lists and arrays are never null.
+                foreach (FieldInfo f in Serialized(b.GetType()).Where(f => (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(b) == null))
+                {
+                    f.SetValue(b, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+                }
                 Send(b, "Awake");
             }
             if (!b.go.activeInHierarchy)

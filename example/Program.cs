@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays Unity's part: registers the scene builders, loads the first scene and runs the frames,
+/// reading one typed command a line from standard input until it ends.
+/// </summary>
+public static class Program
+{
+    /// <summary>
+    /// Frames run after each command so that what it started shows.
+    /// </summary>
+    const float SettleSeconds = 0.5f;
+
+    /// <summary>
+    /// What each Text was last set to and in which frame: a text set again unchanged on the next frame (a timer
+    /// refreshed every frame) is not printed again.
+    /// </summary>
+    static readonly Dictionary<Text, KeyValuePair<string, int>> shown = new Dictionary<Text, KeyValuePair<string, int>>();
+
+    /// <summary>
+    /// The scene last named on the console.
+    /// </summary>
+    static string scene;
+
+    public static int Main(string[] args)
+    {
+        Text.TextChanged += Show;
+        Scenes.Register();
+        scene = args.Length > 0 ? args[0] : "MainMenu";
+        Console.WriteLine("== " + scene);
+        Application.LoadLevel(scene);
+        Step(SettleSeconds);
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                continue;
+            }
+            Console.WriteLine("> " + line.Trim());
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("! " + (e.InnerException ?? e).Message);
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// tap Component.Method [args] or tap ButtonObject; key KeyCode; wait seconds.
+    /// </summary>
+    static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "tap":
+                Tap(words[1], words.Skip(2).ToArray());
+                Step(SettleSeconds);
+                break;
+
+            case "key":
+                Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                Step(SettleSeconds);
+                break;
+
+            case "wait":
+                Step(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+
+            default:
+                Console.WriteLine("! commands: tap <Component>.<Method> [args], tap <Button object>, key <KeyCode>, wait <seconds>");
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Runs frames for that long (as Engine.Run), naming each scene that loads.
+    /// </summary>
+    static void Step(float seconds)
+    {
+        for (int i = (int)Math.Ceiling(seconds / Engine.FrameTime - 1e-4); i > 0; i--)
+        {
+            Engine.Step();
+            if (Application.loadedLevelName != scene)
+            {
+                scene = Application.loadedLevelName;
+                Console.WriteLine("== " + scene);
+            }
+        }
+    }
+
+    static void Show(Text text)
+    {
+        bool again = shown.TryGetValue(text, out KeyValuePair<string, int> last) && last.Key == text.text && Time.frameCount - last.Value <= 1;
+        shown[text] = new KeyValuePair<string, int>(text.text, Time.frameCount);
+        if (!again)
+        {
+            Console.WriteLine("[" + text.gameObject.name + "] " + text.text);
+        }
+    }
+
+    /// <summary>
+    /// Calls a method on the live component of that type, as a button's onClick does; a name without a dot
+    /// clicks the Button on the active object of that name.
+    /// </summary>
+    static void Tap(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        if (dot < 0)
+        {
+            Button button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.name == target);
+            if (button == null)
+            {
+                throw new InvalidOperationException("no active button " + target);
+            }
+            button.onClick.Invoke();
+            return;
+        }
+        string typeName = target.Substring(0, dot);
+        string methodName = target.Substring(dot + 1);
+        MonoBehaviour component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
+            .FirstOrDefault(c => c.GetType().Name == typeName);
+        if (component == null)
+        {
+            throw new InvalidOperationException("no active " + typeName);
+        }
+        MethodInfo method = component.GetType()
+            .GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+            .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+        object[] values = method.GetParameters()
+            .Select((p, i) => Convert(args[i], p.ParameterType))
+            .ToArray();
+        method.Invoke(component, values);
+    }
+
+    static object Convert(string text, Type type)
+    {
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, text, true);
+        }
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+}
