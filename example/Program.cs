@@ -59,7 +59,7 @@ public static class Program
     }
 
     /// <summary>
-    /// tap Component.Method [args] or tap ButtonObject; key KeyCode; wait seconds.
+    /// tap Component.Method [args] or tap ButtonObject; key KeyCode; mouse x y; wait seconds.
     /// </summary>
     static void Run(string[] words)
     {
@@ -75,12 +75,17 @@ public static class Program
                 Step(SettleSeconds);
                 break;
 
+            case "mouse":
+                Engine.MousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                Step(Engine.FrameTime);
+                break;
+
             case "wait":
                 Step(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
 
             default:
-                Console.WriteLine("! commands: tap <Component>.<Method> [args], tap <Button object>, key <KeyCode>, wait <seconds>");
+                Console.WriteLine("! commands: tap <Component>.<Method> [args], tap <Button object>, key <KeyCode>, mouse <x> <y>, wait <seconds>");
                 break;
         }
     }
@@ -112,8 +117,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Calls a method on the live component of that type, as a button's onClick does; a name without a dot
-    /// clicks the Button on the active object of that name.
+    /// Calls a method on the live component of that type (or on that object's component that has the method), as a
+    /// button's onClick does; a name without a dot clicks the Button on the active object of that name.
     /// </summary>
     static void Tap(string target, string[] args)
     {
@@ -131,7 +136,7 @@ public static class Program
         string typeName = target.Substring(0, dot);
         string methodName = target.Substring(dot + 1);
         MonoBehaviour component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
-            .FirstOrDefault(c => c.GetType().Name == typeName);
+            .FirstOrDefault(c => (c.GetType().Name == typeName || c.name == typeName) && c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Any(m => m.Name == methodName));
         if (component == null)
         {
             throw new InvalidOperationException("no active " + typeName);

@@ -17,6 +17,7 @@ public static class Scenes
     {
         Engine.RegisterScene("LoadingScene", LoadingScene);
         Engine.RegisterScene("MainMenu", MainMenu);
+        Engine.RegisterScene("StoryMode", StoryModeScene.Build);
     }
 
     /// <summary>
@@ -91,6 +92,7 @@ public static class Scenes
         script.SettingPage.gameObject.SetActive(false);
         script.Setting = Make("Setting", script.SettingPage).GetComponent<RectTransform>();
         Make("SignInButton", script.Setting, typeof(GPGSButton));
+        Make("Options", script.Setting, typeof(MainMenuOptions));
 
         Make("MainMenuEvents", canvas, typeof(MainMenuConditionalEventManager));
     }

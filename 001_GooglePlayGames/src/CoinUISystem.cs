@@ -95,7 +95,7 @@ public class CoinUISystem : Singleton<CoinUISystem>
         coinText.gameObject.SetActive(true);
 
         int from = shownValue;
-        for (int i = 1; i <= CountSteps; i++)
+        for (int i = 1; i <= CountSteps && shownValue != value; i++)
         {
             yield return new WaitForSeconds(StepTime);
             Show(from + (value - from) * i / CountSteps);

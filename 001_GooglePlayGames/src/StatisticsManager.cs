@@ -134,6 +134,22 @@ public class StatisticsManager : Singleton<StatisticsManager>
         Record("RateUs", response);
     }
 
+    /// <summary>
+    /// A game, match or round ended: its result for the player and the seconds played.
+    /// </summary>
+    public void LogGameFlowEvent(AnalyticsGameFlowEvent flowEvent, AnalyticsGameResult result, float seconds)
+    {
+        Record(flowEvent.ToString(), result, Mathf.RoundToInt(seconds));
+    }
+
+    /// <summary>
+    /// How often an action (AnalyticsGameplayEvent, AnalyticsSpikeEvent) was played in a game.
+    /// </summary>
+    public void LogGameplayEvent(string action, int count)
+    {
+        Record("Gameplay", action, count);
+    }
+
     private void Record(string name, params object[] values)
     {
         current.Events.Add(values.Length == 0 ? name : name + ": " + string.Join(", ", values));

@@ -17,7 +17,7 @@ public class TeamManager : MonoBehaviour
     /// <summary>The side this team plays.</summary>
     public PlayerSlot PlayerSlot;
 
-    /// <summary>The input the team's player steers with.</summary>
+    /// <summary>The player's input, handed over by CharacterManager; steering reaches the main character as the runtime's MOVE commands.</summary>
     public InputManager Input_Manager;
 
     private List<CharacterController> characters = new List<CharacterController>();

@@ -33,6 +33,14 @@ public class UiScrolling : UiScrolling2
         nextMoveTime = Time.time + MaxTransitionTime / MoveSlot;
     }
 
+    /// <summary>
+    /// The reel's owner plays the spin sound through onScrolling, so the carousel's click is off.
+    /// </summary>
+    private void Awake()
+    {
+        DisableAutoScrollingSound = true;
+    }
+
     private void Update()
     {
         if (MoveSlot > 0 && Time.time >= nextMoveTime)

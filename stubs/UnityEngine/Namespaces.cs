@@ -7,14 +7,6 @@ namespace TMPro
     }
 }
 
-namespace UnityEngine.Advertisements
-{
-    /// <summary>Keeps the namespace (Unity Ads) in existence; nothing from it is used.</summary>
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
 namespace UnityEngine.SceneManagement
 {
     /// <summary>Keeps the namespace in existence; scenes are loaded through Application.</summary>

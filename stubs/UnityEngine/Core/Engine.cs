@@ -30,6 +30,9 @@ namespace UnityEngine
         /// <summary>What Application.internetReachability reports.</summary>
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
+        /// <summary>Where the pointer is, in screen pixels: what Input.mousePosition reports.</summary>
+        public static Vector3 MousePosition { get; set; }
+
         /// <summary>Set when the game calls Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 
@@ -137,6 +140,7 @@ namespace UnityEngine
             LevelName = "";
             QuitRequested = false;
             LastUrl = null;
+            MousePosition = Vector3.zero;
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Exceptions.Clear();
             Time.Reset();

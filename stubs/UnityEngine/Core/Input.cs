@@ -30,8 +30,8 @@ namespace UnityEngine
         /// <summary>True in the frame the button (0 left) was released.</summary>
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
-        /// <summary>Always the origin.</summary>
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        /// <summary>Where the host put the pointer (Engine.MousePosition).</summary>
+        public static Vector3 mousePosition { get { return Engine.MousePosition; } }
 
         /// <summary>No accelerometer: zero.</summary>
         public static Vector3 acceleration { get { return Vector3.zero; } }

@@ -92,6 +92,14 @@ namespace UnityEngine
             bool plain = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
             Object placeholder = (Object)(plain ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type));
             placeholder.name = name;
+            // A placeholder asset that holds art (such as SpriteHolder) holds a blank sprite.
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.FieldType == typeof(Sprite) && field.GetValue(placeholder) == null)
+                {
+                    field.SetValue(placeholder, new Sprite { name = name });
+                }
+            }
             return placeholder;
         }
 
