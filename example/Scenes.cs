@@ -18,6 +18,7 @@ public static class Scenes
         Engine.RegisterScene("LoadingScene", LoadingScene);
         Engine.RegisterScene("MainMenu", MainMenu);
         Engine.RegisterScene("StoryMode", StoryModeScene.Build);
+        Engine.RegisterScene("InventoryScene", InventoryScene.Build);
     }
 
     /// <summary>
@@ -92,6 +93,7 @@ public static class Scenes
         script.SettingPage.gameObject.SetActive(false);
         script.Setting = Make("Setting", script.SettingPage).GetComponent<RectTransform>();
         Make("SignInButton", script.Setting, typeof(GPGSButton));
+        Make("RestorePurchaseButton", script.Setting, typeof(RestorePurchaseButton));
         Make("Options", script.Setting, typeof(MainMenuOptions));
 
         Make("MainMenuEvents", canvas, typeof(MainMenuConditionalEventManager));

@@ -25,8 +25,9 @@ public class StandardRuntime : GameRuntime
     private const float ServeHeight = 2.6f;
     private const float LiftHeight = 4f;
     private const float SpikeRange = 2.5f;
+    private const float NetGap = 1f;
     private const float HintLeadTime = 0.3f;
-    private const float Step = 0.02f;
+    private const float SampleStep = 0.02f;
 
     private enum Phase
     {
@@ -181,9 +182,11 @@ public class StandardRuntime : GameRuntime
         }
         else if (touch.Side == PlayerSlot.PLAYER_1 && left <= HintLeadTime && touch.Action.isReachable)
         {
-            int index = phase == Phase.Toss ? -1 : touch.Side == lastHitter ? touches : 0;
-            string[] hints = { InteractiveTutorialAction.ServeStrike, InteractiveTutorialAction.Retrieve, InteractiveTutorialAction.Pass, InteractiveTutorialAction.RollSpikeChance };
-            if (!Hint(hints[Mathf.Min(index, 2) + 1]) && index == 2)
+            // The tutorial's hint for the coming touch: the serve's strike, the first, second or last touch.
+            int index = touch.Side == lastHitter ? touches : 0;
+            string hint = phase == Phase.Toss ? InteractiveTutorialAction.ServeStrike : index == 0 ? InteractiveTutorialAction.Retrieve
+                        : index == 1 ? InteractiveTutorialAction.Pass : InteractiveTutorialAction.RollSpikeChance;
+            if (!Hint(hint) && index >= 2)
             {
                 Hint(InteractiveTutorialAction.ThreeTouchesRule);
             }
@@ -409,6 +412,12 @@ public class StandardRuntime : GameRuntime
             }
         }
         Vector3 target = t.Side == PlayerSlot.PLAYER_2 ? t.Target : t.Strong ? AttackTarget(t.Rating) : PassTarget(t);
+        if (!t.Strong)
+        {
+            // A pass stays on the side, clear of the net, where a teammate can play it.
+            float behind = Mathf.Max(NetGap, (grid.transform.position.z - target.z) * Forward(t.Side).z);
+            target.z = grid.transform.position.z - behind * Forward(t.Side).z;
+        }
         Launch(t.Action.impactPoint, target, t.Action.curveType);
 
         PlayerSlot next = SideOf(ballController.Trajectory.EndPoint);
@@ -445,14 +454,17 @@ public class StandardRuntime : GameRuntime
         touch = new Touch { Character = receiver, Side = side };
         if (side == PlayerSlot.PLAYER_1)
         {
+            // The player's receiver holds the spot it is sent to instead of walking back into formation.
             characterManager.SetMainCharacter(receiver, PlayerSlot.PLAYER_1);
-            characterManager.SetMainCharacterUnderAiCountrol(true, PlayerSlot.PLAYER_1);
+            characterManager.SetMainCharacterUnderAiCountrol(false, PlayerSlot.PLAYER_1);
             indicator.MarkCharacter(receiver.transform);
             indicator.ShowLanding(land);
-            touch.Action = Best(Actions(receiver, false, State(index)));
+            // The strong list holds every action of the state, so the character heads for the highest contact.
+            touch.Action = Best(Actions(receiver, true, State(index)));
         }
         else
         {
+            characterManager.SetMainCharacterUnderAiCountrol(true, PlayerSlot.PLAYER_1);
             indicator.HideLanding();
             int ai = System.Array.IndexOf(team2, receiver.transform);
             GameState state = State(index);
@@ -495,7 +507,7 @@ public class StandardRuntime : GameRuntime
             var action = new ActionData { actionType = type, curveType = characterActionDataCollection.GetCurveType(type), isStrongAttack = strong, impactPoint = path.GetPosition(time), impactTime = time - path.Time };
             AnimationsType animation = Animation(action, character);
             action.travelTime = characterManager.GetTravelDuration(animation, character, action.impactPoint, path.EndPoint, StandPositionType.BEST_POSITION, side);
-            action.isReachable = Mathf.Max(action.travelTime, AnimationManager.GetHitTime(animation)) <= action.impactTime
+            action.isReachable = action.travelTime <= action.impactTime
                 && (action.curveType != CurveType.StrikeFast || Mathf.Abs(action.impactPoint.z - grid.transform.position.z) <= SpikeRange);
             actions.Add(action);
         }
@@ -520,15 +532,16 @@ public class StandardRuntime : GameRuntime
     }
 
     /// <summary>
-    /// Path time at which the ball, coming down, passes the height on the side (clear of the net); -1 if never.
+    /// Path time at which the ball, coming down, passes the height on the side, a step clear of the net where the
+    /// players stand; -1 if never.
     /// </summary>
     private float ImpactTime(Trajectory path, float height, PlayerSlot side)
     {
         float previous = path.GetPosition(path.Time).y;
-        for (float time = path.Time + Step; time <= path.Duration; time += Step)
+        for (float time = path.Time + SampleStep; time <= path.Duration; time += SampleStep)
         {
             Vector3 position = path.GetPosition(time);
-            if (position.y <= height && position.y < previous && SideOf(position) == side && Mathf.Abs(position.z - grid.transform.position.z) > 0.3f)
+            if (position.y <= height && position.y < previous && SideOf(position) == side && Mathf.Abs(position.z - grid.transform.position.z) > NetGap)
             {
                 return time;
             }
@@ -547,8 +560,9 @@ public class StandardRuntime : GameRuntime
         characterManager.SetPlayerActionPosition(animation, t.Character, action.impactPoint, ballController.Trajectory.EndPoint, StandPositionType.BEST_POSITION, true, action.travelTime, 0.2f, 1f, t.Side);
         if (play)
         {
-            float delay = action.impactTime - AnimationManager.GetHitTime(animation) + (t.Success ? 0f : 0.3f);
-            characterManager.SetPlayerActionAnimation(animation, t.Character, Mathf.Max(0f, delay), 1f, t.Side);
+            // Played quicker when there is less time left than the move takes to reach the contact.
+            float hit = AnimationManager.GetHitTime(animation), contact = Mathf.Max(0.05f, action.impactTime + (t.Success ? 0f : 0.3f));
+            characterManager.SetPlayerActionAnimation(animation, t.Character, Mathf.Max(0f, contact - hit), Mathf.Max(1f, hit / contact), t.Side);
         }
     }
 

@@ -12,7 +12,6 @@ using Xunit;
 /// </summary>
 public class InventoryTests
 {
-    private GameObject root;
     private InvAndSlotMenu menu;
 
     private static GameProgress Progress
@@ -21,37 +20,7 @@ public class InventoryTests
     }
 
     /// <summary>
-    /// The object at path under parent, made with the objects on the way, and the components added.
-    /// </summary>
-    private static GameObject At(GameObject parent, string path, params Type[] components)
-    {
-        Transform t = parent.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = t.Find(name);
-            if (child == null)
-            {
-                child = new GameObject(name, typeof(RectTransform)).transform;
-                child.SetParent(t, false);
-            }
-            t = child;
-        }
-        Array.ForEach(components, c => t.gameObject.AddComponent(c));
-        return t.gameObject;
-    }
-
-    private T Get<T>(string path) where T : Component
-    {
-        return At(root, path, typeof(T)).GetComponent<T>();
-    }
-
-    private List<T> Row<T>(string path, int count) where T : Component
-    {
-        return Enumerable.Range(0, count).Select(i => Get<T>(path + i)).ToList();
-    }
-
-    /// <summary>
-    /// InventoryScene as the scene holds it, opened on the page with the coins; its Start has run.
+    /// InventoryScene as the example builds it, opened on the page with the coins; its Start has run.
     /// </summary>
     private void OpenScene(MenuPage page, int coins)
     {
@@ -60,87 +29,10 @@ public class InventoryTests
         UnityEngine.Random.InitState(1);
         GameDataManager.Instance.GameData.CurrentMenuPage = page;
         Progress.Coins = coins;
-
-        root = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
-        root.SetActive(false);
-        menu = root.AddComponent<InvAndSlotMenu>();
-        GameObject templates = At(root, "Templates");
-        templates.SetActive(false);
-        GameObject slotTemplate = At(templates, "Slot");
-
-        SlotMechine slot = menu.slotMechine = Get<SlotMechine>("Slot");
-        menu.SlotMechinePage = slot.gameObject;
-        slot.SlotTemplate = slotTemplate;
-        slot.unlockSystem = Get<UnlockSystem>("Slot");
-        slot.SlotMachineCost = Get<Text>("Slot/Cost");
-        slot.slotScrollingList = Row<SlotMechineScrolling>("Slot/Reel", 3);
-        slot.slotScrollingList.ForEach(r => r.uiScrolling = r.gameObject.AddComponent<UiScrolling>());
-        slot.PiecesPrefabList = Enumerable.Range(0, 10).Select(i => At(templates, "Piece" + i + "/Shape/Outline").transform.parent.parent.gameObject).ToList();
-        slot.PiecesPrefabList.ForEach(p => At(p, "Shape/Preview", typeof(Image)));
-        slot.stick = Get<SlotMechineStick>("Slot/Lever");
-        slot.stick.canvas = root.GetComponent<Canvas>();
-        slot.stick.Stick = (RectTransform)At(root, "Slot/Lever/Stick").transform;
-        slot.stick.Ball = (RectTransform)At(root, "Slot/Lever/Ball").transform;
-        slot.stick.Ball.anchoredPosition = new Vector2(0f, 200f);
-        slot.puzzleAnimation = Get<PuzzleAnima>("Slot/Result");
-        slot.puzzleAnimation.Board = slot.PieceBoard = At(root, "Slot/Board");
-        Row<Image>("Slot/Board/Piece", 9);
-        slot.puzzleAnimation.FullImage = Get<Image>("Slot/Result/Full");
-        slot.puzzleAnimation.MessageText = Get<Text>("Slot/Result/Message");
-        slot.FreeCoinsScript = Get<FreeCoins>("Slot/FreeCoins");
-        slot.FreeCoinsScript.RewardText = Get<Text>("Slot/FreeCoins/Reward");
-        slot.FreeCoinsScript.WatchButton = Get<Button>("Slot/FreeCoins/Watch");
-        slot.FreeCoinsScript.gameObject.SetActive(false);
-
-        GallerySelection gallery = menu.gallerySelection = Get<GallerySelection>("Gallery");
-        menu.GalleryPage = gallery.gameObject;
-        gallery.OutlineList = Row<Image>("Gallery/Outline", 9);
-        gallery.BlackList = Row<Image>("Gallery/Black", 9);
-        gallery.PreviewList = Row<Image>("Gallery/Preview", 9);
-        gallery.MaskingList = Row<Image>("Gallery/Masking", 9);
-        gallery.BlackSpriteList = gallery.HighlightSpriteList = new List<Sprite>(new Sprite[9]);
-        gallery.NextButton = At(root, "Gallery/Next");
-        gallery.Heighlight1 = At(root, "Gallery/Highlight1");
-        gallery.Heighlight2 = At(root, "Gallery/Highlight2");
-        gallery.Heighlight3 = At(root, "Gallery/Highlight3");
-        gallery.ItemTextBoxName = Get<Text>("Gallery/Name");
-        gallery.FullUnlockImage = Get<Image>("Gallery/Full/Image");
-        gallery.canvas = root.GetComponent<Canvas>();
-        gallery.onBackButton = Get<Button>("Gallery/Back");
-        gallery.ButtonList = Row<Button>("Gallery/Buy", 3);
-        gallery.PurchaseButton2 = gallery.ButtonList[1].gameObject;
-        gallery.PurchaseButton3 = gallery.ButtonList[2].gameObject;
-        gallery.PriceTag = Row<Text>("Gallery/Price", 3);
-        gallery.unlockSystem = slot.unlockSystem;
-        gallery.GrayScreen = At(root, "Gallery/Gray");
-
-        // A gallery cell: Frame (Preview/B/Image, Pieces/0-8/Cover, Lock, Price) and Label/Name.
-        GameObject cell = At(templates, "Cell/Frame/Preview/A");
-        cell = cell.transform.parent.parent.parent.gameObject;
-        At(cell, "Frame/Preview/B/A");
-        At(cell, "Frame/Preview/B/Image", typeof(Image));
-        Enumerable.Range(0, 9).ToList().ForEach(i => At(cell, "Frame/Pieces/" + i + "/Cover", typeof(Image)));
-        At(cell, "Frame/Lock");
-        At(cell, "Frame/Price");
-        At(cell, "Label/Name", typeof(Text));
-        menu.InventoryPage = At(root, "Inventory");
-        menu.teamGallery = Carousel<TeamGallery>("Team", slotTemplate, cell);
-        menu.stadiumGallery = Carousel<StadiumGallery>("Stadium", slotTemplate, cell);
-        menu.effectGallery = Carousel<EffectGallery>("Effect", slotTemplate, cell);
-
-        root.SetActive(true);
+        Scenes.Register();
+        Application.LoadLevel("InventoryScene");
+        menu = UnityEngine.Object.FindObjectsOfType<InvAndSlotMenu>()[0];
         Engine.Step();
-    }
-
-    private T Carousel<T>(string name, GameObject slotTemplate, GameObject cell) where T : Component
-    {
-        dynamic gallery = Get<T>("Inventory/" + name);
-        gallery.uiScrolling = At(root, "Inventory/" + name, typeof(UiScrolling2)).GetComponent<UiScrolling2>();
-        gallery.SlotTemplate = slotTemplate;
-        gallery.UiTemplate = cell;
-        gallery.EmptyScrolling = At(root, "Inventory/" + name + "/Cells");
-        gallery.NextButton = Get<Button>("Inventory/" + name + "/Next/Button");
-        return gallery;
     }
 
     /// <summary>

@@ -30,10 +30,11 @@ namespace Prime31
             }
         }
 
-        /// <summary>Binds the billing service.</summary>
+        /// <summary>Binds the billing service; the manager object that raises its results is made with it.</summary>
         public static void init(string publicKey)
         {
             bound = true;
+            GoogleIABManager.Attach();
         }
 
         /// <summary>Unbinds the billing service.</summary>

@@ -6,7 +6,8 @@ using UnityEngine;
 namespace Prime31
 {
     /// <summary>
-    /// Raises the billing results of GoogleIAB's calls, at once (on the device they arrive a frame later).
+    /// Raises the billing results of GoogleIAB's calls, at once (on the device they arrive a frame later), from the
+    /// object GoogleIAB.init makes.
     /// </summary>
     public class GoogleIABManager : MonoBehaviour
     {
@@ -22,6 +23,31 @@ namespace Prime31
         public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
         /// <summary>A consume failed.</summary>
         public static event Action<string> consumePurchaseFailedEvent;
+
+        private static GoogleIABManager instance;
+
+        /// <summary>Makes the manager object (kept over scene loads) unless it is there.</summary>
+        internal static void Attach()
+        {
+            if (instance == null)
+            {
+                instance = new GameObject("GoogleIABManager").AddComponent<GoogleIABManager>();
+                DontDestroyOnLoad(instance.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// The object goes only with the app (in tests, Engine.Reset): its listeners go with it.
+        /// </summary>
+        private void OnDestroy()
+        {
+            queryInventorySucceededEvent = null;
+            queryInventoryFailedEvent = null;
+            purchaseSucceededEvent = null;
+            purchaseFailedEvent = null;
+            consumePurchaseSucceededEvent = null;
+            consumePurchaseFailedEvent = null;
+        }
 
         internal static void QueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) => queryInventorySucceededEvent?.Invoke(purchases, skus);
         internal static void QueryInventoryFailed(string message) => queryInventoryFailedEvent?.Invoke(message);

@@ -209,7 +209,7 @@ namespace UnityEngine
         /// here), a serialized reference (public or [SerializeField] field of a GameObject or component type) left
         /// null gets, for a script type or Canvas, the builder's object of that type if it made exactly one;
         /// otherwise a new GameObject named after the field, holding a new component of that type (an abstract
-        /// type stays null).
+        /// type stays null). A reference to a destroyed object counts as set: a builder leaves a field None that way.
         /// </summary>
         private static void Wire(List<GameObject> scene)
         {
@@ -220,7 +220,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in Serialized(b.GetType()).Where(f => f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
                     {
-                        Object[] found = f.GetValue(b) as Object != null ? null : made.Where(f.FieldType.IsInstanceOfType).Take(2).ToArray();
+                        Object[] found = f.GetValue(b) != null ? null : made.Where(f.FieldType.IsInstanceOfType).Take(2).ToArray();
                         if (found?.Length == 1)
                         {
                             f.SetValue(b, found[0]);

@@ -1,0 +1,138 @@
+using System;
+using Galretix.Framework.Data;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 5, 6 and 7 through IAPManager and the billing stand-in: the special team from the team page, a coin
+/// pack from the shop, and the restore; paid only where a test sets the stand-in so.
+/// </summary>
+public class PurchaseTests : IDisposable
+{
+    private static GameProgress Progress
+    {
+        get { return GameDataManager.Instance.GameProgress; }
+    }
+
+    private static T Find<T>() where T : UnityEngine.Object
+    {
+        T[] found = UnityEngine.Object.FindObjectsOfType<T>();
+        return found[found.Length - 1];
+    }
+
+    private static GameProgress Saved()
+    {
+        return Serializer.DeserializeFromString<GameProgress>(PlayerPrefs.GetString("GameProgressSlot"));
+    }
+
+    public void Dispose()
+    {
+        GoogleIAB.TestPurchasesSucceed = false;
+    }
+
+    /// <summary>
+    /// A new run of the app (the store keeps what it sold), with the billing stand-in answering paid or not.
+    /// </summary>
+    private static void Start(bool paid)
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        GoogleIAB.TestPurchasesSucceed = paid;
+    }
+
+    /// <summary>
+    /// The MainMenu scene as the example builds it, on player 1's team page, scrolled to the special team
+    /// (the last one).
+    /// </summary>
+    private static TeamSelection OpenSpecialTeam()
+    {
+        Progress.LastDailyRewardTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        Scenes.Register();
+        Application.LoadLevel("MainMenu");
+        Engine.Run(2f);
+        MainMenuScript menu = Find<MainMenuScript>();
+        menu.OnTouchToPlay();
+        Engine.Run(3f);
+        menu.OnPlay();
+        Engine.Run(3f);
+        TeamSelection team = Find<TeamSelection>();
+        team.uiScrolling.Scroll(-1);
+        Engine.Run(1f);
+        return team;
+    }
+
+    private static string Answer(bool yes)
+    {
+        MessageEvent box = Find<MessageEvent>();
+        (box.OkButton != null ? box.OkButton : yes ? box.YesButton : box.NoButton).onClick.Invoke();
+        Engine.Run(1f);
+        return box.TitleField.text;
+    }
+
+    [Fact]
+    public void SpecialTeam_Paid_IsUnlockedAndSaved_AndBuyingItAgainOnANewDeviceRestoresIt()
+    {
+        Start(true);
+        TeamSelection team = OpenSpecialTeam();
+        Assert.Equal(0, Progress.ItemProgress[(int)ItemType.TeamItem]["ST1"]);
+
+        team.OnNext();
+        Engine.Run(3f);
+
+        Assert.Equal(ItemData.MaxItemProgress, Saved().ItemProgress[(int)ItemType.TeamItem]["ST1"]);
+        Assert.Equal("New Team!", Find<SpecialPurchaseMenu>().TouchToContinueText.text);
+
+        // A new device: the store answers "already owned" (7), and the game offers the restore.
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        team = OpenSpecialTeam();
+        Assert.Equal(0, Progress.ItemProgress[(int)ItemType.TeamItem]["ST1"]);
+        team.OnNext();
+        Engine.Run(1f);
+        Assert.Equal("Purchased Team", Answer(true));
+        Assert.Equal(ItemData.MaxItemProgress, Saved().ItemProgress[(int)ItemType.TeamItem]["ST1"]);
+        Assert.Equal("Successfully Restored", Answer(true));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SpecialTeam_Unpaid_StaysLocked_AndNothingIsRestored()
+    {
+        Start(false);
+        TeamSelection team = OpenSpecialTeam();
+
+        team.OnNext();
+        Engine.Run(3f);
+
+        Assert.Equal(0, Progress.ItemProgress[(int)ItemType.TeamItem]["ST1"]);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<MessageEvent>());
+        IAPManager.Instance.RestorePurchase(Find<Canvas>(), true);
+        Engine.Run(1f);
+        Assert.Equal("Purchased Team", Answer(true));
+        Assert.Equal("Oops!", Answer(true));
+        Assert.Equal(0, Progress.ItemProgress[(int)ItemType.TeamItem]["ST1"]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void CoinPack_Paid_AddsItsCoinsOnce_EvenAfterAnEarlierRunsManagerWasReset()
+    {
+        Start(true);
+        IAPManager.Instance.Init();
+        Start(true);
+        Progress.Coins = 500;
+        IAPManager.Instance.Init();
+        Engine.Step();
+
+        CoinUISystem.Instance.ShowShop();
+        CoinUISystem.Instance.BuyCoinPack(0);
+        Engine.Run(1f);
+
+        Assert.Equal(11500, Saved().Coins);
+        CoinUISystem.Instance.BuyCoinPack(4);
+        Engine.Run(1f);
+        Assert.Equal(1299500, Saved().Coins);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
