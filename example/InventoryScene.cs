@@ -8,8 +8,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The scene "InventoryScene" as its scene file would build it: the canvas with InvAndSlotMenu and its three
 /// pages, the slot machine (reels, lever, puzzle board, result, free-coins offer), the gallery page where
-/// pieces are bought, the team, stadium and effect galleries with their inactive templates, and the developer's
-/// draw tester (TestUnlockSystem: keys A, F, E...).
+/// pieces are bought, and the team, stadium and effect galleries with their inactive templates.
 /// </summary>
 public static class InventoryScene
 {
@@ -91,7 +90,6 @@ public static class InventoryScene
         menu.teamGallery = Gallery<TeamGallery>(root, "TeamGallery", slotTemplate, cell);
         menu.stadiumGallery = Gallery<StadiumGallery>(root, "StadiumGallery", slotTemplate, cell);
         menu.effectGallery = Gallery<EffectGallery>(root, "EffectGallery", slotTemplate, cell);
-        Get<TestUnlockSystem>(root, "TestUnlockSystem").unlockSystem = Get<UnlockSystem>(root, "TestUnlockSystem");
     }
 
     /// <summary>

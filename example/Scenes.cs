@@ -19,6 +19,7 @@ public static class Scenes
         Engine.RegisterScene("MainMenu", MainMenu);
         Engine.RegisterScene("StoryMode", StoryModeScene.Build);
         Engine.RegisterScene("InventoryScene", InventoryScene.Build);
+        Engine.RegisterScene("GameScene", GameScene.Build);
     }
 
     /// <summary>

@@ -118,6 +118,7 @@ public class PurchaseTests : IDisposable
     [Fact]
     public void CoinPack_Paid_AddsItsCoinsOnce_EvenAfterAnEarlierRunsManagerWasReset()
     {
+        // An earlier run's manager subscribed to the billing events; the reset ends that run.
         Start(true);
         IAPManager.Instance.Init();
         Start(true);
