@@ -14,7 +14,7 @@ public class BallFlightTests
         Engine.Reset();
         if (netStand)
         {
-            Object.Instantiate(Resources.Load<GameObject>("NetStand"));
+            Object.Instantiate(Resources.Load<GameObject>("Prefabs/Stadiums/env_stadium_Malaysia"));
         }
         BallController ball = new GameObject("Ball").AddComponent<BallController>();
         ball.OnCollision += (sender, e) => hits.Add(e);
