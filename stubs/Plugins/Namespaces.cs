@@ -5,7 +5,7 @@ namespace HutongGames.PlayMaker
     /// <summary>
     /// Keeps the namespace that TeamSelection imports.
     /// </summary>
-    public static class NamespaceMarker
+    internal static class NamespacePlaceholder
     {
     }
 }
@@ -15,7 +15,7 @@ namespace Lion
     /// <summary>
     /// Keeps the namespace that StoryModeManager imports.
     /// </summary>
-    public static class NamespaceMarker
+    internal static class NamespacePlaceholder
     {
     }
 }

@@ -47,10 +47,16 @@ public class UISystemControllerTests
         return ui;
     }
 
+    private static TempUISystem Entry(TransitionType type)
+    {
+        return new TempUISystem("menu", Panel(MakeCanvas()), type, LeanTweenType.linear);
+    }
+
     private static UISystemController Single(TransitionType type, out UISystemView view)
     {
-        view = Panel(MakeCanvas());
-        return Controller(new TempUISystem("menu", view, type, LeanTweenType.linear));
+        TempUISystem entry = Entry(type);
+        view = entry.uiSystem;
+        return Controller(entry);
     }
 
     private static string State(UISystemView view)
@@ -134,7 +140,7 @@ public class UISystemControllerTests
     public void TransitionSpeed_LastsElevenMinusSpeedTenths_AndZeroOrAboveElevenIsInstant(int speed, float seconds)
     {
         Engine.Reset();
-        TempUISystem entry = new TempUISystem("menu", Panel(MakeCanvas()), TransitionType.FADE, LeanTweenType.linear);
+        TempUISystem entry = Entry(TransitionType.FADE);
         entry.SetSpeed(speed);
         UISystemController ui = Controller(entry);
 
@@ -154,7 +160,7 @@ public class UISystemControllerTests
     public void Slide_EntersFromAndLeavesToThePlaceJustPastTheBounds_OrTheCustomPosition(SlideInDirection side, bool custom, float x, float y)
     {
         Engine.Reset();
-        TempUISystem entry = new TempUISystem("menu", Panel(MakeCanvas()), TransitionType.SLIDE, LeanTweenType.linear);
+        TempUISystem entry = Entry(TransitionType.SLIDE);
         entry.SetSlide(side, (SlideOutDirection)side);
         entry.SetIsCustom(custom, new Vector2(50f, 60f));
         UISystemController ui = Controller(entry);
@@ -177,7 +183,7 @@ public class UISystemControllerTests
     public void Pop_GrowsFromAndShrinksToTheDirectionsShape(PopDirection direction, float x, float y)
     {
         Engine.Reset();
-        TempUISystem entry = new TempUISystem("menu", Panel(MakeCanvas()), TransitionType.POP, LeanTweenType.linear);
+        TempUISystem entry = Entry(TransitionType.POP);
         entry.SetPop(direction);
         UISystemController ui = Controller(entry);
         Transform panel = entry.uiSystem.transform;

@@ -29,6 +29,7 @@ namespace UnityEngine.Advertisements
         /// </summary>
         public static void Show(string placementId, ShowOptions showOptions)
         {
+            Debug.Log("[Ads] " + placementId + (IsReady(placementId) ? " ad watched to its end" : " ad failed"));
             showOptions.resultCallback(IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed);
         }
     }

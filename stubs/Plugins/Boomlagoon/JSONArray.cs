@@ -26,11 +26,5 @@ namespace Boomlagoon.JSON
         public IEnumerator<JSONValue> GetEnumerator() => values.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => values.GetEnumerator();
-
-        /// <summary>The array written as JSON.</summary>
-        public override string ToString()
-        {
-            return "[" + string.Join(",", values) + "]";
-        }
     }
 }

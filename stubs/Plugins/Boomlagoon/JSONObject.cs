@@ -1,4 +1,4 @@
-// Stand-in for Boomlagoon's JSONObject (Boomlagoon.JSON): a JSON object with a parser (via System.Text.Json) and writer.
+// Stand-in for Boomlagoon's JSONObject (Boomlagoon.JSON): a JSON object and its parser (via System.Text.Json).
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -98,11 +98,5 @@ namespace Boomlagoon.JSON
         public IEnumerator<KeyValuePair<string, JSONValue>> GetEnumerator() => pairs.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => pairs.GetEnumerator();
-
-        /// <summary>The object written as JSON.</summary>
-        public override string ToString()
-        {
-            return "{" + string.Join(",", pairs.Select(p => JsonSerializer.Serialize(p.Key) + ":" + p.Value)) + "}";
-        }
     }
 }

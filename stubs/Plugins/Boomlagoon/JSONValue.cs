@@ -1,5 +1,4 @@
 // Stand-in for Boomlagoon's JSONValue (Boomlagoon.JSON): one JSON value of any type.
-using System.Globalization;
 using System.Text.Json;
 
 namespace Boomlagoon.JSON
@@ -39,12 +38,6 @@ namespace Boomlagoon.JSON
         /// <summary>Creates a boolean value.</summary>
         public JSONValue(bool boolean) : this(JSONValueType.Boolean) { Boolean = boolean; }
 
-        public static implicit operator JSONValue(string str) { return new JSONValue(str); }
-        public static implicit operator JSONValue(double number) { return new JSONValue(number); }
-        public static implicit operator JSONValue(JSONObject obj) { return new JSONValue(obj); }
-        public static implicit operator JSONValue(JSONArray array) { return new JSONValue(array); }
-        public static implicit operator JSONValue(bool boolean) { return new JSONValue(boolean); }
-
         /// <summary>Reads a parsed System.Text.Json element into a value.</summary>
         internal static JSONValue From(JsonElement element)
         {
@@ -63,20 +56,6 @@ namespace Boomlagoon.JSON
                     }
                     return new JSONValue(array);
                 default: return new JSONValue(JSONValueType.Null);
-            }
-        }
-
-        /// <summary>The value written as JSON.</summary>
-        public override string ToString()
-        {
-            switch (Type)
-            {
-                case JSONValueType.String: return Str == null ? "null" : JsonSerializer.Serialize(Str);
-                case JSONValueType.Number: return Number.ToString("R", CultureInfo.InvariantCulture);
-                case JSONValueType.Object: return Obj.ToString();
-                case JSONValueType.Array: return Array.ToString();
-                case JSONValueType.Boolean: return Boolean ? "true" : "false";
-                default: return "null";
             }
         }
     }

@@ -15,7 +15,6 @@ public class LTDescr
 
     internal Action<float> onUpdateFloat;
     internal Action<Vector2> onUpdateVector2;
-    internal Action<Vector3> onUpdateVector3;
     internal bool removed;
 
     private readonly GameObject target;

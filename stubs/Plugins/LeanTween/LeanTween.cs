@@ -149,10 +149,7 @@ public class LeanTween : MonoBehaviour
     /// </summary>
     public static LTDescr value(GameObject gameObject, Action<Vector3> callOnUpdate, Vector3 from, Vector3 to, float time)
     {
-        LTDescr d = null;
-        d = Add(gameObject, time, null, e => d.onUpdateVector3(Lerp(from, to, e)));
-        d.onUpdateVector3 = callOnUpdate;
-        return d;
+        return Add(gameObject, time, null, e => callOnUpdate(Lerp(from, to, e)));
     }
 
     /// <summary>

@@ -178,11 +178,12 @@ namespace UnityEngine
 
         private static bool Known(string name)
         {
-            if (!scenes.ContainsKey(name))
+            bool known = scenes.ContainsKey(name);
+            if (!known)
             {
                 Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered.");
             }
-            return scenes.ContainsKey(name);
+            return known;
         }
 
         private static void LoadNow(string name)
@@ -236,14 +237,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The script type's serialized fields: public or [SerializeField], not readonly or [NonSerialized].</summary>
-        private static IEnumerable<FieldInfo> Serialized(Type type)
+        /// <summary>
+        /// The type's serialized fields below the engine's base classes: public or [SerializeField] (any with all),
+        /// not readonly or [NonSerialized].
+        /// </summary>
+        internal static IEnumerable<FieldInfo> Serialized(Type type, bool all = false)
         {
-            for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)))
+                    if ((all || f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)))
                     {
                         yield return f;
                     }
@@ -348,8 +352,7 @@ namespace UnityEngine
                     StopCoroutines(b, null);
                 }
             }
-            all.ForEach(o => objects.Remove(o));
-            all.ForEach(o => o.destroyed = true);
+            all.ForEach(o => { objects.Remove(o); o.destroyed = true; });
             g?.tr.parentTransform?.children.Remove(g.tr);
             obj.destroyed = true;
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input (UnityEngine): keys pressed through Engine.PressKey; no touches, mouse at rest.
+// Stand-in for Unity's Input (UnityEngine): keys pressed through Engine.PressKey, the pointer where the host puts it; no touches.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Object (UnityEngine): base of engine objects, with Unity's null semantics for destroyed objects.
-using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 

@@ -8,8 +8,8 @@ using System.Linq;
 namespace UnityEngine
 {
     /// <summary>
-    /// Int, float and string values by key. Read lazily from PlayerPrefs.txt beside the program and written
-    /// back by Save(); each line is "type key value" separated by tabs (i, f or s), with \\, \t and \n escaped.
+    /// Int and string values by key. Read lazily from PlayerPrefs.txt beside the program and written
+    /// back by Save(); each line is "type key value" separated by tabs (i or s), with \\, \t and \n escaped.
     /// </summary>
     public sealed class PlayerPrefs
     {
@@ -32,8 +32,7 @@ namespace UnityEngine
                         foreach (string[] p in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 3))
                         {
                             string v = Unescape(p[2]);
-                            values[Unescape(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                                : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                            values[Unescape(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                         }
                     }
                 }
@@ -46,11 +45,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
@@ -58,13 +52,9 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Values[key] = value; }
 
-        public static void SetFloat(string key, float value) { Values[key] = value; }
-
         public static void SetString(string key, string value) { Values[key] = value; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key) { Values.Remove(key); }
 
         public static void DeleteAll() { Values.Clear(); }
 
@@ -74,7 +64,7 @@ namespace UnityEngine
         public static void Save()
         {
             File.WriteAllLines(FilePath, Values.Select(kv =>
-                (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Escape(kv.Key) + "\t"
+                (kv.Value is int ? "i" : "s") + "\t" + Escape(kv.Key) + "\t"
                 + Escape(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
         }
 

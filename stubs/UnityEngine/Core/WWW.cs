@@ -13,8 +13,12 @@ namespace UnityEngine
         public WWW(string url)
         {
             string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
-            text = File.Exists(path) ? File.ReadAllText(path) : "";
-            if (!File.Exists(path))
+            text = "";
+            if (File.Exists(path))
+            {
+                text = File.ReadAllText(path);
+            }
+            else
             {
                 Debug.LogWarning("WWW: cannot read " + url);
             }

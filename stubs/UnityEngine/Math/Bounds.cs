@@ -22,19 +22,10 @@ namespace UnityEngine
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         /// <summary>Full size of the box.</summary>
         public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        /// <summary>Half the size.</summary>
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
         /// <summary>Smallest corner.</summary>
         public Vector3 min { get { return m_Center - m_Extents; } }
         /// <summary>Largest corner.</summary>
         public Vector3 max { get { return m_Center + m_Extents; } }
-
-        /// <summary>True when point lies inside or on the box.</summary>
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
 
         /// <summary>Like Unity: "Center: (..), Extents: (..)".</summary>
         public override string ToString()

@@ -28,12 +28,8 @@ namespace UnityEngine
         }
 
         /// <summary>Creates an opaque colour.</summary>
-        public Color(float r, float g, float b)
+        public Color(float r, float g, float b) : this(r, g, b, 1f)
         {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = 1f;
         }
 
         /// <summary>(0, 0, 0, 1).</summary>

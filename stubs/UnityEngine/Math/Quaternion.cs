@@ -68,12 +68,6 @@ namespace UnityEngine
             return FromBasis(r, u, f);
         }
 
-        /// <summary>LookRotation with world up.</summary>
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
-        }
-
         /// <summary>The opposite rotation.</summary>
         public static Quaternion Inverse(Quaternion q)
         {
@@ -102,10 +96,6 @@ namespace UnityEngine
                     ay = Math.Atan2(-m20, m00);
                 }
                 return new Vector3(Wrap(ax), Wrap(ay), Wrap(az));
-            }
-            set
-            {
-                this = Euler(value);
             }
         }
 

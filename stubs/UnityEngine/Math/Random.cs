@@ -1,5 +1,4 @@
 // Stand-in for Unity's Random (UnityEngine): the engine's shared random generator.
-using System;
 
 namespace UnityEngine
 {

@@ -29,10 +29,6 @@ namespace UnityEngine
         public float xMin { get { return x; } }
         /// <summary>Largest x.</summary>
         public float xMax { get { return x + width; } }
-        /// <summary>Smallest y.</summary>
-        public float yMin { get { return y; } }
-        /// <summary>Largest y.</summary>
-        public float yMax { get { return y + height; } }
 
         /// <summary>Centre point; setting it moves the rectangle.</summary>
         public Vector2 center

@@ -25,11 +25,8 @@ namespace UnityEngine
         }
 
         /// <summary>Creates a vector with z = 0.</summary>
-        public Vector3(float x, float y)
+        public Vector3(float x, float y) : this(x, y, 0f)
         {
-            this.x = x;
-            this.y = y;
-            this.z = 0f;
         }
 
         /// <summary>(0, 0, 0).</summary>

@@ -1,18 +1,14 @@
-// Stand-in for Unity's Material (UnityEngine): a shader with its settings.
+// Stand-in for Unity's Material (UnityEngine): a shader with its settings (nothing is drawn).
 namespace UnityEngine
 {
     /// <summary>
-    /// A material: the shader it draws with.
+    /// A material to draw with; nothing is drawn, so it keeps nothing.
     /// </summary>
     public class Material : Object
     {
         /// <summary>A material using shader.</summary>
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
-
-        /// <summary>The shader used.</summary>
-        public Shader shader { get; set; }
     }
 }

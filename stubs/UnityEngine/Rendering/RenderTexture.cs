@@ -6,16 +6,12 @@ namespace UnityEngine
     /// </summary>
     public class RenderTexture : Texture
     {
-        /// <summary>Creates a render target of the given size and depth-buffer bits.</summary>
+        /// <summary>Creates a render target of the given size (depth-buffer bits are not kept).</summary>
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
-
-        /// <summary>Depth-buffer bits.</summary>
-        public int depth { get; set; }
 
         /// <summary>The target ReadPixels reads from (null: the screen).</summary>
         public static RenderTexture active { get; set; }

@@ -15,20 +15,16 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>A blank RGBA32 texture.</summary>
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        /// <summary>A blank texture.</summary>
+        public Texture2D(int width, int height)
         {
-        }
-
-        /// <summary>A blank texture of the given format.</summary>
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-        {
-            this.format = format;
             Resize(width, height);
         }
 
-        /// <summary>The format given at creation.</summary>
-        public TextureFormat format { get; private set; }
+        /// <summary>A blank texture (pixels are kept as Colors whatever the format).</summary>
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
+        {
+        }
 
         /// <summary>Pixel at (x, y); coordinates outside are clamped to the edge.</summary>
         public Color GetPixel(int x, int y)

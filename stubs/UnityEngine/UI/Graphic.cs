@@ -22,16 +22,9 @@ namespace UnityEngine.UI
             get { return transform as RectTransform; }
         }
 
-        /// <summary>
-        /// The renderer alpha that CrossFadeAlpha sets (Unity multiplies it with color; color is
-        /// left unchanged).
-        /// </summary>
-        internal float crossFadeAlpha = 1f;
-
-        /// <summary>Fades the renderer alpha to alpha; here it takes the value at once.</summary>
+        /// <summary>Fades the renderer alpha (not color) to alpha: nothing is drawn here.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            crossFadeAlpha = alpha;
         }
 
         /// <summary>Sizes the element to its picture: nothing to do without real art.</summary>

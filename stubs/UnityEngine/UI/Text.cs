@@ -20,11 +20,7 @@ namespace UnityEngine.UI
             set
             {
                 m_Text = value;
-                Action<Text> handler = TextChanged;
-                if (handler != null)
-                {
-                    handler(this);
-                }
+                TextChanged?.Invoke(this);
             }
         }
     }
