@@ -1,7 +1,6 @@
-using System;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
+using static Scenes;
 
 /// <summary>
 /// The scene "GameScene" as its scene file would build it: GameCore and its collaborators (the court's grid on the
@@ -118,6 +117,9 @@ public static class GameScene
         Set(result, "labelMatchTop", Make<Text>("MatchesWonTop", result.transform));
         Set(result, "labelMatchBottom", Make<Text>("MatchesWonBottom", result.transform));
         Set(result, "shareButton", MakeButton("ShareButton", result.transform, result.OnTapFBSharePreview).gameObject.AddComponent<FBShareButton>());
+        FBSharePreview preview = Make<FBSharePreview>("SharePreview", canvas);
+        Set(result, "sharePreview", preview);
+        MakeButton("PostButton", preview.transform, result.OnTapFBShare);
         MakeButton("MenuButton", result.transform, result.OnTapMainMenu);
         MakeButton("ReplayButton", result.transform, result.OnTapReplay);
 
@@ -151,47 +153,5 @@ public static class GameScene
         toggle.gameObject.AddComponent<Button>().onClick.AddListener(toggle.Toggle);
         Set(toggle, "label", Make<Text>(name, toggle.transform));
         return toggle;
-    }
-
-    /// <summary>
-    /// A button calling the handler on a click.
-    /// </summary>
-    static Button MakeButton(string name, Transform parent, UnityAction handler)
-    {
-        Button button = Make<Button>(name, parent);
-        button.onClick.AddListener(handler);
-        return button;
-    }
-
-    /// <summary>
-    /// Sets a script's serialized private field, as the scene file does.
-    /// </summary>
-    static void Set(object script, string field, object value)
-    {
-        for (Type t = script.GetType(); t != null; t = t.BaseType)
-        {
-            System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(script, value);
-                return;
-            }
-        }
-    }
-
-    /// <summary>
-    /// A UI object (with a RectTransform) under the parent, or at the root for null.
-    /// </summary>
-    static GameObject Make(string name, Transform parent, params Type[] components)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent, false);
-        Array.ForEach(components, type => g.AddComponent(type));
-        return g;
-    }
-
-    static T Make<T>(string name, Transform parent) where T : Component
-    {
-        return Make(name, parent, typeof(T)).GetComponent<T>();
     }
 }

@@ -40,22 +40,40 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || words[0].StartsWith("#"))
+            if (line.Trim().Length > 0 && !line.Trim().StartsWith("#"))
             {
-                continue;
+                Console.WriteLine("> " + line.Trim());
+                Run(line);
             }
-            Console.WriteLine("> " + line.Trim());
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Runs a line's commands, split by ';'; "repeat n" runs the rest of its line n times.
+    /// </summary>
+    static void Run(string line)
+    {
+        string[] words = line.Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 3 && words[0] == "repeat" && int.TryParse(words[1], out int count))
+        {
+            for (int i = count; i > 0; i--)
+            {
+                Run(words[2]);
+            }
+            return;
+        }
+        foreach (string command in line.Split(';'))
+        {
             try
             {
-                Run(words);
+                Run(command.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
             }
             catch (Exception e)
             {
                 Console.WriteLine("! " + (e.InnerException ?? e).Message);
             }
         }
-        return 0;
     }
 
     /// <summary>
@@ -63,8 +81,11 @@ public static class Program
     /// </summary>
     static void Run(string[] words)
     {
-        switch (words[0])
+        switch (words.Length > 0 ? words[0] : "")
         {
+            case "":
+                break;
+
             case "tap":
                 Tap(words[1], words.Skip(2).ToArray());
                 Step(SettleSeconds);
@@ -85,7 +106,7 @@ public static class Program
                 break;
 
             default:
-                Console.WriteLine("! commands: tap <Component>.<Method> [args], tap <Button object>, key <KeyCode>, mouse <x> <y>, wait <seconds>");
+                Console.WriteLine("! commands: tap <Component>.<Method> [args], tap <Button object>, key <KeyCode>, mouse <x> <y>, wait <seconds>; several split by ';'; repeat <n> <commands>");
                 break;
         }
     }

@@ -118,7 +118,7 @@ public static class Scenes
     /// <summary>
     /// An inactive carousel template: a child for each part (only the first shown), each with a picture.
     /// </summary>
-    static GameObject Template(string name, Transform parent, params string[] parts)
+    internal static GameObject Template(string name, Transform parent, params string[] parts)
     {
         GameObject template = Make(name, parent);
         template.SetActive(false);
@@ -134,7 +134,7 @@ public static class Scenes
     /// <summary>
     /// A UI object (with a RectTransform) under the parent, or at the root for null.
     /// </summary>
-    static GameObject Make(string name, Transform parent, params Type[] components)
+    internal static GameObject Make(string name, Transform parent, params Type[] components)
     {
         GameObject g = new GameObject(name, typeof(RectTransform));
         g.transform.SetParent(parent, false);
@@ -142,8 +142,34 @@ public static class Scenes
         return g;
     }
 
-    static T Make<T>(string name, Transform parent) where T : Component
+    internal static T Make<T>(string name, Transform parent) where T : Component
     {
         return Make(name, parent, typeof(T)).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// A button calling the handler on a click.
+    /// </summary>
+    internal static Button MakeButton(string name, Transform parent, UnityEngine.Events.UnityAction handler)
+    {
+        Button button = Make<Button>(name, parent);
+        button.onClick.AddListener(handler);
+        return button;
+    }
+
+    /// <summary>
+    /// Sets a script's serialized private field, as the scene file does.
+    /// </summary>
+    internal static void Set(object script, string field, object value)
+    {
+        for (Type t = script.GetType(); t != null; t = t.BaseType)
+        {
+            System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(script, value);
+                return;
+            }
+        }
     }
 }

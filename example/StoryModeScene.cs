@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 /// <summary>
 /// The scene "StoryMode" as its scene file would build it: the story menu (character creation, stats and ball
@@ -242,16 +243,6 @@ public static class StoryModeScene
     }
 
     /// <summary>
-    /// A button calling the handler on a click.
-    /// </summary>
-    static Button MakeButton(string name, Transform parent, UnityEngine.Events.UnityAction handler)
-    {
-        Button button = Make<Button>(name, parent);
-        button.onClick.AddListener(handler);
-        return button;
-    }
-
-    /// <summary>
     /// A role's place on the stage.
     /// </summary>
     static GameObject Spot(string name, Transform stage, float x)
@@ -260,53 +251,5 @@ public static class StoryModeScene
         spot.transform.SetParent(stage, false);
         spot.transform.localPosition = new Vector3(x, 0f, 0f);
         return spot;
-    }
-
-    /// <summary>
-    /// An inactive carousel template: a child for each part (only the first shown), each with a picture.
-    /// </summary>
-    static GameObject Template(string name, Transform parent, params string[] parts)
-    {
-        GameObject template = Make(name, parent);
-        template.SetActive(false);
-        foreach (string part in parts)
-        {
-            GameObject child = Make(part, template.transform);
-            Make<Image>("Picture", child.transform);
-            child.SetActive(part == parts[0]);
-        }
-        return template;
-    }
-
-    /// <summary>
-    /// Sets a script's serialized private field, as the scene file does.
-    /// </summary>
-    static void Set(object script, string field, object value)
-    {
-        for (Type t = script.GetType(); t != null; t = t.BaseType)
-        {
-            System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(script, value);
-                return;
-            }
-        }
-    }
-
-    /// <summary>
-    /// A UI object (with a RectTransform) under the parent, or at the root for null.
-    /// </summary>
-    static GameObject Make(string name, Transform parent, params Type[] components)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent, false);
-        Array.ForEach(components, type => g.AddComponent(type));
-        return g;
-    }
-
-    static T Make<T>(string name, Transform parent) where T : Component
-    {
-        return Make(name, parent, typeof(T)).GetComponent<T>();
     }
 }

@@ -411,7 +411,7 @@ public class StandardRuntime : GameRuntime
                 gameCameraManager.CaptureScreen();
             }
         }
-        Vector3 target = t.Side == PlayerSlot.PLAYER_2 ? t.Target : t.Strong ? AttackTarget(t.Rating) : PassTarget(t);
+        Vector3 target = t.Side == PlayerSlot.PLAYER_2 ? t.Target : t.Strong ? AttackTarget(t) : PassTarget(t);
         if (!t.Strong)
         {
             // A pass stays on the side, clear of the net, where a teammate can play it.
@@ -567,12 +567,14 @@ public class StandardRuntime : GameRuntime
     }
 
     /// <summary>
-    /// The player's attack: the spot of the opponent's court farthest from its players, scattered by the rating.
+    /// The player's attack: the spot of the opponent's court farthest from its players that the touch's curve
+    /// carries over the net, scattered by the rating.
     /// </summary>
-    private Vector3 AttackTarget(ActionRating rating)
+    private Vector3 AttackTarget(Touch t)
     {
         Vector3 best = Vector3.zero;
         float room = -1f;
+        bool bestClear = false;
         for (int cell = 6; cell < 19; cell++)
         {
             if (cell % 5 == 0 || cell % 5 == 4)
@@ -584,13 +586,15 @@ public class StandardRuntime : GameRuntime
             {
                 near = Mathf.Min(near, Vector3.Distance(grid.GetPosition(cell), defender.position));
             }
-            if (near > room)
+            bool clear = Path(t.Action.impactPoint, grid.GetPosition(cell), t.Action.curveType).ColliderHit == null;
+            if (clear && !bestClear || clear == bestClear && near > room)
             {
                 room = near;
                 best = grid.GetPosition(cell);
+                bestClear = clear;
             }
         }
-        return Scatter(best, rating);
+        return Scatter(best, t.Rating);
     }
 
     /// <summary>
@@ -613,9 +617,17 @@ public class StandardRuntime : GameRuntime
     /// </summary>
     private void Launch(Vector3 from, Vector3 target, CurveType curve)
     {
+        ballController.Launch(Path(from, target, curve));
+    }
+
+    /// <summary>
+    /// The ball's path from the contact to the target on the curve; ColliderHit tells whether the net stops it.
+    /// </summary>
+    private Trajectory Path(Vector3 from, Vector3 target, CurveType curve)
+    {
         float apex = curve == CurveType.LiftUp ? LiftHeight : curve == CurveType.StrikeSlow ? ServeHeight : from.y;
         apex = Mathf.Max(apex, Mathf.Max(from.y, target.y) + 0.2f);
-        ballController.Launch(TrajectoryFactory.CreateParabolicExplicitTargetVariableAbsoluteHeight(ballController.Projectile, from, target, apex));
+        return TrajectoryFactory.CreateParabolicExplicitTargetVariableAbsoluteHeight(ballController.Projectile, from, target, apex);
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,27 +9,19 @@ using Xunit;
 /// </summary>
 public class GameSceneTests
 {
+    /// <summary>Opens GameScene for T1 against Malaysia (T3) over the rounds.</summary>
+    private static void Open(int rounds)
+    {
+        MatchRulesTests.NewGame("T3", "S2", rounds, GamePlayMode.INGAME);
+        Scenes.Register();
+        Application.LoadLevel("GameScene");
+        Engine.Run(3f);
+    }
+
     [Fact]
     public void GameScene_OpensWithBothTeamsOnTheirSides_AndTheBallAtTheServer()
     {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-        Scenes.Register();
-        DatabaseManager databases = new GameObject("Databases").AddComponent<DatabaseManager>();
-        databases.LoadDatabase(DatabaseType.TeamDatabase);
-        databases.LoadDatabase(DatabaseType.StadiumDatabase);
-        databases.LoadDatabase(DatabaseType.EffectDatabase);
-        GameData data = GameDataManager.Instance.GameData;
-        data.Team1 = databases.TeamDatabase.GetTeamData("T1");
-        data.Team2 = databases.TeamDatabase.GetTeamData("T3");
-        data.Stadium = databases.StadiumDatabase.GetStadiumData("S2");
-        data.EffectPackage1 = databases.EffectDatabase.GetPackage("E1");
-        data.EffectPackage2 = databases.EffectDatabase.GetPackage(data.Team2.EffectID);
-        data.GameRoundMode = 3;
-        data.GamePlayMode = GamePlayMode.INGAME;
-
-        Application.LoadLevel("GameScene");
-        Engine.Run(3f);
+        Open(3);
 
         CharacterManager characters = Object.FindObjectsOfType<CharacterManager>().Single();
         Assert.Equal(2, characters.getTeamManagerList.Count);
@@ -49,6 +42,28 @@ public class GameSceneTests
         Assert.True(Vector3.Distance(feeder.position, ball.Ball.transform.position) < 1.5f, "ball at " + ball.Ball.transform.position);
         Assert.Equal("0", GameObject.Find("ScoreTop").GetComponent<Text>().text);
         Assert.Equal("MALAYSIA", GameObject.Find("CountryBottom").GetComponent<Text>().text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AWin_PaysTheRewardThatTheRewardedVideoDoubles_AndTheSecondWinShowsTheInterstitial()
+    {
+        Open(1);
+        // One win since the last interstitial: this second one shows it, which restarts the count.
+        FieldInfo wins = typeof(GameCore).GetField("adWinCounter", BindingFlags.Static | BindingFlags.NonPublic);
+        wins.SetValue(null, 1);
+
+        // The runtime reports the player's win (one match, by 6 points), as StandardRuntime ends a game.
+        GameCore core = Object.FindObjectsOfType<GameCore>().Single();
+        typeof(GameCore).GetMethod("EndGame", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(core, new object[] { PlayerSlot.PLAYER_1, 6, 1, 0 });
+        Engine.Run(4f);
+        Assert.Equal(0, wins.GetValue(null));
+        Assert.Equal(500, GameDataManager.Instance.GameProgress.Coins);
+        GameObject.Find("DoubleButton").GetComponent<Button>().onClick.Invoke();
+        Engine.Run(3f);
+
+        Object.DestroyImmediate(GameDataManager.Instance.gameObject);
+        Assert.Equal(1000, GameDataManager.Instance.GameProgress.Coins);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -104,8 +104,10 @@ public class MatchRulesTests
         core = Make<GameCore>("GameCore");
     }
 
-    /// <summary>Starts a match with T1 against T2 in the mode, over the rounds, with the AI's dice seeded.</summary>
-    private void Start(GamePlayMode mode, int rounds, int seed)
+    /// <summary>
+    /// A new player's save and the GameData the menu's exhibition setup leaves: T1 against the team at the stadium.
+    /// </summary>
+    internal static void NewGame(string team2, string stadium, int rounds, GamePlayMode mode)
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
@@ -115,11 +117,18 @@ public class MatchRulesTests
         databases.LoadDatabase(DatabaseType.EffectDatabase);
         GameData data = GameDataManager.Instance.GameData;
         data.Team1 = databases.TeamDatabase.GetTeamData("T1");
-        data.Team2 = databases.TeamDatabase.GetTeamData("T2");
-        data.Stadium = databases.StadiumDatabase.GetStadiumData("S1");
-        data.EffectPackage1 = data.EffectPackage2 = databases.EffectDatabase.GetPackage("E1");
+        data.Team2 = databases.TeamDatabase.GetTeamData(team2);
+        data.Stadium = databases.StadiumDatabase.GetStadiumData(stadium);
+        data.EffectPackage1 = databases.EffectDatabase.GetPackage("E1");
+        data.EffectPackage2 = databases.EffectDatabase.GetPackage(data.Team2.EffectID);
         data.GameRoundMode = rounds;
         data.GamePlayMode = mode;
+    }
+
+    /// <summary>Starts a match with T1 against T2 in the mode, over the rounds, with the AI's dice seeded.</summary>
+    private void Start(GamePlayMode mode, int rounds, int seed)
+    {
+        NewGame("T2", "S1", rounds, mode);
         Engine.RegisterScene("MatchRulesScene", Build);
         Application.LoadLevel("MatchRulesScene");
         ball.OnCollision += (sender, e) => hits.Add(e);
