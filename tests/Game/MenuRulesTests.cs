@@ -26,12 +26,7 @@ public class MenuRulesTests
         Engine.RegisterScene(typeof(T).Name, () => new GameObject(typeof(T).Name).AddComponent<T>());
         Application.LoadLevel(typeof(T).Name);
         Engine.Step();
-        return Find<T>();
-    }
-
-    private static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectsOfType<T>().Last();
+        return MenuScene.Find<T>();
     }
 
     /// <summary>
@@ -44,7 +39,7 @@ public class MenuRulesTests
 
     private static void Answer(bool yes)
     {
-        MessageEvent box = Find<MessageEvent>();
+        MessageEvent box = MenuScene.Find<MessageEvent>();
         (yes ? box.YesButton : box.NoButton).onClick.Invoke();
         Engine.Run(1f);
     }
@@ -77,16 +72,7 @@ public class MenuRulesTests
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Progress.Coins = coins;
-        Progress.LastDailyRewardTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-        Scenes.Register();
-        Application.LoadLevel("MainMenu");
-        Engine.Run(2f);
-        MainMenuScript menu = Find<MainMenuScript>();
-        menu.OnTouchToPlay();
-        Engine.Run(3f);
-        menu.OnPlay();
-        Engine.Run(3f);
-        return menu;
+        return MenuScene.OpenTeamPage();
     }
 
     [Fact]
@@ -214,22 +200,22 @@ public class MenuRulesTests
     public void MainMenuEvents_OfferTheDailyRewardFirst_ThenTheRating()
     {
         MainMenuConditionalEventManager events = Open<MainMenuConditionalEventManager>();
-        RateUsManager rate = Find<RateUsManager>();
+        RateUsManager rate = MenuScene.Find<RateUsManager>();
         GameDataManager.Instance.GameData.GameWinCounts = 10;
         rate.ShowDialog(null);
         Answer(false);
-        Find<RateUsFeedbackDialog>().OnTapLaterButton();
+        MenuScene.Find<RateUsFeedbackDialog>().OnTapLaterButton();
         Engine.Run(1f);
         GameDataManager.Instance.GameData.GameWinCounts = 13;
 
         events.DoCheck();
         Engine.Run(1f);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<MessageEvent>());
-        Find<DailyRewardDialog>().OnTapDoneButton();
+        MenuScene.Find<DailyRewardDialog>().OnTapDoneButton();
         Engine.Run(1f);
 
         Assert.Equal(1000, Progress.Coins);
-        Assert.Equal("Enjoying Roll Spike?", Find<MessageEvent>().MessageField.text);
+        Assert.Equal("Enjoying Roll Spike?", MenuScene.Find<MessageEvent>().MessageField.text);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -248,7 +234,7 @@ public class MenuRulesTests
         Assert.True(rate.ShouldShowRatingDialog);
 
         Answer(true);
-        Find<RateUsDialog>().OnTapRatingButton(1);
+        MenuScene.Find<RateUsDialog>().OnTapRatingButton(1);
         Engine.Run(1f);
 
         Assert.True(dismissed);
@@ -271,21 +257,21 @@ public class MenuRulesTests
             rate.ShowDialog(null);
             Answer(true);
             nevers += GameObject.Find("neverButton") != null ? 1 : 0;
-            Find<RateUsDialog>().OnTapRatingButton(2);
+            MenuScene.Find<RateUsDialog>().OnTapRatingButton(2);
             Engine.Run(1f);
         }
         Assert.Equal(1, nevers);
 
         rate.ShowDialog(null);
         Answer(false);
-        Find<RateUsFeedbackDialog>().OnTapLaterButton();
+        MenuScene.Find<RateUsFeedbackDialog>().OnTapLaterButton();
         Engine.Run(1f);
         GameDataManager.Instance.GameData.GameWinCounts = 23;
         Assert.True(rate.ShouldShowRatingDialog);
 
         rate.ShowDialog(null);
         Answer(false);
-        Find<RateUsFeedbackDialog>().OnTapSubmitButton();
+        MenuScene.Find<RateUsFeedbackDialog>().OnTapSubmitButton();
         Engine.Run(1f);
         GameDataManager.Instance.GameData.GameWinCounts = 30;
         Assert.False(rate.ShouldShowRatingDialog);
@@ -323,7 +309,7 @@ public class MenuRulesTests
 
         bool dismissed = false;
         promotion.ShowDialog(() => dismissed = true);
-        Find<PromotionDialog>().OnTapPromo();
+        MenuScene.Find<PromotionDialog>().OnTapPromo();
         Engine.Run(1f);
 
         Assert.True(dismissed);
@@ -360,7 +346,7 @@ public class MenuRulesTests
         MessageEvent third = MessageBox.ShowMessageOk(canvas, "Two", "2", e => answer = "ok");
         Engine.Step();
         Assert.True(second == null);
-        Assert.Same(third, Find<MessageEvent>());
+        Assert.Same(third, MenuScene.Find<MessageEvent>());
 
         MessageEvent wrong = MessageBox.ShowMessageOk(canvas, "Prefabs/UI/MessageBox/MessageBoxYesNo", "Bad", "box", e => { });
         Assert.Equal("ERROR", wrong.TitleField.text);
@@ -398,19 +384,19 @@ public class MenuRulesTests
     {
         MainMenuScript menu = OpenTeamPage(0);
         Engine.RegisterScene("GameScene", () => { });
-        TeamSelection team = Find<TeamSelection>();
+        TeamSelection team = MenuScene.Find<TeamSelection>();
         team.OnNext();
         Engine.Run(3f);
         Assert.Equal(MenuPage.TEAM, GameDataManager.Instance.GameData.CurrentMenuPage);
         team.OnNext();
         Engine.Run(3f);
         Assert.Equal(MenuPage.STADIUM, GameDataManager.Instance.GameData.CurrentMenuPage);
-        Find<StadiumSelection>().OnNext();
+        MenuScene.Find<StadiumSelection>().OnNext();
         Engine.Run(3f);
-        Find<EffectSelection>().OnNext();
+        MenuScene.Find<EffectSelection>().OnNext();
         Engine.Run(3f);
         Assert.True(menu.GameRoundPage.activeSelf);
-        GameRoundSelection round = Find<GameRoundSelection>();
+        GameRoundSelection round = MenuScene.Find<GameRoundSelection>();
         round.OnRound(5);
         round.OnNext();
         Engine.Run(5f);
@@ -429,19 +415,19 @@ public class MenuRulesTests
     public void TryOut_ALockedStadiumFor7000Coins_OrTheShopWithoutThem()
     {
         OpenTeamPage(10000);
-        TeamSelection team = Find<TeamSelection>();
+        TeamSelection team = MenuScene.Find<TeamSelection>();
         team.OnNext();
         Engine.Run(3f);
         team.OnNext();
         Engine.Run(3f);
-        StadiumSelection stadium = Find<StadiumSelection>();
+        StadiumSelection stadium = MenuScene.Find<StadiumSelection>();
         stadium.uiScrolling.Scroll(1);
         Engine.Run(1f);
 
         stadium.OnNext();
         Engine.Run(1f);
         Assert.Equal(MenuPage.STADIUM, GameDataManager.Instance.GameData.CurrentMenuPage);
-        Assert.Equal("Try Out", Find<MessageEvent>().TitleField.text);
+        Assert.Equal("Try Out", MenuScene.Find<MessageEvent>().TitleField.text);
         Answer(true);
 
         GameProgress saved = Serializer.DeserializeFromString<GameProgress>(PlayerPrefs.GetString("GameProgressSlot"));
@@ -452,13 +438,13 @@ public class MenuRulesTests
         Assert.Equal(MenuPage.EFFECT, GameDataManager.Instance.GameData.CurrentMenuPage);
         Assert.Equal("S2", stadium.getStadium.StadiumID);
 
-        EffectSelection effect = Find<EffectSelection>();
+        EffectSelection effect = MenuScene.Find<EffectSelection>();
         effect.uiScrolling.Scroll(2);
         Engine.Run(1f);
         effect.OnNext();
         Engine.Run(1f);
         Answer(true);
-        Assert.Equal("Insufficient Coins", Find<MessageEvent>().TitleField.text);
+        Assert.Equal("Insufficient Coins", MenuScene.Find<MessageEvent>().TitleField.text);
         Answer(true);
         Assert.Equal(3000, Progress.Coins);
         Assert.True(GameObject.Find("CoinShop").activeSelf);

@@ -28,14 +28,9 @@ public class PlayGamesTests
         get { return GameDataManager.Instance.GameProgress; }
     }
 
-    private static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectsOfType<T>().Last();
-    }
-
     private static void Answer(bool yes)
     {
-        MessageEvent box = Find<MessageEvent>();
+        MessageEvent box = MenuScene.Find<MessageEvent>();
         (yes ? box.YesButton : box.NoButton).onClick.Invoke();
         Engine.Run(1f);
     }
@@ -66,7 +61,7 @@ public class PlayGamesTests
     {
         Application.LoadLevel("MainMenu");
         Engine.Run(2f);
-        MainMenuScript menu = Find<MainMenuScript>();
+        MainMenuScript menu = MenuScene.Find<MainMenuScript>();
         menu.OnTouchToPlay();
         Engine.Run(3f);
         return menu;
@@ -81,7 +76,7 @@ public class PlayGamesTests
         PlayerPrefs.DeleteAll();
         Scenes.Register();
         MainMenuScript menu = OpenMenu();
-        Find<DailyRewardDialog>().OnTapDoneButton();
+        MenuScene.Find<DailyRewardDialog>().OnTapDoneButton();
         Engine.Run(1f);
         return menu;
     }
@@ -95,8 +90,8 @@ public class PlayGamesTests
 
         menu.OnSetting();
         Engine.Run(1f);
-        Find<GPGSButton>().OnTapGPGSButton();
-        Assert.Equal("Sign Out", Find<MessageEvent>().TitleField.text);
+        MenuScene.Find<GPGSButton>().OnTapGPGSButton();
+        Assert.Equal("Sign Out", MenuScene.Find<MessageEvent>().TitleField.text);
         Answer(true);
 
         Assert.False(GoogleLoginManager.Instance.IsAuthenticated);
@@ -234,15 +229,15 @@ public class PlayGamesTests
         Upload(p => { p.Coins = 500; p.LastModifiedTimestamp = "2024-01-02 10:00:00"; });
         Pull(cloud);
 
-        ConflictDialog dialog = Find<ConflictDialog>();
+        ConflictDialog dialog = MenuScene.Find<ConflictDialog>();
         Assert.Equal(new[] { "100", "500" }, new[] { "LocalCoins", "CloudCoins" }.Select(n => dialog.transform.Find("Board/" + n).GetComponent<UnityEngine.UI.Text>().text));
         dialog.OnTapSaveSelection(false);
         Engine.Run(1f);
-        Assert.Equal("This action will overwrite your current game progress!\nProceed anyway?", Find<MessageEvent>().MessageField.text);
+        Assert.Equal("This action will overwrite your current game progress!\nProceed anyway?", MenuScene.Find<MessageEvent>().MessageField.text);
         Answer(false);
         Assert.Equal(100, Progress.Coins);
 
-        Find<ConflictDialog>().OnTapSaveSelection(false);
+        MenuScene.Find<ConflictDialog>().OnTapSaveSelection(false);
         Engine.Run(1f);
         Answer(true);
         Assert.Equal(500, Progress.Coins);
@@ -257,7 +252,7 @@ public class PlayGamesTests
         Upload(p => p.Coins = 500, 4);
         Pull(cloud);
 
-        Assert.Equal("New Updates", Find<MessageEvent>().TitleField.text);
+        Assert.Equal("New Updates", MenuScene.Find<MessageEvent>().TitleField.text);
         Assert.False(GoogleLoginManager.Instance.IsAuthenticated);
         Assert.False(GoogleLoginManager.Instance.WasVoluntarySignOut);
         Answer(true);
@@ -302,9 +297,9 @@ public class PlayGamesTests
         Upload(p => p.Coins = 500);
         Pull(cloud);
 
-        Find<ConflictDialog>().OnTapSaveSelection(true);
+        MenuScene.Find<ConflictDialog>().OnTapSaveSelection(true);
         Engine.Run(1f);
-        Assert.Equal("Your previous save file will be replaced with your current progress!\nProceed anyway?", Find<MessageEvent>().MessageField.text);
+        Assert.Equal("Your previous save file will be replaced with your current progress!\nProceed anyway?", MenuScene.Find<MessageEvent>().MessageField.text);
         Answer(true);
         Assert.Equal(Tuple.Create(true, false), pulled);
         Assert.Equal(100, Progress.Coins);
@@ -318,7 +313,7 @@ public class PlayGamesTests
         Upload(p => { p.Coins = 500; p.LastModifiedTimestamp = ""; });
         Pull(cloud);
 
-        Find<ConflictDialog>().OnTapSaveSelection(false);
+        MenuScene.Find<ConflictDialog>().OnTapSaveSelection(false);
         Engine.Run(1f);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<MessageEvent>());
         Assert.Equal(Tuple.Create(true, true), pulled);

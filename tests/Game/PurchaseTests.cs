@@ -15,12 +15,6 @@ public class PurchaseTests : IDisposable
         get { return GameDataManager.Instance.GameProgress; }
     }
 
-    private static T Find<T>() where T : UnityEngine.Object
-    {
-        T[] found = UnityEngine.Object.FindObjectsOfType<T>();
-        return found[found.Length - 1];
-    }
-
     private static GameProgress Saved()
     {
         return Serializer.DeserializeFromString<GameProgress>(PlayerPrefs.GetString("GameProgressSlot"));
@@ -47,16 +41,8 @@ public class PurchaseTests : IDisposable
     /// </summary>
     private static TeamSelection OpenSpecialTeam()
     {
-        Progress.LastDailyRewardTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-        Scenes.Register();
-        Application.LoadLevel("MainMenu");
-        Engine.Run(2f);
-        MainMenuScript menu = Find<MainMenuScript>();
-        menu.OnTouchToPlay();
-        Engine.Run(3f);
-        menu.OnPlay();
-        Engine.Run(3f);
-        TeamSelection team = Find<TeamSelection>();
+        MenuScene.OpenTeamPage();
+        TeamSelection team = MenuScene.Find<TeamSelection>();
         team.uiScrolling.Scroll(-1);
         Engine.Run(1f);
         return team;
@@ -64,7 +50,7 @@ public class PurchaseTests : IDisposable
 
     private static string Answer(bool yes)
     {
-        MessageEvent box = Find<MessageEvent>();
+        MessageEvent box = MenuScene.Find<MessageEvent>();
         (box.OkButton != null ? box.OkButton : yes ? box.YesButton : box.NoButton).onClick.Invoke();
         Engine.Run(1f);
         return box.TitleField.text;
@@ -81,7 +67,7 @@ public class PurchaseTests : IDisposable
         Engine.Run(3f);
 
         Assert.Equal(ItemData.MaxItemProgress, Saved().ItemProgress[(int)ItemType.TeamItem]["ST1"]);
-        Assert.Equal("New Team!", Find<SpecialPurchaseMenu>().TouchToContinueText.text);
+        Assert.Equal("New Team!", MenuScene.Find<SpecialPurchaseMenu>().TouchToContinueText.text);
 
         // A new device: the store answers "already owned" (7), and the game offers the restore.
         Engine.Reset();
@@ -107,7 +93,7 @@ public class PurchaseTests : IDisposable
 
         Assert.Equal(0, Progress.ItemProgress[(int)ItemType.TeamItem]["ST1"]);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<MessageEvent>());
-        IAPManager.Instance.RestorePurchase(Find<Canvas>(), true);
+        IAPManager.Instance.RestorePurchase(MenuScene.Find<Canvas>(), true);
         Engine.Run(1f);
         Assert.Equal("Purchased Team", Answer(true));
         Assert.Equal("Oops!", Answer(true));

@@ -31,12 +31,7 @@ public class StoryModeTests
     {
         Application.LoadLevel("StoryMode");
         Engine.Run(2f);
-        return Find<StoryModeManager>();
-    }
-
-    static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectsOfType<T>().Last();
+        return MenuScene.Find<StoryModeManager>();
     }
 
     static GameProgress Progress
@@ -46,7 +41,7 @@ public class StoryModeTests
 
     static void Answer(bool yes)
     {
-        MessageEvent box = Find<MessageEvent>();
+        MessageEvent box = MenuScene.Find<MessageEvent>();
         (yes ? box.YesButton : box.NoButton).onClick.Invoke();
     }
 
@@ -56,7 +51,7 @@ public class StoryModeTests
     /// </summary>
     static void CreateTeam()
     {
-        CharacterCreation creation = Find<CharacterCreation>();
+        CharacterCreation creation = MenuScene.Find<CharacterCreation>();
         creation.OnChangePreset(0);
         creation.OnNext();
         Answer(true);
@@ -79,7 +74,7 @@ public class StoryModeTests
 
     static float LockedAlpha(int level)
     {
-        return Find<PlayerProgressView>().nodes[level].transform.Find("LockedOverlay").GetComponent<CanvasGroup>().alpha;
+        return MenuScene.Find<PlayerProgressView>().nodes[level].transform.Find("LockedOverlay").GetComponent<CanvasGroup>().alpha;
     }
 
     [Fact]
@@ -87,7 +82,7 @@ public class StoryModeTests
     {
         Open();
         CreateTeam();
-        PlayerProgressModel model = Find<PlayerProgressModel>();
+        PlayerProgressModel model = MenuScene.Find<PlayerProgressModel>();
         Assert.Equal(LevelType.Story, model.GetLevelData(0).type);
         Assert.Equal("T1", model.GetLevelData(1).teamData.TeamID);
         Assert.Equal("S1", model.GetLevelData(1).stadiumData.StadiumID);
@@ -99,7 +94,7 @@ public class StoryModeTests
 
         Win(1, 2);
         Reload();
-        Find<LevelRewardDialog>().OnTapClaimButton();
+        MenuScene.Find<LevelRewardDialog>().OnTapClaimButton();
         Engine.Run(3f);
 
         Assert.Equal(coins + 100 + 200, RewardSystem.Instance.RealCoinsCount);
@@ -114,15 +109,15 @@ public class StoryModeTests
     public void CharacterCreation_SavesTheChosenMembersAndCountry()
     {
         Open();
-        Assert.True(Find<CharacterCreation>().gameObject.activeSelf);
+        Assert.True(MenuScene.Find<CharacterCreation>().gameObject.activeSelf);
 
         CreateTeam();
 
         Assert.Equal(new[] { "CUS2", "CUS2", "CUS3" }, Progress.CustomizeTeamMembers);
         Assert.Equal("F2", Progress.CustomizeTeamCountry);
-        Assert.False(Find<PlayerProgressController>().IsCustomizationNeeded);
+        Assert.False(MenuScene.Find<PlayerProgressController>().IsCustomizationNeeded);
         Assert.False(Progress.ClearStoryMode);
-        Assert.Equal("Indonesia", Find<TeamCustomizeManager>().Team.TeamName);
+        Assert.Equal("Indonesia", MenuScene.Find<TeamCustomizeManager>().Team.TeamName);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -131,8 +126,8 @@ public class StoryModeTests
     {
         Open(p => p.SkillPoints = 3);
         CreateTeam();
-        Find<StoryModeManager>().OnTapSkillsButton();
-        StatsCusomization stats = Find<StatsCusomization>();
+        MenuScene.Find<StoryModeManager>().OnTapSkillsButton();
+        StatsCusomization stats = MenuScene.Find<StatsCusomization>();
 
         for (int i = 0; i < 5; i++)
         {
@@ -162,7 +157,7 @@ public class StoryModeTests
         CreateTeam();
         story.OnTapBallEffectButton();
         Engine.Run(1.5f);
-        EffectSelectionStoryMode page = Find<EffectSelectionStoryMode>();
+        EffectSelectionStoryMode page = MenuScene.Find<EffectSelectionStoryMode>();
         page.uiScrolling.Scroll(2);
         Engine.Run(1f);
         Assert.Equal("Frost", page.EffectName.text);
@@ -179,7 +174,7 @@ public class StoryModeTests
         Assert.StartsWith("29:", GameObject.Find("Time").GetComponent<Text>().text);
 
         Progress.TryOutProgress["E3"].Ticks -= TimeSpan.FromMinutes(30).Ticks;
-        Assert.Equal("E1", Find<TeamCustomizeManager>().BallEffect.ID);
+        Assert.Equal("E1", MenuScene.Find<TeamCustomizeManager>().BallEffect.ID);
         Assert.Equal("E1", Progress.CustomizeBallEffect);
         Assert.Empty(Engine.Exceptions);
     }
@@ -198,7 +193,7 @@ public class StoryModeTests
         Assert.Equal("StoryMode", Application.loadedLevelName);
         Assert.All(Progress.CustomizeTeamMembers, Assert.Empty);
         Assert.All(Progress.StoryProgress, rating => Assert.Equal(0, rating));
-        Assert.True(Find<CharacterCreation>().gameObject.activeSelf);
+        Assert.True(MenuScene.Find<CharacterCreation>().gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -222,7 +217,7 @@ public class StoryModeTests
         Assert.Equal(17, Progress.SkillPoints);
         Assert.Equal(new[] { 50, 50, 50 }, new[] { 0, 1, 2 }.Select(stat => Progress.CustomizeTeamStats[0, stat]));
         Assert.Equal(new[] { "CUS1", "CUS4", "CUS8" }, Progress.CustomizeTeamMembers);
-        Assert.True(Find<CharacterCreation>().gameObject.activeSelf);
+        Assert.True(MenuScene.Find<CharacterCreation>().gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -231,9 +226,9 @@ public class StoryModeTests
     {
         Open();
         CreateTeam();
-        Find<PlayerProgressView>().nodes[1].OnSelected();
+        MenuScene.Find<PlayerProgressView>().nodes[1].OnSelected();
         Engine.Run(3f);
-        LevelDetailDialog dialog = Find<LevelDetailDialog>();
+        LevelDetailDialog dialog = MenuScene.Find<LevelDetailDialog>();
         Assert.Equal("Philippines", dialog.GetComponentInChildren<Text>().text);
 
         dialog.OnTapPlayButton();
@@ -260,12 +255,12 @@ public class StoryModeTests
         int coins = Progress.Coins;
 
         Reload();
-        Find<LevelRewardDialog>().OnTapClaimButton();
+        MenuScene.Find<LevelRewardDialog>().OnTapClaimButton();
         Engine.Run(3f);
 
         Assert.Equal(coins + 200 + 400, Progress.Coins);
         Assert.Equal(0, Progress.SkillPoints);
-        Assert.Equal(3, Find<PlayerProgressModel>().GetPreviousLevelRating(1));
+        Assert.Equal(3, MenuScene.Find<PlayerProgressModel>().GetPreviousLevelRating(1));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -279,21 +274,21 @@ public class StoryModeTests
             p.Coins = 100;
         });
         Engine.Run(2f);
-        Find<PlayerProgressView>().nodes[4].OnSelected();
+        MenuScene.Find<PlayerProgressView>().nodes[4].OnSelected();
         Engine.Run(2.5f);
-        EventDetailDialog details = Find<EventDetailDialog>();
+        EventDetailDialog details = MenuScene.Find<EventDetailDialog>();
 
         details.OnTapUnlockButton();
-        Assert.Equal("Insufficient Coins", Find<MessageEvent>().TitleField.text);
+        Assert.Equal("Insufficient Coins", MenuScene.Find<MessageEvent>().TitleField.text);
         Answer(false);
-        Assert.Equal(0, Find<PlayerProgressModel>().GetCurrentLevelRating(3));
+        Assert.Equal(0, MenuScene.Find<PlayerProgressModel>().GetCurrentLevelRating(3));
         RewardSystem.Instance.AddCoins(400);
         details.OnTapUnlockButton();
         Engine.Run(3f);
 
         Assert.Equal(200, Progress.Coins);
-        Assert.Equal(1, Find<PlayerProgressModel>().GetCurrentLevelRating(3));
-        Assert.Equal("Malaysia", Find<LevelDetailDialog>().GetComponentInChildren<Text>().text);
+        Assert.Equal(1, MenuScene.Find<PlayerProgressModel>().GetCurrentLevelRating(3));
+        Assert.Equal("Malaysia", MenuScene.Find<LevelDetailDialog>().GetComponentInChildren<Text>().text);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -304,14 +299,14 @@ public class StoryModeTests
         Win(9, 1);
 
         Reload();
-        Find<LevelRewardDialog>().OnTapClaimButton();
+        MenuScene.Find<LevelRewardDialog>().OnTapClaimButton();
         Engine.Run(2f);
 
         Assert.True(Progress.ClearStoryMode);
         Assert.Equal(1, Progress.ClearStoryModeCount);
-        Assert.Equal("Story Mode Completed", Find<MessageEvent>().TitleField.text);
+        Assert.Equal("Story Mode Completed", MenuScene.Find<MessageEvent>().TitleField.text);
         Assert.True(GameObject.Find("NewGamePlus").activeSelf);
-        Assert.False(Find<MapResetButton>().transform.Find("Reset").gameObject.activeSelf);
+        Assert.False(MenuScene.Find<MapResetButton>().transform.Find("Reset").gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 }
