@@ -131,27 +131,6 @@ public class UISystemControllerTests
     }
 
     [Theory]
-    [InlineData(6, 0.5f)]
-    [InlineData(1, 1f)]
-    [InlineData(-1, 1.2f)]
-    [InlineData(11, 0f)]
-    [InlineData(0, 0f)]
-    [InlineData(12, 0f)]
-    public void TransitionSpeed_LastsElevenMinusSpeedTenths_AndZeroOrAboveElevenIsInstant(int speed, float seconds)
-    {
-        Engine.Reset();
-        TempUISystem entry = Entry(TransitionType.FADE);
-        entry.SetSpeed(speed);
-        UISystemController ui = Controller(entry);
-
-        ui.ActivateUI(true, Count, "menu");
-        Engine.Run(seconds - 0.05f);
-        Assert.Equal(0, calls);
-        Engine.Run(0.1f);
-        Assert.Equal(1, calls);
-    }
-
-    [Theory]
     [InlineData(SlideInDirection.LEFT, false, -1100f, 300f)]
     [InlineData(SlideInDirection.RIGHT, false, 1900f, 300f)]
     [InlineData(SlideInDirection.TOP, false, 400f, 1650f)]

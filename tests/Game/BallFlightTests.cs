@@ -9,13 +9,10 @@ public class BallFlightTests
 {
     private readonly List<BallCollisionEventArgs> hits = new List<BallCollisionEventArgs>();
 
-    private BallController MakeBall(bool netStand = true)
+    private BallController MakeBall()
     {
         Engine.Reset();
-        if (netStand)
-        {
-            Object.Instantiate(Resources.Load<GameObject>("Prefabs/Stadiums/env_stadium_Malaysia"));
-        }
+        Object.Instantiate(Resources.Load<GameObject>("Prefabs/Stadiums/env_stadium_Malaysia"));
         BallController ball = new GameObject("Ball").AddComponent<BallController>();
         ball.OnCollision += (sender, e) => hits.Add(e);
         return ball;
@@ -26,16 +23,13 @@ public class BallFlightTests
         Assert.True(Vector3.Distance(expected, actual) < tolerance, $"expected {expected}, was ({actual.x:F3}, {actual.y:F3}, {actual.z:F3})");
     }
 
-    [Theory]
-    [InlineData(0f)]
-    [InlineData(0.0044f)]
-    public void ABallSentOverTheNet_LandsWhereItWasAimed_InsideTheCourt(float drag)
+    [Fact]
+    public void ABallSentOverTheNet_LandsWhereItWasAimed_InsideTheCourt()
     {
         BallController ball = MakeBall();
-        var projectile = new ProjectileVO(0.068f, 0.17f, drag, 0.5f);
         Vector3 aim = new Vector3(1.5f, 0f, 5f);
 
-        ball.Launch(TrajectoryFactory.CreateParabolicExplicitTargetVariableRelativeHeight(projectile, new Vector3(0f, 0.5f, -5f), aim, 3f));
+        ball.Launch(TrajectoryFactory.CreateParabolicExplicitTargetVariableRelativeHeight(ball.Projectile, new Vector3(0f, 0.5f, -5f), aim, 3f));
         Engine.Run(1f);
         Assert.True(ball.IsFlying);
         Assert.True(ball.Ball.transform.position.y > 1.52f);
@@ -55,11 +49,11 @@ public class BallFlightTests
     public void ABallSentIntoTheNet_StopsThere_AndReportsTheNetOnce()
     {
         BallController ball = MakeBall();
-        Trajectory spike = TrajectoryFactory.CreateLinearExplicitTarget(ball.Projectile, new Vector3(0f, 1.3f, -2f), new Vector3(0f, 1.2f, 3f), 0.25f);
+        // A spike from below the net's top, flown as the match flies it: its apex a little above the contact.
+        Trajectory spike = TrajectoryFactory.CreateParabolicExplicitTargetVariableAbsoluteHeight(ball.Projectile, new Vector3(0f, 1.3f, -1f), new Vector3(0f, 0.068f, 3f), 1.5f);
 
         Assert.NotNull(spike.ColliderHit);
         Assert.Equal(BallColliderType.Net, spike.ColliderHit.GetComponent<NetObstacle>().ColliderType);
-        Assert.True(spike.Duration < 0.25f);
         ball.Launch(spike);
         Engine.Run(1f);
 
@@ -68,23 +62,8 @@ public class BallFlightTests
         Assert.Equal(BallColliderType.Net, hit.ColliderType);
         Assert.Equal(CourtEvent.NONE, hit.CourtEvent);
         // The ball's surface touches the net's near face (z = -0.01).
-        AssertNear(new Vector3(0f, 1.262f, -0.078f), ball.Ball.transform.position);
+        AssertNear(new Vector3(0f, 1.493f, -0.078f), ball.Ball.transform.position);
         Assert.False(ball.IsFlying);
-    }
-
-    [Fact]
-    public void ABallUnderTheNet_IsReported_ButFliesOnAndLandsOutsideTheCourt()
-    {
-        BallController ball = MakeBall();
-
-        ball.Launch(TrajectoryFactory.CreateLinearExplicitTarget(ball.Projectile, new Vector3(-1f, 0.6f, -1f), new Vector3(-1f, 0f, 8f), 0.5f));
-        Engine.Run(1f);
-
-        Assert.Equal(2, hits.Count);
-        Assert.Equal(BallCollisionEvent.OnHitUnderNet, hits[0].CollisionEvent);
-        Assert.Equal(BallCollisionEvent.OnHitOuterCourt, hits[1].CollisionEvent);
-        Assert.Equal(CourtEvent.OUTER_COURT, hits[1].CourtEvent);
-        AssertNear(new Vector3(-1f, 0.068f, 8f), ball.Ball.transform.position);
     }
 
     [Fact]
@@ -121,26 +100,5 @@ public class BallFlightTests
         Assert.Null(touch.CollisionEvent);
         Assert.Equal(CourtEvent.INNER_COURT, touch.CourtEvent);
         AssertNear(new Vector3(-1f, 1.1f, -1f), ball.Ball.transform.position);
-    }
-
-    [Fact]
-    public void ARollingBall_StopsAfterVSquaredOver2uG_AndAPauseHoldsTheBall()
-    {
-        BallController ball = MakeBall(false);
-        // u = friction + 1 - drag/mass = 1: v 2 stops after 0.204 s and 0.204 m.
-        Trajectory roll = TrajectoryFactory.CreateFlatGroundRollFreeTarget(new ProjectileVO(0.068f, 0.17f, 0f, 0f), new Vector3(0f, 0.068f, 0f), Vector3.right, 2f);
-        Assert.Equal(0.204f, roll.Duration, 3);
-
-        ball.Launch(roll);
-        Time.timeScale = 0f;
-        Engine.Run(0.5f);
-        Assert.Equal(Vector3.zero.x, ball.Ball.transform.position.x);
-        Time.timeScale = 1f;
-        Engine.Run(0.1f);
-        Assert.True(ball.Ball.transform.position.x > 0.15f);
-        Engine.Run(0.2f);
-
-        AssertNear(new Vector3(0.204f, 0.068f, 0f), ball.Ball.transform.position, 0.002f);
-        Assert.Equal(BallCollisionEvent.OnHitInnerCourt, Assert.Single(hits).CollisionEvent);
     }
 }

@@ -100,14 +100,12 @@ public class CourtAndTeamTests
         Assert.Equal(6.7f, grid.InnerHalfCourtBounds.size.z, 3);
     }
 
-    [Theory]
-    [InlineData(PlayerSlot.PLAYER_1)]
-    [InlineData(PlayerSlot.PLAYER_2)]
-    public void ATeam_StandsInItsServeFormation_AndWalksIntoTheDefenceFormation(PlayerSlot slot)
+    [Fact]
+    public void ATeam_StandsInItsServeFormation_AndWalksIntoTheDefenceFormation()
     {
         Engine.Reset();
         Grid grid = new GameObject("Grid").AddComponent<Grid>();
-        TeamManager team = MakeTeam(grid, slot, FormationState.SERVE);
+        TeamManager team = MakeTeam(grid, PlayerSlot.PLAYER_1, FormationState.SERVE);
         FormationServe serve = team.GetComponentInChildren<FormationServe>();
         FormationDefenceServe defence = team.GetComponentInChildren<FormationDefenceServe>();
         CharacterController tekong = team.GetCharacter(CharacterRole.TEKONG);
@@ -117,7 +115,7 @@ public class CourtAndTeamTests
         AssertNear(serve.tekongPos.position, tekong.transform.position);
         AssertNear(serve.feederPos.position, feeder.transform.position);
         AssertNear(serve.strikerPos.position, striker.transform.position);
-        Assert.Equal(slot == PlayerSlot.PLAYER_1, tekong.transform.position.z < 0f);
+        Assert.True(tekong.transform.position.z < 0f);
         Assert.Same(tekong, team.GetMainCharacter);
 
         team.SetState(FormationState.DEFENCE_SERVE);

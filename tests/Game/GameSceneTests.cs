@@ -12,9 +12,7 @@ public class GameSceneTests
     /// <summary>Opens GameScene for T1 against Malaysia (T3) over the rounds.</summary>
     private static void Open(int rounds)
     {
-        MatchRulesTests.NewGame("T3", "S2", rounds, GamePlayMode.INGAME);
-        Scenes.Register();
-        Application.LoadLevel("GameScene");
+        MatchRulesTests.Open("T3", "S2", rounds, GamePlayMode.INGAME);
         Engine.Run(3f);
     }
 
@@ -53,10 +51,8 @@ public class GameSceneTests
         FieldInfo wins = typeof(GameCore).GetField("adWinCounter", BindingFlags.Static | BindingFlags.NonPublic);
         wins.SetValue(null, 1);
 
-        // The runtime reports the player's win (one match, by 6 points), as StandardRuntime ends a game.
-        GameCore core = Object.FindObjectsOfType<GameCore>().Single();
-        typeof(GameCore).GetMethod("EndGame", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(core, new object[] { PlayerSlot.PLAYER_1, 6, 1, 0 });
-        Engine.Run(4f);
+        // The player wins the one match by 6 points.
+        MenuScene.EndGame(PlayerSlot.PLAYER_1, 6, 1, 0);
         Assert.Equal(0, wins.GetValue(null));
         Assert.Equal(500, GameDataManager.Instance.GameProgress.Coins);
         GameObject.Find("DoubleButton").GetComponent<Button>().onClick.Invoke();

@@ -52,15 +52,6 @@ public class InventoryTests
         Engine.Run(6f);
     }
 
-    private static string Answer(bool yes)
-    {
-        MessageEvent box = UnityEngine.Object.FindObjectsOfType<MessageEvent>().Last();
-        string title = box.TitleField.text;
-        (yes ? box.YesButton : box.NoButton).onClick.Invoke();
-        Engine.Run(1f);
-        return title;
-    }
-
     [Fact]
     public void SlotMachine_LeverPays500_DrawsAPrize_OffersFreeCoinsWhenLow_AndRefusesWithoutCoins()
     {
@@ -84,7 +75,7 @@ public class InventoryTests
 
         Progress.Coins = 499;
         PullLever();
-        Assert.Equal("Insufficient Coins", Answer(false));
+        Assert.Equal("Insufficient Coins", MenuScene.Answer(false));
         Assert.Equal(499, Progress.Coins);
         Assert.True(menu.slotMechine.stick.IsAbleToPull);
         Assert.Empty(Engine.Exceptions);
@@ -103,7 +94,7 @@ public class InventoryTests
         Assert.True(menu.GalleryPage.activeSelf);
         menu.gallerySelection.PiecesPressed(4);
         menu.gallerySelection.OnNext();
-        Assert.Equal("Buy Puzzle", Answer(true));
+        Assert.Equal("Buy Puzzle", MenuScene.Answer(true));
 
         Assert.Equal(5000, Progress.Coins);
         Assert.Equal(1 << 4, Progress.ItemProgress[(int)ItemType.TeamItem][team.ItemID]);
@@ -111,14 +102,14 @@ public class InventoryTests
         Assert.Equal(0, Progress.UnlockItemsCount[(int)ItemType.TeamItem]);
 
         menu.gallerySelection.OnNext();
-        Assert.Equal("Buy Puzzle", Answer(true));
-        Assert.Equal("Insufficient Coins", Answer(false));
+        Assert.Equal("Buy Puzzle", MenuScene.Answer(true));
+        Assert.Equal("Insufficient Coins", MenuScene.Answer(false));
         Assert.Equal(5000, Progress.Coins);
 
         Progress.Coins = 8 * 8000 + 1;
         menu.gallerySelection.UnlockRemaining();
         menu.gallerySelection.OnNext();
-        Assert.Equal("Buy Puzzle", Answer(true));
+        Assert.Equal("Buy Puzzle", MenuScene.Answer(true));
         Assert.Equal(1, Progress.Coins);
         Assert.True(menu.teamGallery.GetMainSlotItemData().Unlock);
         Assert.Equal(9, Progress.UnlockPiecesCount[(int)ItemType.TeamItem]);

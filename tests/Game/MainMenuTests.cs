@@ -38,7 +38,7 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void Escape_LeavesTheTeamPageForTheMainPage_WhereItAsksToExit()
+    public void Escape_LeavesTheTeamPageForTheMainPage_WhereItAsksToExit_AndYesQuits()
     {
         MainMenuScript menu = OpenMenu();
         menu.OnTouchToPlay();
@@ -60,8 +60,10 @@ public class MainMenuTests
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(1f);
 
-        Assert.Equal("Exit", Assert.Single(Object.FindObjectsOfType<MessageEvent>()).TitleField.text);
+        Assert.Single(Object.FindObjectsOfType<MessageEvent>());
         Assert.False(Engine.QuitRequested);
+        Assert.Equal("Exit", MenuScene.Answer(true));
+        Assert.True(Engine.QuitRequested);
         Assert.Empty(Engine.Exceptions);
     }
 

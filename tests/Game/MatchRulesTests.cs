@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// A match's rules through GameCore and StandardRuntime as GameScene joins them: the player's side driven by key
-/// presses (K tosses and passes, J strikes), the AI's by TeamOpponentAI, the score read off the score board.
+/// A match's rules through GameCore and StandardRuntime in GameScene as the example builds it (the shipped team
+/// prefab's formations): the player's side driven by key presses (K tosses and passes, J strikes), the AI's by
+/// TeamOpponentAI, the score read off the score board.
 /// </summary>
 public class MatchRulesTests
 {
@@ -23,91 +23,11 @@ public class MatchRulesTests
     private Trajectory pressed;
     private float lastY;
 
-    /// <summary>Sets a serialized field as the scene file does.</summary>
-    private static void Set(object target, string field, object value)
-    {
-        Type type = target.GetType();
-        while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
-        {
-            type = type.BaseType;
-        }
-        type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
-    private static T Make<T>(string name, Transform parent = null) where T : Component
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent, false);
-        return g.AddComponent<T>();
-    }
-
-    private static void Spots(Component formation, params float[] xz)
-    {
-        string[] names = { "tekongPos", "feederPos", "strikerPos", "strikerPos2", "strikerPos3", "demoBallPos" };
-        for (int i = 0; i < xz.Length / 2; i++)
-        {
-            Transform spot = new GameObject("Spot").transform;
-            spot.SetParent(formation.transform, false);
-            spot.localPosition = new Vector3(xz[2 * i], 0f, xz[2 * i + 1]);
-            Set(formation, formation is FormationCounter ? names[i + 2] : names[i], spot);
-        }
-    }
-
-    private Text Label(ScoreBoard board, string field)
-    {
-        ScorePopText label = Make<ScorePopText>(field, board.transform);
-        Text text = Make<Text>(field + "Text", label.transform);
-        Set(label, "text", text);
-        Set(label, "glowEffect", Make<Image>("Glow", label.transform));
-        Set(board, field, label);
-        return text;
-    }
-
     /// <summary>
-    /// GameScene's objects: the court, the ball, the characters' manager with the team (its formations facing the
-    /// net from its half) and the player's keyboard, the score board, hint box and result board; the scene load
-    /// fills the other references.
+    /// A new player's save with the GameData the menu's exhibition setup leaves (T1 against the team at the stadium,
+    /// in the mode, over the rounds), and GameScene opened as the example builds it.
     /// </summary>
-    private void Build()
-    {
-        Grid grid = Make<Grid>("Grid");
-        ball = Make<BallController>("pro_takraw_01");
-        CharacterManager characters = Make<CharacterManager>("CharacterManager");
-        characters.Input_Manager = characters.gameObject.AddComponent<InputManager>();
-        characters.Input_Manager.keyBoard = characters.gameObject.AddComponent<KeyBoard>();
-        characters.CenterPoint = grid.transform;
-        characters.Team = new GameObject("Team");
-        characters.Team.transform.position = new Vector3(0f, -50f, 0f);
-        characters.Team.AddComponent<TeamManager>();
-        Spots(Make<FormationServe>("Serve", characters.Team.transform), 0f, -1f, -1.5f, 1.8f, 1.5f, 1.8f);
-        Spots(Make<FormationDefenceServe>("DefenceServe", characters.Team.transform), 0f, -0.5f, -2f, 1.5f, 2f, 1.5f);
-        Spots(Make<FormationCounter>("Counter", characters.Team.transform), 1f, 2.2f, 0f, 2.2f, -1f, 2.2f);
-        Spots(Make<FormationDefenceCounter>("DefenceCounter", characters.Team.transform), 1.5f, 0f, -1.5f, 0f, 0f, 2.2f, 1f, 2.2f, -1f, 2.2f, 0f, 1f);
-        Make<GameCommandTranslator>("Translator").inputManager = characters.Input_Manager;
-
-        Canvas canvas = Make<Canvas>("Canvas");
-        ScoreBoard board = Make<ScoreBoard>("ScoreBoard", canvas.transform);
-        scoreTop = Label(board, "labelScoreTop");
-        scoreBottom = Label(board, "labelScoreBottom");
-        matchTop = Label(board, "labelMatchTop");
-        matchBottom = Label(board, "labelMatchBottom");
-        HintBox hintBox = Make<HintBox>("HintBox", canvas.transform);
-        hintBoard = Make<RectTransform>("Board", hintBox.transform).transform;
-        Set(hintBox, "board", hintBoard);
-        foreach (PropertyInfo id in typeof(InteractiveTutorialAction).GetProperties(BindingFlags.Static | BindingFlags.Public))
-        {
-            new GameObject((string)id.GetValue(null)).transform.SetParent(hintBoard, false);
-        }
-        resultBoard = Make<ResultBoard>("ResultBoard", canvas.transform);
-        Set(resultBoard, "shareButton", Make<FBShareButton>("ShareButton", resultBoard.transform));
-        Make<InGameUIManager>("InGameUI", canvas.transform);
-        core = Make<GameCore>("GameCore");
-    }
-
-    /// <summary>
-    /// A new player's save and the GameData the menu's exhibition setup leaves: T1 against the team at the stadium.
-    /// </summary>
-    internal static void NewGame(string team2, string stadium, int rounds, GamePlayMode mode)
+    internal static void Open(string team2, string stadium, int rounds, GamePlayMode mode)
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
@@ -123,14 +43,23 @@ public class MatchRulesTests
         data.EffectPackage2 = databases.EffectDatabase.GetPackage(data.Team2.EffectID);
         data.GameRoundMode = rounds;
         data.GamePlayMode = mode;
+        Scenes.Register();
+        Application.LoadLevel("GameScene");
     }
 
     /// <summary>Starts a match with T1 against T2 in the mode, over the rounds, with the AI's dice seeded.</summary>
     private void Start(GamePlayMode mode, int rounds, int seed)
     {
-        NewGame("T2", "S1", rounds, mode);
-        Engine.RegisterScene("MatchRulesScene", Build);
-        Application.LoadLevel("MatchRulesScene");
+        Open("T2", "S1", rounds, mode);
+        core = MenuScene.Find<GameCore>();
+        ball = MenuScene.Find<BallController>();
+        scoreTop = GameObject.Find("ScoreTop").GetComponent<Text>();
+        scoreBottom = GameObject.Find("ScoreBottom").GetComponent<Text>();
+        matchTop = GameObject.Find("MatchTop").GetComponent<Text>();
+        matchBottom = GameObject.Find("MatchBottom").GetComponent<Text>();
+        InGameUIManager ui = MenuScene.Find<InGameUIManager>();
+        hintBoard = ui.GetHintBox().transform.Find("Board");
+        resultBoard = ui.GetResultBoard();
         ball.OnCollision += (sender, e) => hits.Add(e);
         UnityEngine.Random.InitState(seed);
     }

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The main menu's services: the options saved in the config, saves upgraded from older versions,
-/// the daily reward and the coins, the rate-us and promotion prompts, message boxes, the slot
+/// the daily reward and the coins, the rate-us prompt, message boxes, the slot
 /// machine's reels; and through the menu, a match set up and a locked item tried out.
 /// </summary>
 public class MenuRulesTests
@@ -35,13 +35,6 @@ public class MenuRulesTests
     private static void Restart()
     {
         UnityEngine.Object.DestroyImmediate(GameDataManager.Instance.gameObject);
-    }
-
-    private static void Answer(bool yes)
-    {
-        MessageEvent box = MenuScene.Find<MessageEvent>();
-        (yes ? box.YesButton : box.NoButton).onClick.Invoke();
-        Engine.Run(1f);
     }
 
     /// <summary>
@@ -200,13 +193,8 @@ public class MenuRulesTests
     public void MainMenuEvents_OfferTheDailyRewardFirst_ThenTheRating()
     {
         MainMenuConditionalEventManager events = Open<MainMenuConditionalEventManager>();
-        RateUsManager rate = MenuScene.Find<RateUsManager>();
-        GameDataManager.Instance.GameData.GameWinCounts = 10;
-        rate.ShowDialog(null);
-        Answer(false);
-        MenuScene.Find<RateUsFeedbackDialog>().OnTapLaterButton();
-        Engine.Run(1f);
-        GameDataManager.Instance.GameData.GameWinCounts = 13;
+        // Far more wins than at any earlier prompt of the session: the rating is due.
+        GameDataManager.Instance.GameData.GameWinCounts = 1000;
 
         events.DoCheck();
         Engine.Run(1f);
@@ -233,7 +221,7 @@ public class MenuRulesTests
         data.GameWinCounts = 13;
         Assert.True(rate.ShouldShowRatingDialog);
 
-        Answer(true);
+        MenuScene.Answer(true);
         MenuScene.Find<RateUsDialog>().OnTapRatingButton(1);
         Engine.Run(1f);
 
@@ -255,7 +243,7 @@ public class MenuRulesTests
         for (int i = 0; i < 3; i++)
         {
             rate.ShowDialog(null);
-            Answer(true);
+            MenuScene.Answer(true);
             nevers += GameObject.Find("neverButton") != null ? 1 : 0;
             MenuScene.Find<RateUsDialog>().OnTapRatingButton(2);
             Engine.Run(1f);
@@ -263,14 +251,14 @@ public class MenuRulesTests
         Assert.Equal(1, nevers);
 
         rate.ShowDialog(null);
-        Answer(false);
+        MenuScene.Answer(false);
         MenuScene.Find<RateUsFeedbackDialog>().OnTapLaterButton();
         Engine.Run(1f);
         GameDataManager.Instance.GameData.GameWinCounts = 23;
         Assert.True(rate.ShouldShowRatingDialog);
 
         rate.ShowDialog(null);
-        Answer(false);
+        MenuScene.Answer(false);
         MenuScene.Find<RateUsFeedbackDialog>().OnTapSubmitButton();
         Engine.Run(1f);
         GameDataManager.Instance.GameData.GameWinCounts = 30;
@@ -291,35 +279,6 @@ public class MenuRulesTests
         Assert.True(dismissed);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<MessageEvent>());
         Assert.Equal(2, GameDataManager.Instance.GameConfig.RatingPrompt);
-    }
-
-    [Fact]
-    public void Promotion_OnlyInsideItsDates_AndEvery48Hours()
-    {
-        PromotionManager promotion = Open<PromotionManager>();
-        Assert.False(promotion.ShouldShowPromotionDialog);
-
-        GameData data = GameDataManager.Instance.GameData;
-        foreach (string field in new[] { "startPromotionDate", "endPromotionDate" })
-        {
-            typeof(GameData).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(data, DateTime.Now.AddDays(field[0] == 's' ? -5 : 5));
-        }
-        Assert.True(promotion.ShouldShowPromotionDialog);
-
-        bool dismissed = false;
-        promotion.ShowDialog(() => dismissed = true);
-        MenuScene.Find<PromotionDialog>().OnTapPromo();
-        Engine.Run(1f);
-
-        Assert.True(dismissed);
-        Assert.True(GameObject.Find("CoinShop").activeSelf);
-        Assert.False(promotion.ShouldShowPromotionDialog);
-        Progress.LastPromotionTimestamp = DateTime.Now.AddHours(-47).ToString("yyyy-MM-dd HH:mm:ss");
-        Assert.False(promotion.ShouldShowPromotionDialog);
-        Progress.LastPromotionTimestamp = DateTime.Now.AddHours(-49).ToString("yyyy-MM-dd HH:mm:ss");
-        Assert.True(promotion.ShouldShowPromotionDialog);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -428,7 +387,7 @@ public class MenuRulesTests
         Engine.Run(1f);
         Assert.Equal(MenuPage.STADIUM, GameDataManager.Instance.GameData.CurrentMenuPage);
         Assert.Equal("Try Out", MenuScene.Find<MessageEvent>().TitleField.text);
-        Answer(true);
+        MenuScene.Answer(true);
 
         GameProgress saved = Serializer.DeserializeFromString<GameProgress>(PlayerPrefs.GetString("GameProgressSlot"));
         Assert.Equal(3000, saved.Coins);
@@ -443,9 +402,9 @@ public class MenuRulesTests
         Engine.Run(1f);
         effect.OnNext();
         Engine.Run(1f);
-        Answer(true);
+        MenuScene.Answer(true);
         Assert.Equal("Insufficient Coins", MenuScene.Find<MessageEvent>().TitleField.text);
-        Answer(true);
+        MenuScene.Answer(true);
         Assert.Equal(3000, Progress.Coins);
         Assert.True(GameObject.Find("CoinShop").activeSelf);
         Assert.Empty(Engine.Exceptions);

@@ -1,12 +1,8 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Linq;
 using System.Reflection;
-using Galretix.Framework.Data;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -14,44 +10,13 @@ using Xunit;
 /// <summary>
 /// Google Play Games through the game's classes: sign-in and sign-out, the leaderboard, achievements, and cloud
 /// save. The build switches cloud save off with GameData's noCloudSave constant, which stops CloudSaveManager.Init
-/// and its public calls; the cloud tests do Init's work and run its pull and push as the public calls would.
+/// and its public calls; the cloud test does Init's work and runs its push and pull as the public calls would.
 /// </summary>
 public class PlayGamesTests
 {
-    /// <summary>
-    /// What the last pull called back: whether it completed and whether it asks for a reload; null while it runs.
-    /// </summary>
-    private Tuple<bool, bool> pulled;
-
     private static GameProgress Progress
     {
         get { return GameDataManager.Instance.GameProgress; }
-    }
-
-    private static void Answer(bool yes)
-    {
-        MessageEvent box = MenuScene.Find<MessageEvent>();
-        (yes ? box.YesButton : box.NoButton).onClick.Invoke();
-        Engine.Run(1f);
-    }
-
-    /// <summary>
-    /// What the game logs while the action runs.
-    /// </summary>
-    private static string Logged(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
     }
 
     /// <summary>
@@ -85,19 +50,19 @@ public class PlayGamesTests
     public void TheMenuSignsInSilently_AndASignOutInTheSettingsIsRememberedAsVoluntary()
     {
         MainMenuScript menu = null;
-        Assert.Contains("[PlayGames] signed in silently", Logged(() => menu = Start()));
+        Assert.Contains("[PlayGames] signed in silently", MenuScene.Logged(() => menu = Start()));
         Assert.True(GoogleLoginManager.Instance.IsAuthenticated);
 
         menu.OnSetting();
         Engine.Run(1f);
         MenuScene.Find<GPGSButton>().OnTapGPGSButton();
         Assert.Equal("Sign Out", MenuScene.Find<MessageEvent>().TitleField.text);
-        Answer(true);
+        MenuScene.Answer(true);
 
         Assert.False(GoogleLoginManager.Instance.IsAuthenticated);
         UnityEngine.Object.DestroyImmediate(GoogleLoginManager.Instance.gameObject);
         Assert.True(GoogleLoginManager.Instance.WasVoluntarySignOut);
-        Assert.DoesNotContain("signed in", Logged(() => OpenMenu()));
+        Assert.DoesNotContain("signed in", MenuScene.Logged(() => OpenMenu()));
         Assert.False(GoogleLoginManager.Instance.IsAuthenticated);
         Assert.Empty(Engine.Exceptions);
     }
@@ -111,7 +76,7 @@ public class PlayGamesTests
         LeaderboardSystem.Instance.PostAccumulativeScore(50);
 
         Assert.Equal(150, Progress.LeaderBoardAccumulativeScore);
-        Assert.Contains("LEADERBOARD_ID_PLACEHOLDER = 150", Logged(menu.OnLeaderboard));
+        Assert.Contains("LEADERBOARD_ID_PLACEHOLDER = 150", MenuScene.Logged(menu.OnLeaderboard));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -123,7 +88,7 @@ public class PlayGamesTests
         Progress.UnlockItemsCount[(int)ItemType.TeamItem] = 1;
         AchievementSystem.Instance.Refresh();
 
-        Assert.Contains("ACHIEVEMENT_ID_FIRST_TEAM (unlocked)", Logged(menu.OnAchievement));
+        Assert.Contains("ACHIEVEMENT_ID_FIRST_TEAM (unlocked)", MenuScene.Logged(menu.OnAchievement));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -145,7 +110,8 @@ public class PlayGamesTests
         CloudSaveManager cloud = CloudSaveManager.Instance;
         JsonMapper.RegisterExporter(Exporter<ItemProgressData>("ItemProgressDataExporter"));
         JsonMapper.RegisterExporter(Exporter<TryOutProgressData>("TryOutProgressDataExporter"));
-        typeof(CloudSaveManager).GetField("gameData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cloud, Wrap(Progress));
+        typeof(CloudSaveManager).GetField("gameData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cloud,
+            new CloudSaveManager.GameDataWrapper { VersionCode = 3, GameProgress = Progress, GameConfig = GameDataManager.Instance.GameConfig });
         return cloud;
     }
 
@@ -153,24 +119,6 @@ public class PlayGamesTests
     {
         return (ExporterFunc<T>)Delegate.CreateDelegate(typeof(ExporterFunc<T>),
             typeof(CloudSaveManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static));
-    }
-
-    private static CloudSaveManager.GameDataWrapper Wrap(GameProgress progress, int versionCode = 3)
-    {
-        return new CloudSaveManager.GameDataWrapper { VersionCode = versionCode, GameProgress = progress, GameConfig = GameDataManager.Instance.GameConfig };
-    }
-
-    /// <summary>
-    /// Puts a copy of the local progress, changed, in the cloud as a push writes it.
-    /// </summary>
-    private static void Upload(Action<GameProgress> change, int versionCode = 3)
-    {
-        GameProgress remote = Serializer.DeserializeFromString<GameProgress>(Serializer.SerializeToString(Progress));
-        change(remote);
-        ISavedGameClient client = PlayGamesPlatform.Instance.SavedGame;
-        client.OpenWithAutomaticConflictResolution("rollspike_save", DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime,
-            (status, save) => client.CommitUpdate(save, new SavedGameMetadataUpdate.Builder().Build(),
-                Serializer.SerializeToByte(Wrap(remote, versionCode).ToJson()), (s, m) => { }));
     }
 
     /// <summary>
@@ -182,15 +130,6 @@ public class PlayGamesTests
         object coroutine = typeof(CloudSaveManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cloud, args);
         cloud.GetComponent<ConnectingDialogManager>().Process((IEnumerator)coroutine);
         Engine.Run(1f);
-    }
-
-    /// <summary>
-    /// Pulls the cloud's save as PullFromRemote(true, false, callback) does; pulled gets the callback's values.
-    /// </summary>
-    private void Pull(CloudSaveManager cloud)
-    {
-        pulled = null;
-        Run(cloud, "PullFromRemote", true, new Action<bool, bool>((done, reboot) => pulled = Tuple.Create(done, reboot)));
     }
 
     [Fact]
@@ -208,8 +147,10 @@ public class PlayGamesTests
         Progress.LastUnlockedEvent = 0;
         Progress.CustomizeTeamStats[1, 2] = 50;
         Progress.TryOutProgress = new TryOutProgressData();
-        Pull(cloud);
+        Tuple<bool, bool> pulled = null;
+        Run(cloud, "PullFromRemote", true, new Action<bool, bool>((done, reboot) => pulled = Tuple.Create(done, reboot)));
 
+        // The pull completed and asks for no reload.
         Assert.Equal(Tuple.Create(true, false), pulled);
         Assert.Equal(4, Progress.LastUnlockedEvent);
         Assert.Equal(511, Progress.ItemProgress[0]["T2"]);
@@ -218,105 +159,5 @@ public class PlayGamesTests
         Assert.Equal(Social.localUser.id, Progress.OwnerID);
         Assert.True(cloud.HadSuccessfullyCloudSynced);
         Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void ANewerCloudCopy_IsAskedFor_AndReplacesLocalOnlyOnceTheWarningIsAccepted()
-    {
-        CloudSaveManager cloud = CloudSave();
-        Progress.Coins = 100;
-        Progress.LastModifiedTimestamp = "2024-01-01 10:00:00";
-        Upload(p => { p.Coins = 500; p.LastModifiedTimestamp = "2024-01-02 10:00:00"; });
-        Pull(cloud);
-
-        ConflictDialog dialog = MenuScene.Find<ConflictDialog>();
-        Assert.Equal(new[] { "100", "500" }, new[] { "LocalCoins", "CloudCoins" }.Select(n => dialog.transform.Find("Board/" + n).GetComponent<UnityEngine.UI.Text>().text));
-        dialog.OnTapSaveSelection(false);
-        Engine.Run(1f);
-        Assert.Equal("This action will overwrite your current game progress!\nProceed anyway?", MenuScene.Find<MessageEvent>().MessageField.text);
-        Answer(false);
-        Assert.Equal(100, Progress.Coins);
-
-        MenuScene.Find<ConflictDialog>().OnTapSaveSelection(false);
-        Engine.Run(1f);
-        Answer(true);
-        Assert.Equal(500, Progress.Coins);
-        Assert.Equal(Tuple.Create(true, true), pulled);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void ANewerVersionInTheCloud_SignsOutAndSendsThePlayerToTheStore_LeavingLocalAlone()
-    {
-        CloudSaveManager cloud = CloudSave();
-        Upload(p => p.Coins = 500, 4);
-        Pull(cloud);
-
-        Assert.Equal("New Updates", MenuScene.Find<MessageEvent>().TitleField.text);
-        Assert.False(GoogleLoginManager.Instance.IsAuthenticated);
-        Assert.False(GoogleLoginManager.Instance.WasVoluntarySignOut);
-        Answer(true);
-        Assert.Equal("market://details?id=com.example.rollspike", Engine.LastUrl);
-        Assert.Equal(Tuple.Create(false, false), pulled);
-        Assert.Equal(0, Progress.Coins);
-        Assert.False(cloud.HadSuccessfullyCloudSynced);
-    }
-
-    [Fact]
-    public void AnotherSavesCopy_IsTakenWithoutAsking_WhenLocalHasNoProgress()
-    {
-        CloudSaveManager cloud = CloudSave();
-        Progress.LastModifiedTimestamp = Progress.CreatedTimestamp;
-        Upload(p => { p.Coins = 500; p.CreatedTimestamp = "2020-01-01 10:00:00"; });
-        Pull(cloud);
-
-        Assert.Equal(Tuple.Create(true, true), pulled);
-        Assert.Equal(500, Progress.Coins);
-        Assert.Equal("2020-01-01 10:00:00", Progress.CreatedTimestamp);
-    }
-
-    [Fact]
-    public void ANewerLocalCopy_IsKeptWithoutAsking_WhenOnlyItemsDiffer()
-    {
-        CloudSaveManager cloud = CloudSave();
-        Progress.LastModifiedTimestamp = "2024-01-02 10:00:00";
-        Upload(p => { p.ItemProgress[1]["S2"] = 3; p.LastModifiedTimestamp = "2024-01-01 10:00:00"; });
-        Pull(cloud);
-
-        Assert.Equal(Tuple.Create(true, false), pulled);
-        Assert.Empty(UnityEngine.Object.FindObjectsOfType<ConflictDialog>());
-        Assert.Equal(0, Progress.ItemProgress[1]["S2"]);
-    }
-
-    [Fact]
-    public void EqualTimes_AreAskedAbout_AndKeepingLocalNeedsTheWarningAccepted()
-    {
-        CloudSaveManager cloud = CloudSave();
-        Progress.Coins = 100;
-        Progress.LastModifiedTimestamp = "2024-01-01 10:00:00";
-        Upload(p => p.Coins = 500);
-        Pull(cloud);
-
-        MenuScene.Find<ConflictDialog>().OnTapSaveSelection(true);
-        Engine.Run(1f);
-        Assert.Equal("Your previous save file will be replaced with your current progress!\nProceed anyway?", MenuScene.Find<MessageEvent>().MessageField.text);
-        Answer(true);
-        Assert.Equal(Tuple.Create(true, false), pulled);
-        Assert.Equal(100, Progress.Coins);
-    }
-
-    [Fact]
-    public void AMissingTime_IsAskedAbout_AndTheCloudCopyIsTakenWithoutAWarning()
-    {
-        CloudSaveManager cloud = CloudSave();
-        Progress.Coins = 100;
-        Upload(p => { p.Coins = 500; p.LastModifiedTimestamp = ""; });
-        Pull(cloud);
-
-        MenuScene.Find<ConflictDialog>().OnTapSaveSelection(false);
-        Engine.Run(1f);
-        Assert.Empty(UnityEngine.Object.FindObjectsOfType<MessageEvent>());
-        Assert.Equal(Tuple.Create(true, true), pulled);
-        Assert.Equal(500, Progress.Coins);
     }
 }

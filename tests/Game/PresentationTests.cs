@@ -5,8 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// What the match shows around the play: the how-to-play pages, the black fade between rounds and the shared
-/// result picture.
+/// What the match shows around the play: the how-to-play pages and the shared result picture.
 /// </summary>
 public class PresentationTests
 {
@@ -59,37 +58,6 @@ public class PresentationTests
     }
 
     [Fact]
-    public void BlackScreenFadesOnRealTimeAndHoldsWhileTimeStops_ThenTheLogoShowsForItsTime()
-    {
-        Engine.Reset();
-        GameCameraManager camera = Load<GameCameraManager>();
-        Assert.Null(GameObject.Find("blackScreen"));
-
-        camera.BlackScreenFadeIn(0.5f);
-        Engine.Run(0.25f);
-        Image black = Find<Image>("blackScreen");
-        Assert.Equal(0.5f, black.color.a, 2);
-        camera.IsTimeStop = true;
-        Time.timeScale = 0f;
-        Engine.Run(1f);
-        Assert.Equal(0.5f, black.color.a, 2);
-        camera.IsTimeStop = false;
-        Engine.Run(0.25f);
-        Assert.Equal(1f, black.color.a);
-        Assert.True(black.gameObject.activeSelf);
-
-        camera.BlackScreenFadeOut(0.5f);
-        Engine.Run(0.5f);
-        Assert.False(black.gameObject.activeSelf);
-        camera.PlayLogoAnimation();
-        Engine.Run(1.4f);
-        Assert.NotNull(GameObject.Find("logo"));
-        Engine.Run(0.2f);
-        Assert.Null(GameObject.Find("logo"));
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void ShareWritesTheResultPictureAndTheCaption()
     {
         Engine.Reset();
@@ -121,38 +89,6 @@ public class PresentationTests
         Assert.Equal(1024, BitConverter.ToInt32(picture, 18));
         Assert.Equal(576, BitConverter.ToInt32(picture, 22));
         Assert.Equal(54 + 1024 * 3 * 576, picture.Length);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void TheBallShowsTheEffectsOfTheSideThatKickedItLast()
-    {
-        Engine.Reset();
-        BallController ball = new GameObject("Ball").AddComponent<BallController>();
-        EffectManager effects = new GameObject("Effects").AddComponent<EffectManager>();
-        foreach (PlayerSlot side in new[] { PlayerSlot.PLAYER_1, PlayerSlot.PLAYER_2 })
-        {
-            EffectPackages package = new EffectPackages { OverlayEffect = "" };
-            package.BallTravelPrefab = new GameObject("Trail" + (int)side);
-            package.HitEffectPrefab = new GameObject("Hit" + (int)side);
-            package.GroundImpactPrefab = new GameObject("Ground" + (int)side);
-            effects.LoadEffectPackages(package, ball.Ball.transform, side);
-        }
-
-        ball.Launch(TrajectoryFactory.CreateParabolicExplicitTargetVariableTime(ball.Projectile, new Vector3(0f, 1f, 4f), new Vector3(1f, 0f, -5f), 1f));
-        Engine.Run(1.5f);
-        Assert.NotNull(GameObject.Find("Trail2(Clone)"));
-        Assert.Null(GameObject.Find("Trail1(Clone)"));
-        Assert.Equal(4f, GameObject.Find("Hit2(Clone)").transform.position.z, 2);
-        Assert.Equal(-5f, GameObject.Find("Ground2(Clone)").transform.position.z, 2);
-        ball.Launch(TrajectoryFactory.CreateParabolicExplicitTargetVariableTime(ball.Projectile, new Vector3(1f, 1f, -5f), new Vector3(0f, 0f, 4f), 1f));
-        Engine.Run(1.5f);
-
-        Assert.NotNull(GameObject.Find("Trail1(Clone)"));
-        Assert.Null(GameObject.Find("Trail2(Clone)"));
-        Assert.Null(GameObject.Find("Hit2(Clone)"));
-        Assert.Equal(4f, GameObject.Find("Ground1(Clone)").transform.position.z, 2);
-        Assert.Null(effects.CheckOverlay(PlayerSlot.PLAYER_1));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -48,14 +48,6 @@ public class PurchaseTests : IDisposable
         return team;
     }
 
-    private static string Answer(bool yes)
-    {
-        MessageEvent box = MenuScene.Find<MessageEvent>();
-        (box.OkButton != null ? box.OkButton : yes ? box.YesButton : box.NoButton).onClick.Invoke();
-        Engine.Run(1f);
-        return box.TitleField.text;
-    }
-
     [Fact]
     public void SpecialTeam_Paid_IsUnlockedAndSaved_AndBuyingItAgainOnANewDeviceRestoresIt()
     {
@@ -76,9 +68,9 @@ public class PurchaseTests : IDisposable
         Assert.Equal(0, Progress.ItemProgress[(int)ItemType.TeamItem]["ST1"]);
         team.OnNext();
         Engine.Run(1f);
-        Assert.Equal("Purchased Team", Answer(true));
+        Assert.Equal("Purchased Team", MenuScene.Answer(true));
         Assert.Equal(ItemData.MaxItemProgress, Saved().ItemProgress[(int)ItemType.TeamItem]["ST1"]);
-        Assert.Equal("Successfully Restored", Answer(true));
+        Assert.Equal("Successfully Restored", MenuScene.Answer(true));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -95,8 +87,8 @@ public class PurchaseTests : IDisposable
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<MessageEvent>());
         IAPManager.Instance.RestorePurchase(MenuScene.Find<Canvas>(), true);
         Engine.Run(1f);
-        Assert.Equal("Purchased Team", Answer(true));
-        Assert.Equal("Oops!", Answer(true));
+        Assert.Equal("Purchased Team", MenuScene.Answer(true));
+        Assert.Equal("Oops!", MenuScene.Answer(true));
         Assert.Equal(0, Progress.ItemProgress[(int)ItemType.TeamItem]["ST1"]);
         Assert.Empty(Engine.Exceptions);
     }

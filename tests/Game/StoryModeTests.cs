@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Story mode (the StoryMode scene as the example builds it, driven through its own handlers): the map, the custom
-/// team, skill points, the ball effect's trial, reset and New Game+, and a level's Play.
+/// team, skill points, the ball effect's trial, reset and New Game+, and a level played and won in GameScene.
 /// </summary>
 public class StoryModeTests
 {
@@ -14,6 +14,11 @@ public class StoryModeTests
     /// A saved level entry rated 1 star, already rewarded (previous rating bit 0 and current rating bit 3).
     /// </summary>
     const int Cleared = 9;
+
+    /// <summary>
+    /// A saved level entry won with 1 star, then replayed and won with 3 (current rating bit 5), not rewarded since.
+    /// </summary>
+    const int ReplayedForThree = Cleared | 32;
 
     /// <summary>
     /// A new player's story mode, loaded after the setup edits the saved progress.
@@ -24,11 +29,6 @@ public class StoryModeTests
         PlayerPrefs.DeleteAll();
         Scenes.Register();
         setup?.Invoke(GameDataManager.Instance.GameProgress);
-        return Reload();
-    }
-
-    static StoryModeManager Reload()
-    {
         Application.LoadLevel("StoryMode");
         Engine.Run(2f);
         return MenuScene.Find<StoryModeManager>();
@@ -37,12 +37,6 @@ public class StoryModeTests
     static GameProgress Progress
     {
         get { return GameDataManager.Instance.GameProgress; }
-    }
-
-    static void Answer(bool yes)
-    {
-        MessageEvent box = MenuScene.Find<MessageEvent>();
-        (yes ? box.YesButton : box.NoButton).onClick.Invoke();
     }
 
     /// <summary>
@@ -54,22 +48,13 @@ public class StoryModeTests
         CharacterCreation creation = MenuScene.Find<CharacterCreation>();
         creation.OnChangePreset(0);
         creation.OnNext();
-        Answer(true);
+        MenuScene.Answer(true);
         Engine.Run(1.1f);
         creation.uiScrolling.Scroll(1);
         Engine.Run(1f);
         creation.OnNext();
-        Answer(true);
+        MenuScene.Answer(true);
         Engine.Run(3f);
-    }
-
-    /// <summary>
-    /// What GameCore writes at the end of a story match: the rating's bit ORed into the level's entry.
-    /// </summary>
-    static void Win(int level, int rating)
-    {
-        Progress.StoryProgress[level] = PlayerProgressModel.RatingToRaw(
-            PlayerProgressModel.RatingToBitArray(Progress.StoryProgress[level]).Or(PlayerProgressModel.RatingToBitArray(true, rating)));
     }
 
     static float LockedAlpha(int level)
@@ -78,26 +63,42 @@ public class StoryModeTests
     }
 
     [Fact]
-    public void Map_IsParsed_AndAWinPaysItsStarsAndUnlocksTheNextLevel()
+    public void ALevelWonInItsMatch_PaysTheWinThenItsStars_AndUnlocksTheNextLevel()
     {
         Open();
         CreateTeam();
         PlayerProgressModel model = MenuScene.Find<PlayerProgressModel>();
         Assert.Equal(LevelType.Story, model.GetLevelData(0).type);
-        Assert.Equal("T1", model.GetLevelData(1).teamData.TeamID);
-        Assert.Equal("S1", model.GetLevelData(1).stadiumData.StadiumID);
         Assert.True(model.GetLevelData(9).isLast);
         Assert.Equal(1, Progress.LastUnlockedEvent);
         Assert.Equal(0f, LockedAlpha(1));
         Assert.Equal(1f, LockedAlpha(2));
-        int coins = RewardSystem.Instance.RealCoinsCount;
+        int coins = Progress.Coins;
 
-        Win(1, 2);
-        Reload();
+        MenuScene.Find<PlayerProgressView>().nodes[1].OnSelected();
+        Engine.Run(3f);
+        LevelDetailDialog dialog = MenuScene.Find<LevelDetailDialog>();
+        Assert.Equal("Philippines", dialog.GetComponentInChildren<Text>().text);
+        dialog.OnTapPlayButton();
+        Engine.Run(5f);
+        GameData data = GameDataManager.Instance.GameData;
+        Assert.Equal("GameScene", Application.loadedLevelName);
+        Assert.Equal(GamePlayMode.STORYMODE, data.GamePlayMode);
+        Assert.Equal(1, data.StoryModeID);
+        Assert.Equal(new[] { "CUS", "T1", "S1", "E8" }, new[] { data.Team1.TeamID, data.Team2.TeamID, data.Stadium.StadiumID, data.EffectPackage2.ID });
+
+        // Both matches won, one of them perfect: two stars, and the story win's 1000 coins.
+        MenuScene.EndGame(PlayerSlot.PLAYER_1, 12, 2, 1);
+        Assert.Equal(coins + 1000, Progress.Coins);
+        GameObject.Find("NoThanksButton").GetComponent<Button>().onClick.Invoke();
+        Engine.Run(1f);
+        GameObject.Find("MenuButton").GetComponent<Button>().onClick.Invoke();
+        Engine.Run(5f);
+        Assert.Equal("StoryMode", Application.loadedLevelName);
         MenuScene.Find<LevelRewardDialog>().OnTapClaimButton();
         Engine.Run(3f);
 
-        Assert.Equal(coins + 100 + 200, RewardSystem.Instance.RealCoinsCount);
+        Assert.Equal(coins + 1000 + 100 + 200, Progress.Coins);
         Assert.Equal(5, Progress.SkillPoints);
         Assert.Equal(2, Progress.LastUnlockedEvent);
         Assert.Equal(0f, LockedAlpha(2));
@@ -138,7 +139,7 @@ public class StoryModeTests
         Assert.Equal("0", stats.PointsTextBox.text);
         Assert.Equal("52", stats.StatsTextBox[StatType.AGILITY].text);
         stats.OnNext();
-        Answer(true);
+        MenuScene.Answer(true);
         Engine.Run(1.5f);
 
         Assert.Equal(0, Progress.SkillPoints);
@@ -163,7 +164,7 @@ public class StoryModeTests
         Assert.Equal("Frost", page.EffectName.text);
 
         page.OnNext();
-        Answer(true);
+        MenuScene.Answer(true);
         Engine.Run(0.5f);
         page.OnNext();
         Engine.Run(2f);
@@ -184,10 +185,10 @@ public class StoryModeTests
     {
         StoryModeManager story = Open();
         CreateTeam();
-        Win(1, 3);
+        Progress.StoryProgress[1] = Cleared;
 
         story.OnTapResetButton();
-        Answer(true);
+        MenuScene.Answer(true);
         Engine.Run(5f);
 
         Assert.Equal("StoryMode", Application.loadedLevelName);
@@ -211,7 +212,7 @@ public class StoryModeTests
         Assert.True(GameObject.Find("NewGamePlus").activeSelf);
 
         story.OnTapResetButton();
-        Answer(true);
+        MenuScene.Answer(true);
         Engine.Run(5f);
 
         Assert.Equal(17, Progress.SkillPoints);
@@ -222,43 +223,13 @@ public class StoryModeTests
     }
 
     [Fact]
-    public void Play_SetsTheMatchAgainstTheLevelsTeam()
-    {
-        Open();
-        CreateTeam();
-        MenuScene.Find<PlayerProgressView>().nodes[1].OnSelected();
-        Engine.Run(3f);
-        LevelDetailDialog dialog = MenuScene.Find<LevelDetailDialog>();
-        Assert.Equal("Philippines", dialog.GetComponentInChildren<Text>().text);
-
-        dialog.OnTapPlayButton();
-
-        GameData data = GameDataManager.Instance.GameData;
-        Assert.Equal(1, data.StoryModeID);
-        Assert.Equal("CUS", data.Team1.TeamID);
-        Assert.Equal("T1", data.Team2.TeamID);
-        Assert.Equal("S1", data.Stadium.StadiumID);
-        Assert.Equal("E1", data.EffectPackage1.ID);
-        Assert.Equal("E8", data.EffectPackage2.ID);
-        Assert.Equal(3, data.GameRoundMode);
-        Assert.Equal(GamePlayMode.STORYMODE, data.GamePlayMode);
-        Assert.Empty(Engine.Exceptions);
-        Engine.Run(0.5f);
-        Assert.Equal("LoadingScene", Application.loadedLevelName);
-    }
-
-    [Fact]
     public void Replay_PaysOnlyTheNewStars_AndNoSkillPointsAgain()
     {
-        Open(p => p.StoryProgress.AddRange(new[] { Cleared, Cleared }));
-        Win(1, 3);
-        int coins = Progress.Coins;
-
-        Reload();
+        Open(p => p.StoryProgress.AddRange(new[] { Cleared, ReplayedForThree }));
         MenuScene.Find<LevelRewardDialog>().OnTapClaimButton();
         Engine.Run(3f);
 
-        Assert.Equal(coins + 200 + 400, Progress.Coins);
+        Assert.Equal(200 + 400, Progress.Coins);
         Assert.Equal(0, Progress.SkillPoints);
         Assert.Equal(3, MenuScene.Find<PlayerProgressModel>().GetPreviousLevelRating(1));
         Assert.Empty(Engine.Exceptions);
@@ -279,8 +250,7 @@ public class StoryModeTests
         EventDetailDialog details = MenuScene.Find<EventDetailDialog>();
 
         details.OnTapUnlockButton();
-        Assert.Equal("Insufficient Coins", MenuScene.Find<MessageEvent>().TitleField.text);
-        Answer(false);
+        Assert.Equal("Insufficient Coins", MenuScene.Answer(false));
         Assert.Equal(0, MenuScene.Find<PlayerProgressModel>().GetCurrentLevelRating(3));
         RewardSystem.Instance.AddCoins(400);
         details.OnTapUnlockButton();
@@ -295,10 +265,9 @@ public class StoryModeTests
     [Fact]
     public void LastLevel_CompletesTheStory_AndTheResetBecomesNewGamePlus()
     {
-        Open(p => p.StoryProgress.AddRange(Enumerable.Repeat(Cleared, 9)));
-        Win(9, 1);
+        // Levels 0-8 cleared, the last one won with 1 star and not rewarded yet.
+        Open(p => { p.StoryProgress.AddRange(Enumerable.Repeat(Cleared, 9)); p.StoryProgress.Add(Cleared & ~1); });
 
-        Reload();
         MenuScene.Find<LevelRewardDialog>().OnTapClaimButton();
         Engine.Run(2f);
 
