@@ -23,6 +23,8 @@ public class GameDataManager : Singleton<GameDataManager>
         // saved slots.
         gameData = gameObject.AddComponent<GameData>();
         Load();
+        // The saved sound options hold from the start, before any scene plays a sound.
+        Singleton<GameFramework>.Instance.ApplyGameConfig();
     }
 
     public GameData GameData { get { return gameData; } }

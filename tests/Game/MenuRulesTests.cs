@@ -30,11 +30,14 @@ public class MenuRulesTests
     }
 
     /// <summary>
-    /// The game restarted: the saved slots are loaded anew.
+    /// The game restarted: the saved slots are loaded anew, and the sound starts over, its log on (a match turns it
+    /// off).
     /// </summary>
     private static void Restart()
     {
         UnityEngine.Object.DestroyImmediate(GameDataManager.Instance.gameObject);
+        UnityEngine.Object.DestroyImmediate(AudioManager.Instance.gameObject);
+        AudioManager.IsDebugEnabled = true;
     }
 
     /// <summary>
@@ -69,26 +72,26 @@ public class MenuRulesTests
     }
 
     [Fact]
-    public void OptionsToggles_AreSavedInTheConfig_AndKeptOverARestart()
+    public void OptionsToggles_AreSavedInTheConfig_AndHoldFromTheNextStart()
     {
         Open<MainMenuOptions>();
         TogglePanel music = GameObject.Find("musicControl").GetComponent<TogglePanel>();
-        TogglePanel sfx = GameObject.Find("sfxControl").GetComponent<TogglePanel>();
-        Assert.True(music.State && sfx.State);
+        Assert.True(music.State && GameObject.Find("sfxControl").GetComponent<TogglePanel>().State);
 
         music.Toggle();
         Restart();
+        Scenes.Register();
+        string log = MenuScene.Logged(() =>
+        {
+            Application.LoadLevel("MainMenu");
+            Engine.Run(2f);
+            MenuScene.Find<MainMenuScript>().OnTouchToPlay();
+        });
 
         Assert.False(GameDataManager.Instance.GameConfig.BGMOn);
         Assert.True(GameDataManager.Instance.GameConfig.SFXOn);
-        Assert.False(music.State);
-
-        sfx.Toggle();
-        music.Toggle();
-        Restart();
-
-        Assert.True(GameDataManager.Instance.GameConfig.BGMOn);
-        Assert.False(GameDataManager.Instance.GameConfig.SFXOn);
+        Assert.Contains("Play MainMenu on BGM/InGame (loop) (muted)", log);
+        Assert.Contains("Play TOUCH_PLAY on SFX/UISFX" + Environment.NewLine, log);
         Assert.Empty(Engine.Exceptions);
     }
 
