@@ -533,15 +533,18 @@ public class StandardRuntime : GameRuntime
 
     /// <summary>
     /// Path time at which the ball, coming down, passes the height on the side, a step clear of the net where the
-    /// players stand; -1 if never.
+    /// players stand (the first sample there at or below it, once the ball has been above it); -1 if never, as when
+    /// the ball is already below the height and coming down.
     /// </summary>
     private float ImpactTime(Trajectory path, float height, PlayerSlot side)
     {
         float previous = path.GetPosition(path.Time).y;
+        bool above = previous > height;
         for (float time = path.Time + SampleStep; time <= path.Duration; time += SampleStep)
         {
             Vector3 position = path.GetPosition(time);
-            if (position.y <= height && position.y < previous && SideOf(position) == side && Mathf.Abs(position.z - grid.transform.position.z) > NetGap)
+            above |= position.y > height;
+            if (above && position.y <= height && position.y < previous && SideOf(position) == side && Mathf.Abs(position.z - grid.transform.position.z) > NetGap)
             {
                 return time;
             }

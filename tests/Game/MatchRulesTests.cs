@@ -246,6 +246,38 @@ public class MatchRulesTests
     }
 
     [Fact]
+    public void ALateStrongPress_ChoosesOnlyAmongTheActionsTheBallIsStillAbove()
+    {
+        // The README's keys: K, then J every half second from a second on. A J when the rally's ball is coming down
+        // below 1.8 m is late for the spike's and the sunback's contacts, so no strike (a flat kick over) follows it.
+        Start(GamePlayMode.INGAME, 1, 1);
+        bool late = false;
+        int strikes = 0;
+        float previousY = 0f;
+        for (int frame = 0; Points < 12 && frame < 36000; frame++)
+        {
+            Trajectory path = ball.Trajectory;
+            float y = ball.Ball.transform.position.y;
+            bool strong = frame % 240 >= 60 && frame % 30 == 0;
+            if (strong || frame % 240 == 0)
+            {
+                Engine.PressKey(strong ? KeyCode.J : KeyCode.K);
+            }
+            Engine.Step();
+            Trajectory next = ball.Trajectory;
+            if (next != path && next != null && next.VO.StartPoint.z < 0f && next.EndPoint.z > -0.3f && next.GetPosition(next.Duration / 2f).y < 3f)
+            {
+                strikes++;
+                Assert.False(late, "a strike from " + next.VO.StartPoint);
+            }
+            late = next == path && path != null && path.EndPoint.y < 0.5f && (late || strong && y < Mathf.Min(previousY, 1.8f));
+            previousY = y;
+        }
+        Assert.True(strikes > 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void Pause_FreezesTheRally_AndResumeGoesOnAfterTheCountdown()
     {
         Start(GamePlayMode.INGAME, 3, 1);
