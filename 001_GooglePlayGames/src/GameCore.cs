@@ -614,7 +614,6 @@ public class GameCore : MonoBehaviour
 		PauseInternal();
 		if (IsPauseOwner(name))
 		{
-			BackNavigation.Instance.RegisterEvent(OnTapDismissTutorial);
 			inGameUIManager.GetStaticTutorialPage().Show(OnTapDismissTutorial);
 			inGameUIManager.GetResumeCountdownHandler().Hide();
 		}
@@ -625,7 +624,6 @@ public class GameCore : MonoBehaviour
 		if (!IsGamePaused)
 			return;
 
-		BackNavigation.Instance.RemoveEvent();
 		inGameUIManager.GetStaticTutorialPage().Hide();
 		inGameUIManager.GetResumeCountdownHandler().Show(ResumeInternal);
 	}

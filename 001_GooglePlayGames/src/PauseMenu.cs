@@ -40,6 +40,7 @@ public class PauseMenu : OptionsMenu
             return;
         }
 
+        staticTutorialPage.Hide();
         if(onResumeCallback != null)
         {
             onResumeCallback();

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The how-to-play pages: one tutorial of TutorialDataCollection shown page by page (title, picture, text and
 /// the page counter), opened from the match and from the pause menu. It opens and closes at once, as it is used
-/// while the game's time is stopped; whoever opens it handles the back button.
+/// while the game's time is stopped; while it is shown, back closes it (its handler over the opener's, as a
+/// dialog's is).
 /// </summary>
 public class StaticTutorialPage : MonoBehaviour
 {
@@ -34,25 +35,34 @@ public class StaticTutorialPage : MonoBehaviour
     public void Init()
     {
         tutorials = new TutorialDataCollection("en-us");
-        Hide();
+        gameObject.SetActive(false);
     }
 
     /// <summary>
-    /// Opens on the first page; onDismiss (replacing the last opener's) runs when the close button is tapped.
+    /// Opens on the first page, with back registered to close it; onDismiss (replacing the last opener's) runs
+    /// when the page is closed by its close button or back.
     /// </summary>
     public void Show(Action onDismiss = null)
     {
         this.onDismiss = onDismiss;
+        if (!gameObject.activeSelf)
+        {
+            BackNavigation.Instance.RegisterEvent(OnTapClose);
+        }
         gameObject.SetActive(true);
         pageIndicator.Initialize(tutorials.GetItemCount(tutorialId));
         ShowPage(0);
     }
 
     /// <summary>
-    /// Hides the page at once.
+    /// Hides the page at once; back goes to the handler under the page's again.
     /// </summary>
     public void Hide()
     {
+        if (gameObject.activeSelf)
+        {
+            BackNavigation.Instance.RemoveEvent();
+        }
         gameObject.SetActive(false);
     }
 

@@ -9,51 +9,59 @@ using Xunit;
 /// </summary>
 public class PresentationTests
 {
-    /// <summary>Loads a scene of one object with a T, its references filled as a scene file would.</summary>
-    private static T Load<T>() where T : Component
-    {
-        T made = null;
-        Engine.RegisterScene(typeof(T).Name, () => made = new GameObject(typeof(T).Name).AddComponent<T>());
-        Application.LoadLevel(typeof(T).Name);
-        return made;
-    }
-
     private static T Find<T>(string name) where T : Component
     {
         return GameObject.Find(name).GetComponent<T>();
     }
 
-    [Fact]
-    public void TutorialPagesTurnInTheDataOrder_WhilePaused_AndReopenOnTheFirst()
+    private static void Tap(string button)
     {
-        Engine.Reset();
-        StaticTutorialPage page = Load<StaticTutorialPage>();
-        page.Init();
-        Time.timeScale = 0f;
-        bool dismissed = false;
-        page.Show(() => dismissed = true);
-        Text title = Find<Text>("titleLabel");
-        Text counter = Find<Text>("pageLabel");
+        Find<Button>(button).onClick.Invoke();
+        Engine.Step();
+    }
 
+    [Fact]
+    public void HowToPlay_TurnsItsPagesInTheDataOrder_AndBackClosesItFirst_FromThePauseMenuAndFromTheMatch()
+    {
+        MatchRulesTests.Open("T2", "S1", 1, GamePlayMode.INGAME);
+        Engine.Run(3f);
+        Tap("PauseButton");
+        Tap("HowToPlayButton");
+        GameObject page = GameObject.Find("HowToPlay");
+        Text title = Find<Text>("HowToPlayTitle");
         Assert.Equal("Serve", title.text);
-        Assert.Equal("01/04", counter.text);
-        page.OnTapNext();
-        page.OnTapNext();
+        Assert.Equal("01/04", Find<Text>("HowToPlayPage").text);
+        Tap("NextButton");
+        Tap("NextButton");
         Assert.Equal("Pass and spike", title.text);
-        Assert.Equal("The weak button passes the ball to a team mate, the strong button kicks it over the net.\nKick a high pass at its top for a roll spike.", Find<Text>("descriptionLabel").text);
-        page.OnTapNext();
-        page.OnTapNext();
+        Assert.Equal("The weak button passes the ball to a team mate, the strong button kicks it over the net.\nKick a high pass at its top for a roll spike.", Find<Text>("HowToPlayText").text);
+        Tap("NextButton");
+        Tap("NextButton");
         Assert.Equal("Rules", title.text);
-        Assert.Equal("04/04", counter.text);
-        page.OnTapPrevious();
-        Assert.Equal("Pass and spike", title.text);
+        Assert.Equal("04/04", Find<Text>("HowToPlayPage").text);
+        Tap("PreviousButton");
         Assert.Equal("Attack", Find<Image>("picture").sprite.name);
 
-        page.OnTapClose();
-        Assert.True(dismissed);
-        Assert.False(page.gameObject.activeSelf);
-        page.Show();
+        // Back closes the page and leaves the game paused; resume closes the page reopened on its first page.
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(4f);
+        Assert.False(page.activeSelf);
+        Assert.True(GameObject.Find("PauseMenu").activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Tap("HowToPlayButton");
         Assert.Equal("Serve", title.text);
+        Tap("ResumeButton");
+        Engine.Run(4f);
+        Assert.False(page.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        // Opened from the match, back closes the page and the match goes on after the countdown.
+        Tap("QuickTutorialButton");
+        Assert.True(page.activeSelf);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(4f);
+        Assert.False(page.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Empty(Engine.Exceptions);
     }
 
