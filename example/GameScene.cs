@@ -23,7 +23,7 @@ public static class GameScene
         { "retrieve", "The ball is coming to your side: press K to take it." },
         { "pass", "Press K to pass the ball to a team mate." },
         { "switch-target", "You now steer the team mate the ball goes to." },
-        { "rollspike-chance", "A high ball at the net: press J to spike it." },
+        { InteractiveTutorialAction.RollSpikeChance, "A high ball at the net: press J to spike it." },
         { "ball-landing", "The ball landed in the court: the point goes to the other side." },
         { "service-over", "The service changes sides every three points." },
         { "3-touches-rule", "A side may touch the ball three times at most; the third must cross the net." },
@@ -61,6 +61,10 @@ public static class GameScene
         input.touchPad = Make<TouchPad>("TouchPad", canvas);
         input.touchPad.TouchPadImage = Make<Image>("TouchPadUI", input.touchPad.transform);
         input.virtualButtons = new[] { Make<VirtualButton>("StrongButton", canvas), Make<VirtualButton>("WeakButton", canvas) };
+        foreach (VirtualButton button in input.virtualButtons)
+        {
+            Trigger(button.gameObject, button.ButtonDown, button.ButtonUp);
+        }
         MakeButton("PauseButton", canvas, core.OnTapPause);
         MakeButton("QuickTutorialButton", canvas, core.OnTapTutorial).gameObject.AddComponent<QuickTutorialButton>();
 
@@ -119,6 +123,7 @@ public static class GameScene
         Set(result, "shareButton", MakeButton("ShareButton", result.transform, result.OnTapFBSharePreview).gameObject.AddComponent<FBShareButton>());
         FBSharePreview preview = Make<FBSharePreview>("SharePreview", canvas);
         Set(result, "sharePreview", preview);
+        Set(preview, "captionField", Make<InputField>("Caption", preview.transform));
         MakeButton("PostButton", preview.transform, result.OnTapFBShare);
         MakeButton("MenuButton", result.transform, result.OnTapMainMenu);
         MakeButton("ReplayButton", result.transform, result.OnTapReplay);
@@ -142,16 +147,5 @@ public static class GameScene
         label.GetComponent<ShownText>().words = words;
         label.SetActive(false);
         return label;
-    }
-
-    /// <summary>
-    /// An on/off switch of the pause menu, its state written on a label of that name.
-    /// </summary>
-    static TogglePanel Toggle(string name, Transform parent)
-    {
-        TogglePanel toggle = Make<TogglePanel>(name + "Toggle", parent);
-        toggle.gameObject.AddComponent<Button>().onClick.AddListener(toggle.Toggle);
-        Set(toggle, "label", Make<Text>(name, toggle.transform));
-        return toggle;
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Galretix.Framework.NorroNor;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -42,6 +43,7 @@ public static class InventoryScene
         slot.stick.Stick = (RectTransform)At(root, "SlotMechinePage/SlotMechineStick/Stick").transform;
         slot.stick.Ball = (RectTransform)At(root, "SlotMechinePage/SlotMechineStick/Ball").transform;
         slot.stick.Ball.anchoredPosition = new Vector2(0f, 200f);
+        Scenes.Trigger(slot.stick.gameObject, slot.stick.OnPress, slot.stick.OnRelease);
         slot.puzzleAnimation = Get<PuzzleAnima>(root, "SlotMechinePage/Result");
         slot.puzzleAnimation.Board = slot.PieceBoard = At(root, "SlotMechinePage/PieceBoard");
         Row<Image>(root, "SlotMechinePage/PieceBoard/Piece", 9);
@@ -50,17 +52,25 @@ public static class InventoryScene
         slot.FreeCoinsScript = Get<FreeCoins>(root, "SlotMechinePage/FreeCoins");
         slot.FreeCoinsScript.RewardText = Get<Text>(root, "SlotMechinePage/FreeCoins/Reward");
         slot.FreeCoinsScript.WatchButton = Get<Button>(root, "SlotMechinePage/FreeCoins/Watch");
+        slot.FreeCoinsScript.WatchButton.onClick.AddListener(slot.FreeCoinsScript.OnWatch);
+        Get<Button>(root, "SlotMechinePage/FreeCoins/Close").onClick.AddListener(slot.FreeCoinsScript.OnClose);
         slot.FreeCoinsScript.gameObject.SetActive(false);
         Get<Button>(root, "SlotMechinePage/Back").onClick.AddListener(menu.OnBack);
 
         GallerySelection gallery = menu.gallerySelection = Get<GallerySelection>(root, "GalleryPage");
         menu.GalleryPage = gallery.gameObject;
         gallery.OutlineList = Row<Image>(root, "GalleryPage/Outline", 9);
-        gallery.BlackList = Row<Image>(root, "GalleryPage/Black", 9);
+        gallery.BlackList = Row<Image>(root, "GalleryPage/Piece", 9);
+        for (int i = 0; i < 9; i++)
+        {
+            int piece = i;
+            gallery.BlackList[i].gameObject.AddComponent<Button>().onClick.AddListener(() => gallery.PiecesPressed(piece));
+        }
         gallery.PreviewList = Row<Image>(root, "GalleryPage/Preview", 9);
         gallery.MaskingList = Row<Image>(root, "GalleryPage/Masking", 9);
         gallery.BlackSpriteList = gallery.HighlightSpriteList = new List<Sprite>(new Sprite[9]);
-        gallery.NextButton = At(root, "GalleryPage/Next");
+        gallery.NextButton = At(root, "GalleryPage/NextButton", typeof(Button));
+        gallery.NextButton.GetComponent<Button>().onClick.AddListener(gallery.OnNext);
         gallery.Heighlight1 = At(root, "GalleryPage/Highlight1");
         gallery.Heighlight2 = At(root, "GalleryPage/Highlight2");
         gallery.Heighlight3 = At(root, "GalleryPage/Highlight3");
@@ -69,7 +79,10 @@ public static class InventoryScene
         gallery.canvas = canvas;
         gallery.onBackButton = Get<Button>(root, "GalleryPage/Back");
         gallery.onBackButton.onClick.AddListener(menu.OnBack);
-        gallery.ButtonList = Row<Button>(root, "GalleryPage/Buy", 3);
+        gallery.ButtonList = new List<Button> { Get<Button>(root, "GalleryPage/OnePieceButton"), Get<Button>(root, "GalleryPage/RemainingButton"), Get<Button>(root, "GalleryPage/WholeItemButton") };
+        gallery.ButtonList[0].onClick.AddListener(gallery.SinglePieces);
+        gallery.ButtonList[1].onClick.AddListener(gallery.UnlockRemaining);
+        gallery.ButtonList[2].onClick.AddListener(gallery.HighlightAll);
         gallery.PurchaseButton2 = gallery.ButtonList[1].gameObject;
         gallery.PurchaseButton3 = gallery.ButtonList[2].gameObject;
         gallery.PriceTag = Row<Text>(root, "GalleryPage/Price", 3);
@@ -77,7 +90,7 @@ public static class InventoryScene
         gallery.GrayScreen = At(root, "GalleryPage/Gray");
 
         // A gallery cell: Frame (Preview/A, Preview/B/Image, Pieces/0-8/Cover, Lock, Price) and Label/Name.
-        GameObject cell = At(templates, "Cell");
+        GameObject cell = At(templates, "Cell", typeof(Button));
         At(cell, "Frame/Preview/A");
         At(cell, "Frame/Preview/B/A");
         At(cell, "Frame/Preview/B/Image", typeof(Image));
@@ -87,22 +100,24 @@ public static class InventoryScene
         At(cell, "Label/Name", typeof(Text));
         menu.InventoryPage = At(root, "InventoryPage");
         Get<Button>(root, "InventoryPage/Back").onClick.AddListener(menu.OnBack);
-        menu.teamGallery = Gallery<TeamGallery>(root, "TeamGallery", slotTemplate, cell);
-        menu.stadiumGallery = Gallery<StadiumGallery>(root, "StadiumGallery", slotTemplate, cell);
-        menu.effectGallery = Gallery<EffectGallery>(root, "EffectGallery", slotTemplate, cell);
+        menu.teamGallery = Gallery<TeamGallery>(root, "TeamGallery", slotTemplate, cell, menu.OnTeamGallery);
+        menu.stadiumGallery = Gallery<StadiumGallery>(root, "StadiumGallery", slotTemplate, cell, menu.OnStadiumGallery);
+        menu.effectGallery = Gallery<EffectGallery>(root, "EffectGallery", slotTemplate, cell, menu.OnEffectGallery);
     }
 
     /// <summary>
-    /// A gallery on the inventory page: its carousel, the templates, where the cells go and its next button.
+    /// A gallery on the inventory page: its carousel, the templates, where the cells go and its next button,
+    /// which opens the pieces of the item in the main slot.
     /// </summary>
-    static T Gallery<T>(GameObject root, string name, GameObject slotTemplate, GameObject cell) where T : Component
+    static T Gallery<T>(GameObject root, string name, GameObject slotTemplate, GameObject cell, UnityAction open) where T : Component
     {
         dynamic gallery = Get<T>(root, "InventoryPage/" + name);
         gallery.uiScrolling = gallery.gameObject.AddComponent<UiScrolling2>();
         gallery.SlotTemplate = slotTemplate;
         gallery.UiTemplate = cell;
         gallery.EmptyScrolling = At(root, "InventoryPage/" + name + "/Cells");
-        gallery.NextButton = Get<Button>(root, "InventoryPage/" + name + "/Next/Button");
+        gallery.NextButton = Get<Button>(root, "InventoryPage/" + name + "/Next/" + name + "Next");
+        gallery.NextButton.onClick.AddListener(open);
         return gallery;
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -77,7 +76,7 @@ public static class Program
     }
 
     /// <summary>
-    /// tap Component.Method [args] or tap ButtonObject; key KeyCode; mouse x y; wait seconds.
+    /// tap name [cell]; double name [cell]; press name; release; type name text; key KeyCode; mouse x y; wait seconds.
     /// </summary>
     static void Run(string[] words)
     {
@@ -88,6 +87,27 @@ public static class Program
 
             case "tap":
                 Tap(words[1], words.Skip(2).ToArray());
+                Step(SettleSeconds);
+                break;
+
+            case "double":
+                Tap(words[1], words.Skip(2).ToArray());
+                Tap(words[1], words.Skip(2).ToArray());
+                Step(SettleSeconds);
+                break;
+
+            case "press":
+                Engine.PointerDown(Find<Transform>(words[1], t => true).gameObject);
+                Step(Engine.FrameTime);
+                break;
+
+            case "release":
+                Engine.PointerUp();
+                Step(SettleSeconds);
+                break;
+
+            case "type":
+                Find<InputField>(words[1], f => f.interactable).text = string.Join(" ", words.Skip(2));
                 Step(SettleSeconds);
                 break;
 
@@ -106,7 +126,7 @@ public static class Program
                 break;
 
             default:
-                Console.WriteLine("! commands: tap <Component>.<Method> [args], tap <Button object>, key <KeyCode>, mouse <x> <y>, wait <seconds>; several split by ';'; repeat <n> <commands>");
+                Console.WriteLine("! commands: tap <button> | tap <carousel> <cell>, double <carousel> <cell>, press <object>, release, type <field> <text>, key <KeyCode>, mouse <x> <y>, wait <seconds>; several split by ';'; repeat <n> <commands>");
                 break;
         }
     }
@@ -138,45 +158,30 @@ public static class Program
     }
 
     /// <summary>
-    /// Calls a method on the live component of that type (or on that object's component that has the method), as a
-    /// button's onClick does; a name without a dot clicks the Button on the active object of that name.
+    /// A touch on the button of the active object of that name, when it takes input; with a cell, on the carousel
+    /// cell that many slots right of the selection (left when negative).
     /// </summary>
-    static void Tap(string target, string[] args)
+    static void Tap(string name, string[] cell)
     {
-        int dot = target.LastIndexOf('.');
-        if (dot < 0)
+        if (cell.Length == 0)
         {
-            Button button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.name == target);
-            if (button == null)
-            {
-                throw new InvalidOperationException("no active button " + target);
-            }
-            button.onClick.Invoke();
+            Find<Button>(name, b => b.enabled && b.interactable).onClick.Invoke();
             return;
         }
-        string typeName = target.Substring(0, dot);
-        string methodName = target.Substring(dot + 1);
-        MonoBehaviour component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
-            .FirstOrDefault(c => (c.GetType().Name == typeName || c.name == typeName) && c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Any(m => m.Name == methodName));
-        if (component == null)
-        {
-            throw new InvalidOperationException("no active " + typeName);
-        }
-        MethodInfo method = component.GetType()
-            .GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-            .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
-        object[] values = method.GetParameters()
-            .Select((p, i) => Convert(args[i], p.ParameterType))
-            .ToArray();
-        method.Invoke(component, values);
+        UiScrolling2 carousel = Find<UiScrolling2>(name, c => true);
+        carousel.getUiComponentDataList[carousel.GetMainSlot + int.Parse(cell[0])].GetComponent<Button>().onClick.Invoke();
     }
 
-    static object Convert(string text, Type type)
+    /// <summary>
+    /// The component of the type on the active object of that name made last (the one on top), that takes input.
+    /// </summary>
+    static T Find<T>(string name, Func<T, bool> takesInput) where T : Component
     {
-        if (type.IsEnum)
+        T found = UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(c => c.name == name && takesInput(c));
+        if (found == null)
         {
-            return Enum.Parse(type, text, true);
+            throw new InvalidOperationException("no active " + typeof(T).Name + " " + name);
         }
-        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        return found;
     }
 }

@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// The scenes the game loads by name, built as their scene files would build them: each builder makes the
-/// scene's start objects and sets the references that matter; the engine's scene load fills the others
-/// (a script or the Canvas the scene has one of, else a new object named after the field).
+/// scene's start objects, wires their buttons, cells and pointer events to the game's handlers and sets the
+/// references that matter; the engine's scene load fills the others (a script or the Canvas the scene has one
+/// of, else a new object named after the field) except those the game's code fills itself.
 /// </summary>
 public static class Scenes
 {
@@ -32,8 +35,9 @@ public static class Scenes
 
     /// <summary>
     /// The menu object with the pages' scripts and the UI transitions, the canvas with the touch-to-play
-    /// prompt, the main page, the team, stadium, effect and round pages and the settings, and the effect
-    /// showroom. Each page holds the panels the menu shows and hides by name.
+    /// prompt, the version label, the main page, the try-out panel, the team (with the special team's offer),
+    /// stadium, effect and round pages, the settings and the main page's dialogs, and the effect showroom.
+    /// Each page holds the panels the menu shows and hides by name, and its buttons.
     /// </summary>
     static void MainMenu()
     {
@@ -47,23 +51,45 @@ public static class Scenes
         UISystemController ui = menu.AddComponent<UISystemController>();
 
         script.logo = Make("Logo", canvas, typeof(RollSpikeLogoAnimation)).GetComponent<RectTransform>();
-        script.TouchToPlayText = Make<Text>("TouchToPlayText", Make("TouchToPlay", canvas).transform);
+        script.TouchToPlayText = Make<Text>("TouchToPlayText", MakeButton("TouchToPlay", canvas, script.OnTouchToPlay).transform);
         script.TouchToPlayText.text = "TOUCH TO PLAY";
+        Make<Version>("Version", canvas).gameObject.AddComponent<Text>();
         script.MainMenuPage = Page("MainPage", canvas, ui, "PlayButton", "StoryModeButton", "InventoryButton", "LuckyDrawButton",
             "AchievementButton", "LeaderboardButton", "TutorialButton", "SettingButton", "FacebookButton", "ExitButton");
+        UnityAction[] handlers = { script.OnPlay, script.OnStoryMode, script.OnInventory, script.OnSlotMechine, script.OnAchievement,
+            script.OnLeaderboard, script.OnTutorial, script.OnSetting, null, script.OnExit };
+        for (int i = 0; i < handlers.Length; i++)
+        {
+            // The Facebook button opens an address set in the scene, which the code doesn't hold.
+            if (handlers[i] != null)
+            {
+                script.MainMenuPage.transform.GetChild(i).gameObject.AddComponent<Button>().onClick.AddListener(handlers[i]);
+            }
+        }
         Page(null, canvas, ui, "TryOutButton");
+        TryOut tryOut = script.tryOutMenu = canvas.Find("TryOutButton").gameObject.AddComponent<TryOut>();
+        tryOut.TryOutButton = MakeButton("TryButton", tryOut.transform, tryOut.OnTryOut).gameObject;
+        tryOut.Price = Make<Text>("Price", tryOut.TryOutButton.transform);
+        tryOut.RemainingBar = Make("RemainingBar", tryOut.transform);
 
         script.TeamPage = Page("TeamPage", canvas, ui, "TeamIn", "TeamOut", "TeamButton", "InfoStats", "TeamTitle");
         Transform page = script.TeamPage.transform;
+        team.NextButton = MakeButton("NextButton", page.Find("TeamButton"), team.OnNext).gameObject;
         team.uiScrolling = Make<UiScrolling2>("TeamCarousel", page);
         team.TeamSelectionScrolling = team.uiScrolling.gameObject;
         team.SlotTemplate = Template("TeamSlot", page);
         team.UiTemplate = Template("TeamCell", page, "Flag", "IAPFlag", "Lock", "IAPLock", "Selected");
         team.TeamPreview = Make<Image>("TeamPreview", page);
         Make("TeamLocked", team.TeamPreview.transform).SetActive(false);
+        SpecialPurchaseMenu special = team.specialPurchaseMenu = Make<SpecialPurchaseMenu>("SpecialPurchase", page);
+        special.menu = Make("SpecialOffer", special.transform);
+        special.Amount = Make<Text>("Amount", MakeButton("BuyButton", special.menu.transform, special.ButtonPress).transform);
+        special.UnlockIAPEffect = Make("UnlockEffect", special.transform);
+        special.TouchToContinue = MakeButton("ContinueButton", special.UnlockIAPEffect.transform, special.Continue).gameObject;
 
         script.StadiumPage = Page("StadiumPage", canvas, ui, "StadiumIn", "StadiumOut", "StadiumButton", "StadiumTitle");
         page = script.StadiumPage.transform;
+        stadium.NextButton = MakeButton("NextButton", page.Find("StadiumButton"), stadium.OnNext).gameObject;
         stadium.uiScrolling = Make<UiScrolling2>("StadiumCarousel", page);
         stadium.StadiumSelectionScrolling = stadium.uiScrolling.gameObject;
         stadium.SlotTemplate = Template("StadiumSlot", page);
@@ -73,6 +99,7 @@ public static class Scenes
 
         script.EffectPage = Page("EffectPage", canvas, ui, "EffectIn", "EffectOut", "EffectButton", "EffectTitle");
         page = script.EffectPage.transform;
+        effect.NextButton = MakeButton("NextButton", page.Find("EffectButton"), effect.OnNext).gameObject;
         effect.uiScrolling = Make<UiScrolling2>("EffectCarousel", page);
         effect.EffectSelectionScrolling = effect.uiScrolling.gameObject;
         effect.SlotTemplate = Template("EffectSlot", page);
@@ -82,22 +109,44 @@ public static class Scenes
         effect.showCaseEffect = Make("ShowCaseBall", script.EffectShowRoom.transform, typeof(ShowCaseEffectManager)).GetComponent<ShowCaseEffectManager>();
 
         script.GameRoundPage = Page("GameRoundPage", canvas, ui, "GameRoundButton", "GameRoundTitle");
+        MakeButton("NextButton", script.GameRoundPage.transform.Find("GameRoundButton"), round.OnNext);
         script.GameRoundMenu = Make("GameRoundMenu", script.GameRoundPage.transform).GetComponent<RectTransform>();
         round.HeighlightList = new List<GameObject>();
         foreach (string rounds in new[] { "OneRound", "ThreeRounds", "FiveRounds" })
         {
-            round.HeighlightList.Add(Make(rounds, script.GameRoundMenu));
-            round.HeighlightList[round.HeighlightList.Count - 1].SetActive(rounds == "ThreeRounds");
+            int count = 1 + 2 * round.HeighlightList.Count;
+            round.HeighlightList.Add(Make("Highlight", MakeButton(rounds + "Button", script.GameRoundMenu, () => round.OnRound(count)).transform));
+            round.HeighlightList[round.HeighlightList.Count - 1].SetActive(count == 3);
         }
 
         script.SettingPage = Make("SettingPage", canvas).GetComponent<RectTransform>();
         script.SettingPage.gameObject.SetActive(false);
         script.Setting = Make("Setting", script.SettingPage).GetComponent<RectTransform>();
-        Make("SignInButton", script.Setting, typeof(GPGSButton));
-        Make("RestorePurchaseButton", script.Setting, typeof(RestorePurchaseButton));
-        Make("Options", script.Setting, typeof(MainMenuOptions));
+        GPGSButton signIn = Make<GPGSButton>("SignInButton", script.Setting);
+        signIn.gameObject.AddComponent<Button>().onClick.AddListener(signIn.OnTapGPGSButton);
+        RestorePurchaseButton restore = Make<RestorePurchaseButton>("RestorePurchaseButton", script.Setting);
+        restore.gameObject.AddComponent<Button>().onClick.AddListener(restore.RestorePurchase);
+        MakeButton("AchievementsButton", script.Setting, script.OnAchievement);
+        MakeButton("LeaderboardsButton", script.Setting, script.OnShowLeaderboard);
+        MainMenuOptions options = Make<MainMenuOptions>("Options", script.Setting);
+        Set(options, "musicControl", Toggle("Music", options.transform));
+        Set(options, "sfxControl", Toggle("Sound", options.transform));
 
-        Make("MainMenuEvents", canvas, typeof(MainMenuConditionalEventManager));
+        Transform events = Make("MainMenuEvents", canvas, typeof(MainMenuConditionalEventManager), typeof(DailyRewardManager), typeof(RateUsManager)).transform;
+        DailyRewardDialog daily = Dialog<DailyRewardDialog>("DailyRewardDialog", canvas);
+        Set(events.GetComponent<DailyRewardManager>(), "dialog", daily);
+        MakeButton("DoneButton", daily.transform, daily.OnTapDoneButton);
+        RateUsDialog rate = Dialog<RateUsDialog>("RateUsDialog", canvas);
+        Set(events.GetComponent<RateUsManager>(), "rateUsdialog", rate);
+        MakeButton("RateButton", rate.transform, () => rate.OnTapRatingButton(1));
+        MakeButton("LaterButton", rate.transform, () => rate.OnTapRatingButton(2));
+        Set(rate, "neverButton", MakeButton("NeverButton", rate.transform, () => rate.OnTapRatingButton(0)).gameObject);
+        RateUsFeedbackDialog feedback = Dialog<RateUsFeedbackDialog>("RateUsFeedbackDialog", canvas);
+        Set(events.GetComponent<RateUsManager>(), "rateUsFeedbackDialog", feedback);
+        MakeButton("SubmitButton", feedback.transform, feedback.OnTapSubmitButton);
+        MakeButton("LaterButton", feedback.transform, feedback.OnTapLaterButton);
+        rate.gameObject.SetActive(false);
+        feedback.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -116,11 +165,12 @@ public static class Scenes
     }
 
     /// <summary>
-    /// An inactive carousel template: a child for each part (only the first shown), each with a picture.
+    /// An inactive carousel template with the button a cell is clicked through: a child for each part (only the
+    /// first shown), each with a picture.
     /// </summary>
     internal static GameObject Template(string name, Transform parent, params string[] parts)
     {
-        GameObject template = Make(name, parent);
+        GameObject template = Make(name, parent, typeof(Button));
         template.SetActive(false);
         foreach (string part in parts)
         {
@@ -155,6 +205,40 @@ public static class Scenes
         Button button = Make<Button>(name, parent);
         button.onClick.AddListener(handler);
         return button;
+    }
+
+    /// <summary>
+    /// Makes the object call down when the pointer goes down on it and up when it is lifted (an EventTrigger).
+    /// </summary>
+    internal static void Trigger(GameObject target, UnityAction down, UnityAction up)
+    {
+        EventTrigger trigger = target.AddComponent<EventTrigger>();
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerDown });
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
+        trigger.triggers[0].callback.AddListener(e => down());
+        trigger.triggers[1].callback.AddListener(e => up());
+    }
+
+    /// <summary>
+    /// A dialog with its dimming overlay and its board.
+    /// </summary>
+    internal static T Dialog<T>(string name, Transform canvas) where T : DialogBehaviour
+    {
+        T dialog = Make<T>(name, canvas);
+        Set(dialog, "overlay", Make<Image>("Overlay", dialog.transform));
+        Set(dialog, "board", Make("Board", dialog.transform).GetComponent<RectTransform>());
+        return dialog;
+    }
+
+    /// <summary>
+    /// An on/off switch, its state written on a label of that name.
+    /// </summary>
+    internal static TogglePanel Toggle(string name, Transform parent)
+    {
+        TogglePanel toggle = Make<TogglePanel>(name + "Toggle", parent);
+        toggle.gameObject.AddComponent<Button>().onClick.AddListener(toggle.Toggle);
+        Set(toggle, "label", Make<Text>(name, toggle.transform));
+        return toggle;
     }
 
     /// <summary>

@@ -63,9 +63,11 @@ public static class StoryModeScene
         creation.glowRoleTagList = new List<GameObject>();
         foreach (string role in new[] { "Tekong", "Feeder", "Striker" })
         {
-            creation.roleTagList.Add(Make(role + "Tag", Make(role + "TagFrame", creation.transform).transform, typeof(Image)));
+            int preset = creation.roleTagList.Count;
+            creation.roleTagList.Add(Make(role + "Tag", MakeButton(role + "Preset", creation.transform, () => creation.OnChangePreset(preset)).transform, typeof(Image)));
             creation.glowRoleTagList.Add(Make(role + "Glow", Make(role + "GlowFrame", creation.transform).transform, typeof(Image)));
         }
+        MakeButton("CreationNext", creation.transform, creation.OnNext);
         creation.TapToChange = Make("TapToChange", creation.transform, typeof(Text));
         creation.Glow = Make<Blinking>("Glow", creation.transform);
         creation.Glow.Image1 = creation.Glow.gameObject.AddComponent<Image>();
@@ -79,11 +81,13 @@ public static class StoryModeScene
         stats.minusList = new List<GameObject>();
         foreach (string stat in new[] { "Strength", "Agility", "Intelligence" })
         {
+            int type = stats.StatsTextBox.Count;
             Transform row = Make(stat, stats.transform).transform;
             stats.StatsTextBox.Add(Make<Text>("Value", row));
-            stats.plusList.Add(Make("Plus", row, typeof(Button)));
-            stats.minusList.Add(Make("Minus", row, typeof(Button)));
+            stats.plusList.Add(MakeButton(stat + "Plus", row, () => stats.OnAddState(type)).gameObject);
+            stats.minusList.Add(MakeButton(stat + "Minus", row, () => stats.OnMinusState(type)).gameObject);
         }
+        MakeButton("StatsNext", stats.transform, stats.OnNext);
 
         EffectSelectionStoryMode effect = menu.EffectPage = Make<EffectSelectionStoryMode>("EffectPage", menu.transform);
         effect.uiScrolling = Make<UiScrolling2>("EffectCarousel", effect.transform);
@@ -94,9 +98,9 @@ public static class StoryModeScene
         effect.Lock = Make("EffectLocked", effect.Preview.transform, typeof(Image));
         effect.EffectName = Make<Text>("EffectName", effect.transform);
         effect.EquipDisplay = Make("Equipped", effect.transform, typeof(Text));
-        effect.NextButton = Make("EffectNext", effect.transform, typeof(Button));
+        effect.NextButton = MakeButton("EffectNext", effect.transform, effect.OnNext).gameObject;
         effect.tryOut = Make<TryOut>("TryOut", effect.transform);
-        effect.tryOut.TryOutButton = Make("TryOutButton", effect.tryOut.transform, typeof(Button));
+        effect.tryOut.TryOutButton = MakeButton("TryButton", effect.tryOut.transform, effect.tryOut.OnTryOut).gameObject;
         effect.tryOut.RemainingBar = Make("RemainingBar", effect.tryOut.transform);
         effect.tryOut.RemainingTimerTextBox = Make<Text>("RemainingTime", effect.tryOut.RemainingBar.transform);
         effect.tryOut.Price = Make<Text>("Price", effect.tryOut.TryOutButton.transform);
@@ -115,6 +119,7 @@ public static class StoryModeScene
         FormattedTimer timer = Make<FormattedTimer>("BallEffectTimer", canvas);
         Set(timer, "text", Make<Text>("Time", timer.transform));
         Set(timer, "hours", false);
+        MakeButton("BackButton", canvas, story.OnTapBackButton);
         MapResetButton reset = MakeButton("ResetButton", canvas, story.OnTapResetButton).gameObject.AddComponent<MapResetButton>();
         Set(reset, "hardResetState", Make("Reset", reset.transform, typeof(Text)));
         Set(reset, "newGamePlusState", Make("NewGamePlus", reset.transform, typeof(Text)));
@@ -140,6 +145,7 @@ public static class StoryModeScene
             bool last = id == Regions.Length - 1;
             Type type = Events[id] ? typeof(EventProgressNode) : last ? typeof(FinalLevelProgressNode) : typeof(LevelProgressNode);
             PlayerProgressNode node = (PlayerProgressNode)Make("Node" + id, scroll.content, type).GetComponent(type);
+            node.gameObject.AddComponent<Button>().onClick.AddListener(node.OnSelected);
             node.id = id;
             int inRegion = id - Array.IndexOf(Regions, Regions[id]);
             ((RectTransform)node.transform).anchoredPosition = new Vector2(Regions[id] * RegionWidth + 250f + inRegion * 350f, inRegion % 2 == 0 ? -100f : 100f);
@@ -191,6 +197,7 @@ public static class StoryModeScene
         LevelRewardDialog reward = Dialog<LevelRewardDialog>("LevelRewardDialog", canvas);
         Set(reward, "stars", Stars(reward.transform));
         Set(reward, "glows", Stars(Make("Glows", reward.transform).transform));
+        MakeButton("ClaimButton", reward.transform, reward.OnTapClaimButton);
         List<LevelRewardLine> lines = new List<LevelRewardLine>();
         for (int i = 0; i < 5; i++)
         {
@@ -215,17 +222,6 @@ public static class StoryModeScene
         Set(dialog, "portrait", Make<Image>("Portrait", dialog.transform));
         Set(dialog, "stars", Stars(dialog.transform));
         MakeButton("PlayButton", dialog.transform, dialog.OnTapPlayButton);
-        return dialog;
-    }
-
-    /// <summary>
-    /// A dialog with its dimming overlay and its board.
-    /// </summary>
-    static T Dialog<T>(string name, Transform canvas) where T : DialogBehaviour
-    {
-        T dialog = Make<T>(name, canvas);
-        Set(dialog, "overlay", Make<Image>("Overlay", dialog.transform));
-        Set(dialog, "board", Make("Board", dialog.transform).GetComponent<RectTransform>());
         return dialog;
     }
 

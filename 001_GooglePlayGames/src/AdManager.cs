@@ -10,7 +10,7 @@ using UnityEngine.Advertisements;
 /// </summary>
 public class AdManager : Singleton<AdManager>
 {
-    private const string GameId = "rollspike";
+    private const string GameId = "YOUR_UNITY_ADS_GAME_ID";
     private const string InterstitialPlacement = "video";
     private const string RewardedVideoPlacement = "rewardedVideo";
 

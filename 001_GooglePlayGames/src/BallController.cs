@@ -40,11 +40,6 @@ public class BallController : MonoBehaviour
     /// </summary>
     public Trajectory Trajectory { get { return trajectory; } }
 
-    /// <summary>
-    /// Whether the ball is flying.
-    /// </summary>
-    public bool IsFlying { get { return trajectory != null; } }
-
     private void Awake()
     {
         if (ball == null)

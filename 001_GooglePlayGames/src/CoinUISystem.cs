@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Galretix.Framework.Util;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,17 +16,17 @@ public class CoinUISystem : Singleton<CoinUISystem>
     private const float DynamicHideDelay = 1.5f;
 
     /// <summary>
-    /// The coin packs IAPManager sells, smallest first.
+    /// A coin pack in the shop: its price tag and its buy button.
     /// </summary>
-    private static readonly string[] CoinPacks = { "rollspike.coin6", "rollspike.coin7", "rollspike.coin8", "rollspike.coin9", "rollspike.coin10" };
+    private const string CoinPackPrefab = "Prefabs/UI/CoinPack";
 
     private Text coinText;
-    private Text shopText;
+    private GameObject shop;
     private CoinBarVisibilityState visibility = CoinBarVisibilityState.Dynamic;
     private int shownValue;
 
     /// <summary>
-    /// Makes the bar and the shop page as children, both hidden, the bar showing the saved coins.
+    /// Makes the bar as a child, hidden, showing the saved coins.
     /// </summary>
     protected override void Awake()
     {
@@ -33,12 +34,9 @@ public class CoinUISystem : Singleton<CoinUISystem>
 
         coinText = new GameObject("CoinBar").AddComponent<Text>();
         coinText.transform.SetParent(transform, false);
-        shopText = new GameObject("CoinShop").AddComponent<Text>();
-        shopText.transform.SetParent(transform, false);
 
         ResetCoinValue(RewardSystem.Instance.RealCoinsCount);
         coinText.gameObject.SetActive(false);
-        shopText.gameObject.SetActive(false);
     }
 
     public void SetCoinBarVisibility(CoinBarVisibilityState state)
@@ -67,27 +65,45 @@ public class CoinUISystem : Singleton<CoinUISystem>
     }
 
     /// <summary>
-    /// Opens the coin shop over the current screen; back closes it.
+    /// Opens the coin shop over the current screen, its price tags asking the store for the prices;
+    /// back closes it.
     /// </summary>
     public void ShowShop()
     {
-        shopText.gameObject.SetActive(true);
-        shopText.text = "Coin packs: " + string.Join(", ", CoinPacks);
+        if (shop == null)
+        {
+            shop = MakeShop();
+        }
+        shop.SetActive(true);
         BackNavigation.Instance.RegisterEvent(CloseShop);
-    }
-
-    /// <summary>
-    /// Buys the shop's coin pack at index (0 is the smallest) through the store.
-    /// </summary>
-    public void BuyCoinPack(int index)
-    {
-        IAPManager.Instance.PurchaseProduct(CoinPacks[index]);
     }
 
     public void CloseShop()
     {
-        shopText.gameObject.SetActive(false);
+        shop.SetActive(false);
         BackNavigation.Instance.RemoveEvent();
+    }
+
+    /// <summary>
+    /// The shop page, hidden: a pack (CoinPack1 the smallest) for each coin pack IAPManager sells, its
+    /// price tag showing the pack's price and its button buying it.
+    /// </summary>
+    private GameObject MakeShop()
+    {
+        GameObject page = new GameObject("CoinShop");
+        page.transform.SetParent(transform, false);
+        page.SetActive(false);
+        GameObject template = Resources.Load<GameObject>(CoinPackPrefab);
+        List<string> packs = IAPManager.Instance.CoinPacks;
+        for (int i = 0; i < packs.Count; i++)
+        {
+            string productId = packs[i];
+            IAPPriceTag pack = Instantiate(template, page.transform).GetComponent<IAPPriceTag>();
+            pack.name = "CoinPack" + (i + 1);
+            JsonUtility.FromJsonOverwrite("{\"productId\":\"" + productId + "\"}", pack);
+            pack.GetComponent<Button>().onClick.AddListener(() => IAPManager.Instance.PurchaseProduct(productId));
+        }
+        return page;
     }
 
     private IEnumerator CountTo(int value, Action onComplete)

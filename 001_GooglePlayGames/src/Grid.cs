@@ -78,21 +78,4 @@ public class Grid : MonoBehaviour
     {
         return Mathf.Clamp(Mathf.FloorToInt(Rows * 0.5f - (position.z - transform.position.z) / CellLength), 0, Rows - 1);
     }
-
-    private void OnDrawGizmos()
-    {
-        if (!GridDebugger.IsDebugEnabled)
-        {
-            return;
-        }
-        Vector3 corner = transform.position + new Vector3(-Columns * 0.5f * CellWidth, 0f, Rows * 0.5f * CellLength);
-        for (int i = 0; i <= Columns; i++)
-        {
-            Gizmos.DrawLine(corner + new Vector3(i * CellWidth, 0f, 0f), corner + new Vector3(i * CellWidth, 0f, -Rows * CellLength));
-        }
-        for (int i = 0; i <= Rows; i++)
-        {
-            Gizmos.DrawLine(corner - new Vector3(0f, 0f, i * CellLength), corner + new Vector3(Columns * CellWidth, 0f, -i * CellLength));
-        }
-    }
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Switch for drawing the court's cells in the editor (Grid.OnDrawGizmos).
+/// Switch for drawing the court's cells in the editor; GameCore turns it off, and nothing here draws them.
 /// </summary>
 public static class GridDebugger
 {

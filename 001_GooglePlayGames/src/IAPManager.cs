@@ -362,6 +362,14 @@ public class IAPManager : Singleton<IAPManager>
 
     #endregion
 
+    /// <summary>
+    /// The coin packs on sale (the consumable products), in the order listed.
+    /// </summary>
+    public List<string> CoinPacks
+    {
+        get { return provisionTable.Keys.Where(id => provisionTable[id].consumable).ToList(); }
+    }
+
     public void RegisterForPriceUpdate(string productId, System.Action<string> callback)
     {
         if (!pendingPriceQueries.ContainsKey(productId))

@@ -32,16 +32,6 @@ public class NetObstacle : TrajectoryObstacle
         }
     }
 
-    /// <summary>
-    /// Makes this the given part, shaped as the box between two local corners (what the scene sets in the inspector).
-    /// </summary>
-    public void Setup(BallColliderType type, bool trigger, Vector3 corner, Vector3 oppositeCorner)
-    {
-        colliderType = type;
-        isTrigger = trigger;
-        boundPoints = new List<Vector3> { corner, oppositeCorner };
-    }
-
     /// <inheritdoc/>
     public override bool WillCollideParabolic(ProjectileVO pVO, Vector3 velocityComponent, Vector3 startPoint, Vector3 endPoint, float timeOfFlight, out TrajectoryHitVO vo)
     {

@@ -1,16 +1,23 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// A carousel of cells around a main slot, the selection. Slot i shows data index main + i - main
 /// slot, wrapping around the data, so it scrolls without end. Moving a slot to the main one shifts
-/// every cell; cells pushed off one end are made anew at the other end.
+/// every cell; cells pushed off one end are made anew at the other end. A swipe across it scrolls.
 /// </summary>
-public class UiScrolling2 : MonoBehaviour
+public class UiScrolling2 : MonoBehaviour, IEndDragHandler
 {
     private const float SwapTime = 0.25f;
     private const float DoubleClickTime = 0.3f;
+
+    /// <summary>
+    /// Points swiped per cell scrolled.
+    /// </summary>
+    private const float SwipeStep = 200f;
 
     public Action<UiScrollEvent, int> OnSingleClick;
     public Action<UiScrollEvent, int> OnDoubleClick;
@@ -221,6 +228,14 @@ public class UiScrolling2 : MonoBehaviour
     }
 
     /// <summary>
+    /// A swipe to the left brings the cells on the right to the selection, one per SwipeStep points.
+    /// </summary>
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        Scroll(Mathf.RoundToInt((eventData.pressPosition.x - eventData.position.x) / SwipeStep));
+    }
+
+    /// <summary>
     /// A cell's click: a second click on the same cell soon after is a double click.
     /// </summary>
     internal void Click(UiScrollEvent cell)
@@ -246,7 +261,8 @@ public class UiScrolling2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Makes the cell of a slot from the template, with the slot's data index.
+    /// Makes the cell of a slot from the template, with the slot's data index; the template's button,
+    /// if it has one, clicks the cell.
     /// </summary>
     private void Place(int slot)
     {
@@ -257,6 +273,11 @@ public class UiScrolling2 : MonoBehaviour
         UiScrollEvent cell = ui.AddComponent<UiScrollEvent>();
         cell.Index = Wrap(mainIndex + slot - mainSlot);
         cell.scrolling = this;
+        Button button = ui.GetComponent<Button>();
+        if (button != null)
+        {
+            button.onClick.AddListener(cell.OnClick);
+        }
         cells[slot] = cell;
 
         if (OnUiCreated != null)

@@ -31,7 +31,7 @@ public class BallFlightTests
 
         ball.Launch(TrajectoryFactory.CreateParabolicExplicitTargetVariableRelativeHeight(ball.Projectile, new Vector3(0f, 0.5f, -5f), aim, 3f));
         Engine.Run(1f);
-        Assert.True(ball.IsFlying);
+        Assert.NotNull(ball.Trajectory);
         Assert.True(ball.Ball.transform.position.y > 1.52f);
         Engine.Run(1f);
 
@@ -41,7 +41,7 @@ public class BallFlightTests
         Assert.Equal(CourtEvent.INNER_COURT, landing.CourtEvent);
         AssertNear(new Vector3(1.5f, 0.068f, 5f), landing.Position);
         AssertNear(landing.Position, ball.Ball.transform.position);
-        Assert.False(ball.IsFlying);
+        Assert.Null(ball.Trajectory);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -63,7 +63,7 @@ public class BallFlightTests
         Assert.Equal(CourtEvent.NONE, hit.CourtEvent);
         // The ball's surface touches the net's near face (z = -0.01).
         AssertNear(new Vector3(0f, 1.493f, -0.078f), ball.Ball.transform.position);
-        Assert.False(ball.IsFlying);
+        Assert.Null(ball.Trajectory);
     }
 
     [Fact]

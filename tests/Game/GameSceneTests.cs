@@ -36,7 +36,8 @@ public class GameSceneTests
         // PLAYER_1 serves first: the ball waits in its feeder's hands, still.
         BallController ball = Object.FindObjectsOfType<BallController>().Single();
         Transform feeder = characters.getCharacterController(CharacterRole.FEEDER, PlayerSlot.PLAYER_1).transform;
-        Assert.False(ball.IsFlying);
+        Assert.Equal("pro_takraw_01", ball.Ball.name);
+        Assert.Null(ball.Trajectory);
         Assert.True(Vector3.Distance(feeder.position, ball.Ball.transform.position) < 1.5f, "ball at " + ball.Ball.transform.position);
         Assert.Equal("0", GameObject.Find("ScoreTop").GetComponent<Text>().text);
         Assert.Equal("MALAYSIA", GameObject.Find("CountryBottom").GetComponent<Text>().text);

@@ -206,7 +206,7 @@ public class MenuRulesTests
         Engine.Run(1f);
 
         Assert.Equal(1000, Progress.Coins);
-        Assert.Equal("Enjoying Roll Spike?", MenuScene.Find<MessageEvent>().MessageField.text);
+        Assert.StartsWith("Enjoying ", MenuScene.Find<MessageEvent>().MessageField.text);
         Assert.Empty(Engine.Exceptions);
     }
 

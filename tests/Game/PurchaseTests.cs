@@ -2,6 +2,7 @@ using System;
 using Galretix.Framework.Data;
 using Prime31;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -23,6 +24,7 @@ public class PurchaseTests : IDisposable
     public void Dispose()
     {
         GoogleIAB.TestPurchasesSucceed = false;
+        GoogleIAB.Prices.Clear();
     }
 
     /// <summary>
@@ -94,22 +96,24 @@ public class PurchaseTests : IDisposable
     }
 
     [Fact]
-    public void CoinPack_Paid_AddsItsCoinsOnce_EvenAfterAnEarlierRunsManagerWasReset()
+    public void CoinPack_FromTheShop_ShowsItsPrice_AndPaidAddsItsCoinsOnce_EvenAfterAnEarlierRunsManagerWasReset()
     {
         // An earlier run's manager subscribed to the billing events; the reset ends that run.
         Start(true);
         IAPManager.Instance.Init();
         Start(true);
         Progress.Coins = 500;
-        IAPManager.Instance.Init();
-        Engine.Step();
+        GoogleIAB.Prices[IAPManager.Instance.CoinPacks[0]] = "$0.99";
 
+        // The shop is the first to use the store: opening it readies the store for the first buy.
         CoinUISystem.Instance.ShowShop();
-        CoinUISystem.Instance.BuyCoinPack(0);
+        Engine.Step();
+        Assert.Equal("$0.99", GameObject.Find("CoinPack1").GetComponentInChildren<Text>().text);
+        GameObject.Find("CoinPack1").GetComponent<Button>().onClick.Invoke();
         Engine.Run(1f);
 
         Assert.Equal(11500, Saved().Coins);
-        CoinUISystem.Instance.BuyCoinPack(4);
+        GameObject.Find("CoinPack5").GetComponent<Button>().onClick.Invoke();
         Engine.Run(1f);
         Assert.Equal(1299500, Saved().Coins);
         Assert.Empty(Engine.Exceptions);

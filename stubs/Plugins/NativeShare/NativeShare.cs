@@ -42,6 +42,6 @@ public static class NativeShare
             }
         }
         File.WriteAllText(Path.Combine(folder, "Screenshot.txt"), text);
-        Debug.Log("[NativeShare] " + width + "x" + height + " picture and text shared to " + folder);
+        Debug.Log("[NativeShare] " + width + "x" + height + " picture and the text \"" + text + "\" shared to " + folder);
     }
 }

@@ -41,7 +41,7 @@ namespace UnityEngine
         /// <summary>False: a desktop player.</summary>
         public static bool isMobilePlatform { get { return false; } }
 
-        /// <summary>As set by the host in Engine.InternetReachability.</summary>
+        /// <summary>As Engine.InternetReachability reports.</summary>
         public static NetworkReachability internetReachability { get { return Engine.InternetReachability; } }
 
         /// <summary>The StreamingAssets folder beside the program.</summary>

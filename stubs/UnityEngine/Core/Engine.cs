@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -23,12 +24,14 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static bool inFrame;
         private static int building;
+        private static GameObject pressed;
+        private static Vector2 pressPosition;
 
         /// <summary>Length of one simulated frame in seconds (default 1/60).</summary>
         public static float FrameTime { get; set; } = 1f / 60f;
 
-        /// <summary>What Application.internetReachability reports.</summary>
-        public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// <summary>What Application.internetReachability reports: this machine is online.</summary>
+        public static NetworkReachability InternetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         /// <summary>Where the pointer is, in screen pixels: what Input.mousePosition reports.</summary>
         public static Vector3 MousePosition { get; set; }
@@ -107,6 +110,42 @@ namespace UnityEngine
         /// <summary>Presses the key for the next frame (GetKeyDown/GetKey, an OnGUI key event); GetKeyUp is true the frame after.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
+        /// <summary>
+        /// Puts the pointer down at MousePosition on the object, as a touch there does: the first
+        /// IPointerDownHandler on it or its parents is told.
+        /// </summary>
+        public static void PointerDown(GameObject target)
+        {
+            pressed = target;
+            pressPosition = MousePosition;
+            target.GetComponentInParent<IPointerDownHandler>()?.OnPointerDown(Pointer());
+        }
+
+        /// <summary>
+        /// Lifts the pointer put down by PointerDown: the object's IPointerUpHandler is told, and its
+        /// IEndDragHandler too when the pointer moved in between (a swipe).
+        /// </summary>
+        public static void PointerUp()
+        {
+            GameObject target = pressed;
+            pressed = null;
+            if (target == null)
+            {
+                return;
+            }
+            PointerEventData data = Pointer();
+            target.GetComponentInParent<IPointerUpHandler>()?.OnPointerUp(data);
+            if (data.position != data.pressPosition)
+            {
+                target.GetComponentInParent<IEndDragHandler>()?.OnEndDrag(data);
+            }
+        }
+
+        private static PointerEventData Pointer()
+        {
+            return new PointerEventData { position = MousePosition, pressPosition = pressPosition };
+        }
+
         /// <summary>Sends OnApplicationFocus(!paused) and OnApplicationPause(paused) to every live script.</summary>
         public static void Pause(bool paused)
         {
@@ -135,13 +174,13 @@ namespace UnityEngine
             doomed.Clear();
             pendingLevels.Clear();
             loads.Clear();
+            pressed = null;
             inFrame = false;
             building = 0;
             LevelName = "";
             QuitRequested = false;
             LastUrl = null;
             MousePosition = Vector3.zero;
-            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Exceptions.Clear();
             Time.Reset();
             Input.Reset();
@@ -211,6 +250,7 @@ namespace UnityEngine
         /// null gets, for a script type or Canvas, the builder's object of that type if it made exactly one;
         /// otherwise a new GameObject named after the field, holding a new component of that type (an abstract
         /// type stays null). A reference to a destroyed object counts as set: a builder leaves a field None that way.
+        /// A field the script's own code fills when it is null is left alone.
         /// </summary>
         private static void Wire(List<GameObject> scene)
         {
@@ -219,7 +259,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour b in scene[i].components.OfType<MonoBehaviour>().Where(b => b.GetType().Assembly != typeof(Object).Assembly).ToArray())
                 {
-                    foreach (FieldInfo f in Serialized(b.GetType()).Where(f => f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                    foreach (FieldInfo f in Serialized(b.GetType()).Where(f => (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && !FilledWhenNull(f)))
                     {
                         Object[] found = f.GetValue(b) != null ? null : made.Where(f.FieldType.IsInstanceOfType).Take(2).ToArray();
                         if (found?.Length == 1)
@@ -235,6 +275,20 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether a method of the field's class reads it to compare it with null (ldfld; ldnull) and also stores it
+        /// (stfld), as "if (field == null) field = ...;" compiles.
+        /// </summary>
+        private static bool FilledWhenNull(FieldInfo f)
+        {
+            byte[] token = BitConverter.GetBytes(f.MetadataToken);
+            byte[] compared = new byte[] { 0x7B }.Concat(token).Append((byte)0x14).ToArray();
+            byte[] stored = new byte[] { 0x7D }.Concat(token).ToArray();
+            return f.DeclaringType.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .Select(m => m.GetMethodBody()?.GetILAsByteArray())
+                .Any(il => il != null && il.AsSpan().IndexOf(compared) >= 0 && il.AsSpan().IndexOf(stored) >= 0);
         }
 
         /// <summary>

@@ -60,6 +60,12 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, null);
         }
 
+        /// <summary>Clones the object under the parent, keeping its local place; it wakes only if the parent is active.</summary>
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Cloner.Clone(original, t => t.SetParent(parent, false));
+        }
+
         /// <summary>Clones the object at the given world position and rotation.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
