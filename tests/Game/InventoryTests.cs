@@ -82,7 +82,7 @@ public class InventoryTests
     }
 
     [Fact]
-    public void Gallery_BuysAPieceFor10000_RefusesWithoutCoins_AndTheRemainingEightFor64000UnlockTheItem()
+    public void Gallery_OpensOnATapOnALockedTeam_BuysAPieceFor10000_RefusesWithoutCoins_AndTheRemainingEightFor64000UnlockTheItem()
     {
         OpenScene(MenuPage.INVENTORY_MENU, 15000);
         Assert.True(menu.InventoryPage.activeSelf);
@@ -90,7 +90,8 @@ public class InventoryTests
         ItemData team = menu.teamGallery.GetMainSlotItemData();
         Assert.False(team.UnlockDefault || team.IAP);
 
-        menu.OnTeamGallery();
+        // A tap on the main cell (its button, as the cell's prefab holds it).
+        menu.teamGallery.uiScrolling.GetMainSlotUiScrollEvent.GetComponent<Button>().onClick.Invoke();
         Assert.True(menu.GalleryPage.activeSelf);
         menu.gallerySelection.PiecesPressed(4);
         menu.gallerySelection.OnNext();
@@ -119,6 +120,11 @@ public class InventoryTests
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(0.5f);
         Assert.True(menu.InventoryPage.activeSelf);
+
+        // Owned now: its Next is hidden and a tap on its cell opens nothing.
+        Assert.False(menu.teamGallery.NextButton.transform.parent.gameObject.activeSelf);
+        menu.teamGallery.uiScrolling.GetMainSlotUiScrollEvent.GetComponent<Button>().onClick.Invoke();
+        Assert.False(menu.GalleryPage.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 

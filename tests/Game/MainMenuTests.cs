@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -21,9 +22,10 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void TouchToPlay_OpensTheMainPage()
+    public void Start_ShowsTheVersion_AndTouchToPlayOpensTheMainPage()
     {
         MainMenuScript menu = OpenMenu();
+        Assert.Equal("v.1.4.0", GameObject.Find("Version").GetComponent<Text>().text);
         Assert.Equal(MenuPage.TOUCH_TO_PLAY, GameDataManager.Instance.GameData.CurrentMenuPage);
         Assert.True(menu.TouchToPlayText.gameObject.activeInHierarchy);
         Assert.False(menu.MainMenuPage.activeSelf);

@@ -34,7 +34,7 @@ public class PresentationTests
         Tap("NextButton");
         Tap("NextButton");
         Assert.Equal("Pass and spike", title.text);
-        Assert.Equal("The weak button passes the ball to a team mate, the strong button kicks it over the net.\nKick a high pass at its top for a roll spike.", Find<Text>("HowToPlayText").text);
+        Assert.Equal("The weak button passes the ball to a team mate, the strong button kicks it over the net.\nKick a high pass at its top to spike it.", Find<Text>("HowToPlayText").text);
         Tap("NextButton");
         Tap("NextButton");
         Assert.Equal("Rules", title.text);
