@@ -36,6 +36,7 @@ public static class GameScene
     {
         Grid grid = new GameObject("Grid").AddComponent<Grid>();
         GameObject ball = new GameObject("pro_takraw_01", typeof(BallController));
+        Set(ball.GetComponent<BallController>(), "ball", ball);
 
         GameObject manager = new GameObject("CharacterManager");
         CharacterManager characters = manager.AddComponent<CharacterManager>();
@@ -121,7 +122,7 @@ public static class GameScene
         Set(result, "labelMatchTop", Make<Text>("MatchesWonTop", result.transform));
         Set(result, "labelMatchBottom", Make<Text>("MatchesWonBottom", result.transform));
         Set(result, "shareButton", MakeButton("ShareButton", result.transform, result.OnTapFBSharePreview).gameObject.AddComponent<FBShareButton>());
-        FBSharePreview preview = Make<FBSharePreview>("SharePreview", canvas);
+        FBSharePreview preview = Dialog<FBSharePreview>("SharePreview", canvas);
         Set(result, "sharePreview", preview);
         Set(preview, "captionField", Make<InputField>("Caption", preview.transform));
         MakeButton("PostButton", preview.transform, result.OnTapFBShare);
@@ -129,10 +130,10 @@ public static class GameScene
         MakeButton("ReplayButton", result.transform, result.OnTapReplay);
 
         Make<MatchRewardManager>("MatchReward", canvas);
-        MatchRewardDefaultDialog reward = Make<MatchRewardDefaultDialog>("RewardDialog", canvas);
+        MatchRewardDefaultDialog reward = Dialog<MatchRewardDefaultDialog>("RewardDialog", canvas);
         Set(reward, "quantityText", Make<Text>("RewardCoins", reward.transform));
         MakeButton("ClaimButton", reward.transform, reward.OnTapClaimButton);
-        MatchRewardAdDialog adReward = Make<MatchRewardAdDialog>("RewardVideoDialog", canvas);
+        MatchRewardAdDialog adReward = Dialog<MatchRewardAdDialog>("RewardVideoDialog", canvas);
         Set(adReward, "quantityText", Make<Text>("RewardCoins", adReward.transform));
         MakeButton("DoubleButton", adReward.transform, adReward.OnTapDoubleRewardButton);
         MakeButton("NoThanksButton", adReward.transform, adReward.OnTapDismissButton);

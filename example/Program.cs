@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays Unity's part: registers the scene builders, loads the first scene and runs the frames,
-/// reading one typed command a line from standard input until it ends.
+/// reading one typed command a line from standard input until it ends or the game quits.
 /// </summary>
 public static class Program
 {
@@ -37,7 +37,7 @@ public static class Program
         Step(SettleSeconds);
 
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
             if (line.Trim().Length > 0 && !line.Trim().StartsWith("#"))
             {
@@ -56,13 +56,13 @@ public static class Program
         string[] words = line.Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 3 && words[0] == "repeat" && int.TryParse(words[1], out int count))
         {
-            for (int i = count; i > 0; i--)
+            for (int i = count; i > 0 && !Engine.QuitRequested; i--)
             {
                 Run(words[2]);
             }
             return;
         }
-        foreach (string command in line.Split(';'))
+        foreach (string command in line.Split(';').TakeWhile(c => !Engine.QuitRequested))
         {
             try
             {
@@ -86,13 +86,14 @@ public static class Program
                 break;
 
             case "tap":
-                Tap(words[1], words.Skip(2).ToArray());
+                (words.Length > 2 ? Cell(words[1], words[2]) : Find<Button>(words[1], b => b.enabled && b.interactable)).onClick.Invoke();
                 Step(SettleSeconds);
                 break;
 
-            case "double":
-                Tap(words[1], words.Skip(2).ToArray());
-                Tap(words[1], words.Skip(2).ToArray());
+            case "double" when words.Length > 2:
+                Button cell = Cell(words[1], words[2]);
+                cell.onClick.Invoke();
+                cell.onClick.Invoke();
                 Step(SettleSeconds);
                 break;
 
@@ -117,7 +118,7 @@ public static class Program
                 break;
 
             case "mouse":
-                Engine.MousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                Engine.MousePosition = new Vector3(Mathf.Clamp(float.Parse(words[1], CultureInfo.InvariantCulture), 0f, Screen.width), Mathf.Clamp(float.Parse(words[2], CultureInfo.InvariantCulture), 0f, Screen.height));
                 Step(Engine.FrameTime);
                 break;
 
@@ -158,30 +159,49 @@ public static class Program
     }
 
     /// <summary>
-    /// A touch on the button of the active object of that name, when it takes input; with a cell, on the carousel
-    /// cell that many slots right of the selection (left when negative).
+    /// The button of the carousel's cell that many slots right of the selection (left when negative), when a touch
+    /// reaches it.
     /// </summary>
-    static void Tap(string name, string[] cell)
+    static Button Cell(string name, string slot)
     {
-        if (cell.Length == 0)
-        {
-            Find<Button>(name, b => b.enabled && b.interactable).onClick.Invoke();
-            return;
-        }
         UiScrolling2 carousel = Find<UiScrolling2>(name, c => true);
-        carousel.getUiComponentDataList[carousel.GetMainSlot + int.Parse(cell[0])].GetComponent<Button>().onClick.Invoke();
+        int index = carousel.GetMainSlot + int.Parse(slot);
+        List<UiScrollEvent> cells = carousel.getUiComponentDataList;
+        Button cell = index >= 0 && index < cells.Count ? Reached<Button>(cells[index].gameObject) : null;
+        if (cell == null)
+        {
+            throw new InvalidOperationException("no active cell " + slot + " of " + name);
+        }
+        return cell;
     }
 
     /// <summary>
-    /// The component of the type on the active object of that name made last (the one on top), that takes input.
+    /// The component of the type that a touch on the active object of that name reaches, the newest such object
+    /// first, when it takes input.
     /// </summary>
     static T Find<T>(string name, Func<T, bool> takesInput) where T : Component
     {
-        T found = UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(c => c.name == name && takesInput(c));
+        T found = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Reverse()
+            .Select(t => Reached<T>(t.gameObject)).FirstOrDefault(c => c != null && takesInput(c));
         if (found == null)
         {
             throw new InvalidOperationException("no active " + typeof(T).Name + " " + name);
         }
         return found;
+    }
+
+    /// <summary>
+    /// The component of the type on what a touch at the object's place lands on, or on its nearest parent having
+    /// one; null when the touch lands on something else lying over the object (an open box, a locked overlay).
+    /// </summary>
+    static T Reached<T>(GameObject target) where T : Component
+    {
+        GameObject hit = Engine.Hit(target);
+        bool onTarget = false;
+        for (Transform t = hit != null ? hit.transform : null; t != null && !onTarget; t = t.parent)
+        {
+            onTarget = t.gameObject == target;
+        }
+        return onTarget ? hit.GetComponentInParent<T>() : null;
     }
 }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// The scenes the game loads by name, built as their scene files would build them: each builder makes the
 /// scene's start objects, wires their buttons, cells and pointer events to the game's handlers and sets the
 /// references that matter; the engine's scene load fills the others (a script or the Canvas the scene has one
-/// of, else a new object named after the field) except those the game's code fills itself.
+/// of, else a new object named after the field).
 /// </summary>
 public static class Scenes
 {
@@ -86,6 +86,7 @@ public static class Scenes
         special.Amount = Make<Text>("Amount", MakeButton("BuyButton", special.menu.transform, special.ButtonPress).transform);
         special.UnlockIAPEffect = Make("UnlockEffect", special.transform);
         special.TouchToContinue = MakeButton("ContinueButton", special.UnlockIAPEffect.transform, special.Continue).gameObject;
+        special.UnlockIAPEffect.SetActive(false);
 
         script.StadiumPage = Page("StadiumPage", canvas, ui, "StadiumIn", "StadiumOut", "StadiumButton", "StadiumTitle");
         page = script.StadiumPage.transform;
@@ -220,12 +221,14 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A dialog with its dimming overlay and its board.
+    /// A dialog with its dimming overlay over the whole screen and its board.
     /// </summary>
     internal static T Dialog<T>(string name, Transform canvas) where T : DialogBehaviour
     {
         T dialog = Make<T>(name, canvas);
-        Set(dialog, "overlay", Make<Image>("Overlay", dialog.transform));
+        Image overlay = Make<Image>("Overlay", dialog.transform);
+        overlay.rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
+        Set(dialog, "overlay", overlay);
         Set(dialog, "board", Make("Board", dialog.transform).GetComponent<RectTransform>());
         return dialog;
     }

@@ -68,6 +68,7 @@ public static class StoryModeScene
             creation.glowRoleTagList.Add(Make(role + "Glow", Make(role + "GlowFrame", creation.transform).transform, typeof(Image)));
         }
         MakeButton("CreationNext", creation.transform, creation.OnNext);
+        MakeButton("CreationBack", creation.transform, creation.OnBack);
         creation.TapToChange = Make("TapToChange", creation.transform, typeof(Text));
         creation.Glow = Make<Blinking>("Glow", creation.transform);
         creation.Glow.Image1 = creation.Glow.gameObject.AddComponent<Image>();
@@ -88,6 +89,7 @@ public static class StoryModeScene
             stats.minusList.Add(MakeButton(stat + "Minus", row, () => stats.OnMinusState(type)).gameObject);
         }
         MakeButton("StatsNext", stats.transform, stats.OnNext);
+        MakeButton("StatsBack", stats.transform, stats.OnBack);
 
         EffectSelectionStoryMode effect = menu.EffectPage = Make<EffectSelectionStoryMode>("EffectPage", menu.transform);
         effect.uiScrolling = Make<UiScrolling2>("EffectCarousel", effect.transform);
@@ -99,6 +101,7 @@ public static class StoryModeScene
         effect.EffectName = Make<Text>("EffectName", effect.transform);
         effect.EquipDisplay = Make("Equipped", effect.transform, typeof(Text));
         effect.NextButton = MakeButton("EffectNext", effect.transform, effect.OnNext).gameObject;
+        MakeButton("EffectBack", effect.transform, effect.OnBack);
         effect.tryOut = Make<TryOut>("TryOut", effect.transform);
         effect.tryOut.TryOutButton = MakeButton("TryButton", effect.tryOut.transform, effect.tryOut.OnTryOut).gameObject;
         effect.tryOut.RemainingBar = Make("RemainingBar", effect.tryOut.transform);
@@ -123,10 +126,11 @@ public static class StoryModeScene
         MapResetButton reset = MakeButton("ResetButton", canvas, story.OnTapResetButton).gameObject.AddComponent<MapResetButton>();
         Set(reset, "hardResetState", Make("Reset", reset.transform, typeof(Text)));
         Set(reset, "newGamePlusState", Make("NewGamePlus", reset.transform, typeof(Text)));
+        Dialogs(controller.view, canvas);
     }
 
     /// <summary>
-    /// The scrolling map: a node and its incoming path for each level, and the level, event and reward dialogs.
+    /// The scrolling map: a node and its incoming path for each level.
     /// </summary>
     static PlayerProgressView Map(Transform canvas)
     {
@@ -145,7 +149,6 @@ public static class StoryModeScene
             bool last = id == Regions.Length - 1;
             Type type = Events[id] ? typeof(EventProgressNode) : last ? typeof(FinalLevelProgressNode) : typeof(LevelProgressNode);
             PlayerProgressNode node = (PlayerProgressNode)Make("Node" + id, scroll.content, type).GetComponent(type);
-            node.gameObject.AddComponent<Button>().onClick.AddListener(node.OnSelected);
             node.id = id;
             int inRegion = id - Array.IndexOf(Regions, Regions[id]);
             ((RectTransform)node.transform).anchoredPosition = new Vector2(Regions[id] * RegionWidth + 250f + inRegion * 350f, inRegion % 2 == 0 ? -100f : 100f);
@@ -154,13 +157,20 @@ public static class StoryModeScene
             Set(node, "topGlowEffect", Make<Image>("Glow", node.transform));
             if (Events[id])
             {
+                node.gameObject.AddComponent<Button>().onClick.AddListener(node.OnSelected);
                 Set(node, "lockedState", Make<Image>("Locked", node.transform));
                 Set(node, "unlockedState", Make<Image>("Unlocked", node.transform));
             }
             else
             {
-                Set(node, "lockedOverlay", Make<CanvasGroup>("LockedOverlay", node.transform));
-                Set(node, "portrait", Make<Image>("Portrait", node.transform));
+                // A level is tapped on its portrait, which the locked overlay covers.
+                Image portrait = Make<Image>("Portrait", node.transform);
+                portrait.rectTransform.sizeDelta = ((RectTransform)node.transform).sizeDelta;
+                portrait.gameObject.AddComponent<Button>().onClick.AddListener(node.OnSelected);
+                Set(node, "portrait", portrait);
+                GameObject overlay = Make("LockedOverlay", node.transform, typeof(CanvasGroup), typeof(Image));
+                ((RectTransform)overlay.transform).sizeDelta = portrait.rectTransform.sizeDelta;
+                Set(node, "lockedOverlay", overlay.GetComponent<CanvasGroup>());
                 Set(node, "idLabel", Make<Text>("Number", node.transform));
                 Set(node, "stars", Stars(node.transform));
             }
@@ -186,7 +196,14 @@ public static class StoryModeScene
                 view.paths.Add(path);
             }
         }
+        return view;
+    }
 
+    /// <summary>
+    /// The map's level, event and reward dialogs, over the map and its buttons.
+    /// </summary>
+    static void Dialogs(PlayerProgressView view, Transform canvas)
+    {
         Set(view, "normalLevelDetailDialog", LevelDialog("LevelDetailDialog", canvas));
         Set(view, "finalLevelDetailDialog", LevelDialog("FinalLevelDetailDialog", canvas));
         EventDetailDialog events = Dialog<EventDetailDialog>("EventDetailDialog", canvas);
@@ -209,7 +226,6 @@ public static class StoryModeScene
             lines.Add(line);
         }
         Set(reward, "rewardLines", lines);
-        return view;
     }
 
     /// <summary>

@@ -26,11 +26,12 @@ public class CoinUISystem : Singleton<CoinUISystem>
     private int shownValue;
 
     /// <summary>
-    /// Makes the bar as a child, hidden, showing the saved coins.
+    /// Makes the bar as a child, hidden, showing the saved coins, on a canvas drawn over every scene's.
     /// </summary>
     protected override void Awake()
     {
         base.Awake();
+        gameObject.AddComponent<Canvas>().sortingOrder = 1;
 
         coinText = new GameObject("CoinBar").AddComponent<Text>();
         coinText.transform.SetParent(transform, false);
@@ -85,13 +86,14 @@ public class CoinUISystem : Singleton<CoinUISystem>
     }
 
     /// <summary>
-    /// The shop page, hidden: a pack (CoinPack1 the smallest) for each coin pack IAPManager sells, its
-    /// price tag showing the pack's price and its button buying it.
+    /// The shop page, hidden: a backdrop covering the screen and a pack (CoinPack1 the smallest) for each
+    /// coin pack IAPManager sells, its price tag showing the pack's price and its button buying it.
     /// </summary>
     private GameObject MakeShop()
     {
         GameObject page = new GameObject("CoinShop");
         page.transform.SetParent(transform, false);
+        page.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
         page.SetActive(false);
         GameObject template = Resources.Load<GameObject>(CoinPackPrefab);
         List<string> packs = IAPManager.Instance.CoinPacks;

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// slot, wrapping around the data, so it scrolls without end. Moving a slot to the main one shifts
 /// every cell; cells pushed off one end are made anew at the other end. A swipe across it scrolls.
 /// </summary>
-public class UiScrolling2 : MonoBehaviour, IEndDragHandler
+public class UiScrolling2 : MonoBehaviour, IDragHandler, IEndDragHandler
 {
     private const float SwapTime = 0.25f;
     private const float DoubleClickTime = 0.3f;
@@ -225,6 +225,13 @@ public class UiScrolling2 : MonoBehaviour, IEndDragHandler
         {
             MoveUiSlotToMain(mainSlot + steps, false);
         }
+    }
+
+    /// <summary>
+    /// The cells stay in their slots while the pointer moves; the swipe scrolls when it ends.
+    /// </summary>
+    public void OnDrag(PointerEventData eventData)
+    {
     }
 
     /// <summary>

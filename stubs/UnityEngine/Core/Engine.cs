@@ -25,7 +25,9 @@ namespace UnityEngine
         private static bool inFrame;
         private static int building;
         private static GameObject pressed;
+        private static GameObject dragged;
         private static Vector2 pressPosition;
+        private static Vector2 dragPosition;
 
         /// <summary>Length of one simulated frame in seconds (default 1/60).</summary>
         public static float FrameTime { get; set; } = 1f / 60f;
@@ -62,6 +64,7 @@ namespace UnityEngine
             inFrame = true;
             Time.Advance(FrameTime);
             Input.NextFrame();
+            Drag();
             Each(null);
             Each("Update");
             Resume(false);
@@ -112,33 +115,88 @@ namespace UnityEngine
 
         /// <summary>
         /// Puts the pointer down at MousePosition on the object, as a touch there does: the first
-        /// IPointerDownHandler on it or its parents is told.
+        /// IPointerDownHandler on it or its parents is told, and the first object on it or its parents with an
+        /// IDragHandler is dragged by the pointer's moves until it is lifted (told at each frame it moved).
         /// </summary>
         public static void PointerDown(GameObject target)
         {
             pressed = target;
-            pressPosition = MousePosition;
+            pressPosition = dragPosition = MousePosition;
+            dragged = (target.GetComponentInParent<IDragHandler>() as Component)?.gameObject;
             target.GetComponentInParent<IPointerDownHandler>()?.OnPointerDown(Pointer());
         }
 
         /// <summary>
-        /// Lifts the pointer put down by PointerDown: the object's IPointerUpHandler is told, and its
-        /// IEndDragHandler too when the pointer moved in between (a swipe).
+        /// Lifts the pointer put down by PointerDown: the object's IPointerUpHandler is told, and the dragged
+        /// object's IEndDragHandlers too when the pointer moved in between (a swipe).
         /// </summary>
         public static void PointerUp()
         {
-            GameObject target = pressed;
-            pressed = null;
+            Drag();
+            GameObject target = pressed, drag = dragged;
+            pressed = dragged = null;
             if (target == null)
             {
                 return;
             }
             PointerEventData data = Pointer();
             target.GetComponentInParent<IPointerUpHandler>()?.OnPointerUp(data);
-            if (data.position != data.pressPosition)
+            if (drag != null && data.position != data.pressPosition)
             {
-                target.GetComponentInParent<IEndDragHandler>()?.OnEndDrag(data);
+                Array.ForEach(drag.components.OfType<IEndDragHandler>().ToArray(), h => h.OnEndDrag(data));
             }
+        }
+
+        /// <summary>Tells the dragged object's IDragHandlers how far the pointer moved since they were last told.</summary>
+        private static void Drag()
+        {
+            if (pressed != null && dragged != null && (Vector2)MousePosition != dragPosition)
+            {
+                PointerEventData data = Pointer();
+                data.delta = data.position - dragPosition;
+                dragPosition = data.position;
+                Array.ForEach(dragged.components.OfType<IDragHandler>().ToArray(), h => h.OnDrag(data));
+            }
+        }
+
+        /// <summary>
+        /// The object a touch at the target's place lands on, as the event system's raycast finds it: the last drawn
+        /// raycast target over that place, else the target itself (null for an inactive one). Root objects draw in
+        /// the order of their Canvas's sortingOrder, then as made; an object's children draw over it, in order. A
+        /// raycast target is an active, enabled Graphic under no CanvasGroup that lets raycasts through; it lies over
+        /// the places its rect holds, or over the whole screen when it is at least the screen's size.
+        /// </summary>
+        public static GameObject Hit(GameObject target)
+        {
+            if (target == null || !target.activeInHierarchy)
+            {
+                return null;
+            }
+            List<GameObject> drawn = objects.Where(g => g.tr.parentTransform == null).OrderBy(g => g.GetComponent<Canvas>()?.sortingOrder ?? 0)
+                .SelectMany(GameObject.Below).Where(g => g.activeInHierarchy).ToList();
+            Vector3 place = target.tr.position;
+            return drawn.Skip(drawn.IndexOf(target) + 1).LastOrDefault(g => Covers(g, place)) ?? target;
+        }
+
+        private static bool Covers(GameObject g, Vector3 place)
+        {
+            UI.Graphic graphic = g.GetComponent<UI.Graphic>();
+            RectTransform rect = g.tr as RectTransform;
+            if (graphic == null || !graphic.isEnabled || rect == null)
+            {
+                return false;
+            }
+            for (Transform t = g.tr; t != null; t = t.parentTransform)
+            {
+                CanvasGroup group = t.go.GetComponent<CanvasGroup>();
+                if (group != null && group.isEnabled && !group.blocksRaycasts)
+                {
+                    return false;
+                }
+            }
+            Vector2 size = rect.sizeDelta, offset = place - rect.position;
+            return size.x >= Screen.width && size.y >= Screen.height
+                || size.x > 0f && size.y > 0f && Mathf.Abs(offset.x) <= size.x / 2f && Mathf.Abs(offset.y) <= size.y / 2f;
         }
 
         private static PointerEventData Pointer()
@@ -174,7 +232,7 @@ namespace UnityEngine
             doomed.Clear();
             pendingLevels.Clear();
             loads.Clear();
-            pressed = null;
+            pressed = dragged = null;
             inFrame = false;
             building = 0;
             LevelName = "";
@@ -250,7 +308,6 @@ namespace UnityEngine
         /// null gets, for a script type or Canvas, the builder's object of that type if it made exactly one;
         /// otherwise a new GameObject named after the field, holding a new component of that type (an abstract
         /// type stays null). A reference to a destroyed object counts as set: a builder leaves a field None that way.
-        /// A field the script's own code fills when it is null is left alone.
         /// </summary>
         private static void Wire(List<GameObject> scene)
         {
@@ -259,7 +316,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour b in scene[i].components.OfType<MonoBehaviour>().Where(b => b.GetType().Assembly != typeof(Object).Assembly).ToArray())
                 {
-                    foreach (FieldInfo f in Serialized(b.GetType()).Where(f => (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && !FilledWhenNull(f)))
+                    foreach (FieldInfo f in Serialized(b.GetType()).Where(f => (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))))
                     {
                         Object[] found = f.GetValue(b) != null ? null : made.Where(f.FieldType.IsInstanceOfType).Take(2).ToArray();
                         if (found?.Length == 1)
@@ -275,20 +332,6 @@ namespace UnityEngine
                     }
                 }
             }
-        }
-
-        /// <summary>
-        /// Whether a method of the field's class reads it to compare it with null (ldfld; ldnull) and also stores it
-        /// (stfld), as "if (field == null) field = ...;" compiles.
-        /// </summary>
-        private static bool FilledWhenNull(FieldInfo f)
-        {
-            byte[] token = BitConverter.GetBytes(f.MetadataToken);
-            byte[] compared = new byte[] { 0x7B }.Concat(token).Append((byte)0x14).ToArray();
-            byte[] stored = new byte[] { 0x7D }.Concat(token).ToArray();
-            return f.DeclaringType.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                .Select(m => m.GetMethodBody()?.GetILAsByteArray())
-                .Any(il => il != null && il.AsSpan().IndexOf(compared) >= 0 && il.AsSpan().IndexOf(stored) >= 0);
         }
 
         /// <summary>

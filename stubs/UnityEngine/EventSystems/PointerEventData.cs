@@ -11,5 +11,8 @@ namespace UnityEngine.EventSystems
 
         /// <summary>Where the pointer went down.</summary>
         public Vector2 pressPosition { get; set; }
+
+        /// <summary>How far the pointer moved since the last event.</summary>
+        public Vector2 delta { get; set; }
     }
 }

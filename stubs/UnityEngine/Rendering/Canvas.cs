@@ -11,5 +11,8 @@ namespace UnityEngine
 
         /// <summary>The camera of a ScreenSpaceCamera or WorldSpace canvas.</summary>
         public Camera worldCamera { get; set; }
+
+        /// <summary>Draw order among root canvases: a higher one draws over a lower one (Unity's default: 0).</summary>
+        public int sortingOrder { get; set; }
     }
 }

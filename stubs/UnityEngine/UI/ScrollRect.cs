@@ -1,14 +1,15 @@
 // Stand-in for Unity's UI ScrollRect (UnityEngine.UI): scrolls a content rect inside a viewport.
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     /// <summary>
     /// Scrolls content inside viewport. The normalized position (0 = left/bottom edges aligned,
     /// 1 = right/top) moves content.anchoredPosition, taken as the offset of the content's
-    /// bottom-left corner from the viewport's, and raises onValueChanged.
+    /// bottom-left corner from the viewport's, and raises onValueChanged; so does a drag.
     /// </summary>
-    public class ScrollRect : Behaviour
+    public class ScrollRect : Behaviour, IDragHandler
     {
         /// <summary>The event type of onValueChanged.</summary>
         public class ScrollRectEvent : UnityEvent<Vector2>
@@ -49,6 +50,20 @@ namespace UnityEngine.UI
                     content.anchoredPosition = next;
                     onValueChanged.Invoke(normalizedPosition);
                 }
+            }
+        }
+
+        /// <summary>Moves the content by the pointer's move on each axis that scrolls, within its range.</summary>
+        public void OnDrag(PointerEventData eventData)
+        {
+            Vector2 range = ScrollRange();
+            Vector2 old = content.anchoredPosition;
+            Vector2 next = new Vector2(horizontal ? Mathf.Clamp(old.x + eventData.delta.x, -Mathf.Max(range.x, 0f), 0f) : old.x,
+                vertical ? Mathf.Clamp(old.y + eventData.delta.y, -Mathf.Max(range.y, 0f), 0f) : old.y);
+            if (next != old)
+            {
+                content.anchoredPosition = next;
+                onValueChanged.Invoke(normalizedPosition);
             }
         }
 
