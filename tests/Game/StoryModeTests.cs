@@ -106,6 +106,48 @@ public class StoryModeTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    /// <summary>
+    /// The button that a touch on the level's node reaches: its portrait's, unless something lies over it.
+    /// </summary>
+    static Button Touch(int level)
+    {
+        GameObject hit = Engine.Hit(MenuScene.Find<PlayerProgressView>().nodes[level].gameObject);
+        return hit == null ? null : hit.GetComponentInParent<Button>();
+    }
+
+    /// <summary>
+    /// A swipe across the map from the pointer's place, by that many points to the right.
+    /// </summary>
+    static void Swipe(float x)
+    {
+        Engine.MousePosition = new Vector3(640f - x / 2f, 360f);
+        Engine.PointerDown(MenuScene.Find<PlayerProgressView>().gameObject);
+        Engine.MousePosition = new Vector3(640f + x / 2f, 360f);
+        Engine.Step();
+        Engine.PointerUp();
+        Engine.Run(1f);
+    }
+
+    [Fact]
+    public void ALockedLevelTakesNoTouch_AndASwipeOnTheMapMovesToTheNextRegionAndBack()
+    {
+        // The intro event passed: level 1 open, level 2 locked, both in region 0.
+        Open(p => p.StoryProgress.Add(Cleared));
+        Engine.Run(2f);
+        Assert.Null(Touch(2));
+
+        Swipe(-800f);
+        Assert.Equal(1, Progress.CurrentStayRegion);
+        Assert.Null(Touch(1));
+        Swipe(800f);
+        Touch(1).onClick.Invoke();
+        Engine.Run(3f);
+
+        Assert.Equal(0, Progress.CurrentStayRegion);
+        Assert.Equal("Philippines", MenuScene.Find<LevelDetailDialog>().GetComponentInChildren<Text>().text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void CharacterCreation_SavesTheChosenMembersAndCountry()
     {
