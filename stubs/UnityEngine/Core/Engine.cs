@@ -55,8 +55,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs one frame: Destroy calls made between frames take effect, time advances by FrameTime (scaled by
-        /// Time.timeScale), then Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, deferred
-        /// Destroy and level loads requested during the frame.
+        /// Time.timeScale), the pointer's drag, then Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame
+        /// coroutines, deferred Destroy and level loads requested during the frame.
         /// </summary>
         public static void Step()
         {
