@@ -533,21 +533,22 @@ public class StandardRuntime : GameRuntime
 
     /// <summary>
     /// Path time at which the ball, coming down, passes the height on the side, a step clear of the net where the
-    /// players stand (the first sample there at or below it, once the ball has been above it); -1 if never, as when
-    /// the ball is already below the height and coming down.
+    /// players stand (the first sample there at or below it, once the ball has been above it there); -1 if never, as
+    /// when the ball is already below the height and coming down, or crosses it only near the net.
     /// </summary>
     private float ImpactTime(Trajectory path, float height, PlayerSlot side)
     {
-        float previous = path.GetPosition(path.Time).y;
-        bool above = previous > height;
-        for (float time = path.Time + SampleStep; time <= path.Duration; time += SampleStep)
+        float previous = float.MaxValue;
+        bool above = false;
+        for (float time = path.Time; time <= path.Duration; time += SampleStep)
         {
             Vector3 position = path.GetPosition(time);
-            above |= position.y > height;
-            if (above && position.y <= height && position.y < previous && SideOf(position) == side && Mathf.Abs(position.z - grid.transform.position.z) > NetGap)
+            bool clear = SideOf(position) == side && Mathf.Abs(position.z - grid.transform.position.z) > NetGap;
+            if (above && clear && position.y <= height && position.y < previous)
             {
                 return time;
             }
+            above |= clear && position.y > height;
             previous = position.y;
         }
         return -1f;
@@ -571,14 +572,15 @@ public class StandardRuntime : GameRuntime
 
     /// <summary>
     /// The player's attack: the spot of the opponent's court farthest from its players that the touch's curve
-    /// carries over the net, scattered by the rating.
+    /// carries over the net, scattered by the rating; in its middle or back row, as a ball dropped in the front
+    /// row's middle comes down inside the net zone, where no one can play it.
     /// </summary>
     private Vector3 AttackTarget(Touch t)
     {
         Vector3 best = Vector3.zero;
         float room = -1f;
         bool bestClear = false;
-        for (int cell = 6; cell < 19; cell++)
+        for (int cell = 6; cell < 14; cell++)
         {
             if (cell % 5 == 0 || cell % 5 == 4)
             {

@@ -278,6 +278,34 @@ public class MatchRulesTests
     }
 
     [Fact]
+    public void AStrike_MeetsTheBallWhereItCameDownThroughTheStrikesHeightClearOfTheNet()
+    {
+        // J as each ball comes down on the player's side. A strike meets the ball at the spike's 2.2 m or the
+        // sunback's 1.9 m where it came down through that height more than a metre from the net: a ball above
+        // 2.2 m only near the net gets no spike, one above 1.9 m only near it no strike.
+        Start(GamePlayMode.INGAME, 1, 1);
+        Assert.True(PlayUntil(() => Points == 12, KeyCode.J));
+        int strikes = 0;
+        for (int i = 1; i < launches.Count; i++)
+        {
+            Trajectory strike = launches[i], before = launches[i - 1];
+            if (strike.VO.StartPoint.z < 0f && strike.EndPoint.z > -0.3f && strike.GetPosition(strike.Duration / 2f).y < 3f && before.EndPoint.y < 0.5f)
+            {
+                float clear = 0f;
+                for (float time = 0f; time < before.Duration; time += 0.01f)
+                {
+                    Vector3 position = before.GetPosition(time);
+                    clear = position.z < -1f ? Mathf.Max(clear, position.y) : clear;
+                }
+                strikes++;
+                Assert.True(clear > (strike.VO.StartPoint.y > 1.9f ? 2.2f : 1.9f), "a strike from " + strike.VO.StartPoint + ", the ball " + clear + " m high clear of the net");
+            }
+        }
+        Assert.True(strikes > 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void Pause_FreezesTheRally_AndResumeGoesOnAfterTheCountdown()
     {
         Start(GamePlayMode.INGAME, 3, 1);
