@@ -3,65 +3,20 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The court and the teams: Grid's cells as TeamOpponentAI reads them, a team's formations, the character sent
-/// to the ball, and the AI's decision as GameCommands.
+/// The court and the teams: Grid's cells as TeamOpponentAI reads them, and, on the teams GameScene makes from the
+/// shipped Team prefab, a team's formations, the character sent to the ball, and the AI's decision as GameCommands.
 /// </summary>
 public class CourtAndTeamTests
 {
-    private static Transform Spot(Component formation, float x, float z, float yaw = 0f)
+    /// <summary>
+    /// GameScene as the example builds it, T1 against T2: CharacterManager.CreateGame has made both teams from the
+    /// shipped Team prefab, and PLAYER_1 stands ready to serve.
+    /// </summary>
+    private static CharacterManager Open()
     {
-        Transform spot = new GameObject("Spot").transform;
-        spot.SetParent(formation.transform);
-        spot.localPosition = new Vector3(x, 0f, z);
-        spot.localEulerAngles = new Vector3(0f, yaw, 0f);
-        return spot;
-    }
-
-    private static T Formation<T>(GameObject team) where T : Component
-    {
-        GameObject formation = new GameObject(typeof(T).Name);
-        formation.transform.SetParent(team.transform);
-        return formation.AddComponent<T>();
-    }
-
-    /// <summary>A team as CharacterManager.CreateTeam sets it up: its half of the court, facing the net, then its three characters.</summary>
-    private static TeamManager MakeTeam(Grid grid, PlayerSlot slot, FormationState state)
-    {
-        GameObject team = new GameObject("Team");
-        FormationServe serve = Formation<FormationServe>(team);
-        serve.tekongPos = Spot(serve, 0f, -1.5f);
-        serve.feederPos = Spot(serve, -1.5f, 2f);
-        serve.strikerPos = Spot(serve, 1.5f, 2f);
-        FormationDefenceServe defence = Formation<FormationDefenceServe>(team);
-        defence.tekongPos = Spot(defence, 0f, -0.5f);
-        defence.feederPos = Spot(defence, -2f, 1f, 30f);
-        defence.strikerPos = Spot(defence, 2f, 1f, -30f);
-        FormationCounter counter = Formation<FormationCounter>(team);
-        counter.strikerPos = counter.strikerPos3 = Spot(counter, 1f, 2.5f);
-        FormationDefenceCounter defenceCounter = Formation<FormationDefenceCounter>(team);
-        defenceCounter.tekongPos = Spot(defenceCounter, 1.5f, 0f);
-        defenceCounter.feederPos = Spot(defenceCounter, -1.5f, 0f);
-        defenceCounter.strikerPos3 = Spot(defenceCounter, 0f, 2.5f);
-        int side = slot == PlayerSlot.PLAYER_1 ? -1 : 1;
-        team.transform.position = new Vector3(0f, 0f, side * grid.InnerHalfCourtBounds.size.z * 0.5f);
-        team.transform.eulerAngles = new Vector3(0f, side > 0 ? 180f : 0f, 0f);
-
-        TeamManager manager = team.AddComponent<TeamManager>();
-        manager.SetState(state);
-        manager.AssignBoundry(grid.InnerHalfCourtBounds, grid.HalfCourtBounds, side);
-        manager.PlayerSlot = slot;
-        var characters = new List<CharacterController>();
-        foreach (CharacterRole role in new[] { CharacterRole.TEKONG, CharacterRole.FEEDER, CharacterRole.STRIKER })
-        {
-            CharacterController character = new GameObject(role.ToString()).AddComponent<CharacterController>();
-            character.gameObject.AddComponent<animationController>();
-            character.Role = role;
-            character.SetAttribute(50, 50, 50);
-            character.transform.SetParent(team.transform);
-            characters.Add(character);
-        }
-        manager.SetCharacterList(characters);
-        return manager;
+        MatchRulesTests.Open("T2", "S1", 1, GamePlayMode.INGAME);
+        Engine.Run(3f);
+        return MenuScene.Find<CharacterManager>();
     }
 
     private static Transform[] Side(TeamManager team)
@@ -103,9 +58,8 @@ public class CourtAndTeamTests
     [Fact]
     public void ATeam_StandsInItsServeFormation_AndWalksIntoTheDefenceFormation()
     {
-        Engine.Reset();
-        Grid grid = new GameObject("Grid").AddComponent<Grid>();
-        TeamManager team = MakeTeam(grid, PlayerSlot.PLAYER_1, FormationState.SERVE);
+        CharacterManager characters = Open();
+        TeamManager team = characters.getTeamManagerList[0];
         FormationServe serve = team.GetComponentInChildren<FormationServe>();
         FormationDefenceServe defence = team.GetComponentInChildren<FormationDefenceServe>();
         CharacterController tekong = team.GetCharacter(CharacterRole.TEKONG);
@@ -118,15 +72,17 @@ public class CourtAndTeamTests
         Assert.True(tekong.transform.position.z < 0f);
         Assert.Same(tekong, team.GetMainCharacter);
 
-        team.SetState(FormationState.DEFENCE_SERVE);
+        // The player steers the main character (as a MOVE command hands it over): it stays where the player leaves
+        // it until the computer takes it over.
+        characters.SetMainCharacterUnderAiCountrol(false, PlayerSlot.PLAYER_1);
+        characters.SetTeamFormationState(FormationState.DEFENCE_SERVE, PlayerSlot.PLAYER_1);
         Engine.Run(2f);
 
-        // The main character stays where the player leaves it until the computer takes it over.
         AssertNear(serve.tekongPos.position, tekong.transform.position);
         AssertNear(defence.feederPos.position, feeder.transform.position);
         AssertNear(defence.strikerPos.position, striker.transform.position);
         AssertNear(defence.feederPos.rotation * Vector3.forward, feeder.transform.rotation * Vector3.forward);
-        tekong.TemporyTurnOffPlayerControl(true);
+        characters.SetMainCharacterUnderAiCountrol(true, PlayerSlot.PLAYER_1);
         Engine.Run(1f);
         AssertNear(defence.tekongPos.position, tekong.transform.position);
         Assert.Empty(Engine.Exceptions);
@@ -135,9 +91,12 @@ public class CourtAndTeamTests
     [Fact]
     public void TheCharacterSentToTheBall_ReachesItsLandingPoint_AndPlaysTheAction()
     {
-        Engine.Reset();
-        Grid grid = new GameObject("Grid").AddComponent<Grid>();
-        TeamManager team = MakeTeam(grid, PlayerSlot.PLAYER_1, FormationState.DEFENCE_SERVE);
+        // PLAYER_1 stands in the defence of the serve, as a round that the AI serves starts.
+        CharacterManager characters = Open();
+        characters.SetTeamFormationState(FormationState.DEFENCE_SERVE, PlayerSlot.PLAYER_1);
+        characters.ResetRound();
+        TeamManager team = characters.getTeamManagerList[0];
+        Grid grid = MenuScene.Find<Grid>();
         Vector3 land = grid.GetPosition(31);
         Vector3 hit = land + new Vector3(0f, 0.5f, 0.3f);
         var states = new List<AnimationStateType>();
@@ -170,23 +129,12 @@ public class CourtAndTeamTests
     [Fact]
     public void TheAIsDecision_BecomesCommands_ForTheBallAndTheAction()
     {
-        Engine.Reset();
+        CharacterManager characters = Open();
+        Transform[] side1 = Side(characters.getTeamManagerList[0]);
+        Transform[] side2 = Side(characters.getTeamManagerList[1]);
+        Grid grid = MenuScene.Find<Grid>();
+        TeamOpponentAI ai = MenuScene.Find<TeamOpponentAI>();
         Random.InitState(7);
-        Grid grid = new GameObject("Grid").AddComponent<Grid>();
-        var player = new CharacterData("C1", "Player", CharacterData.BodyType.cha_body_base_1, CharacterData.HeadType.cha_head_1,
-            CharacterData.HairType.cha_hair_1_T1, "", "", "", "", "", 50, 50, 65, "");
-        var teams = new TeamData[2];
-        for (int i = 0; i < 2; i++)
-        {
-            teams[i] = new TeamData("T" + i, "Team", "TM", "F1", new[] { "C1", "C1", "C1" }, "E1", true, 1f);
-            teams[i].SetCharactersData(new[] { player, player, player });
-        }
-        TeamManager team1 = MakeTeam(grid, PlayerSlot.PLAYER_1, FormationState.DEFENCE_SERVE);
-        TeamManager team2 = MakeTeam(grid, PlayerSlot.PLAYER_2, FormationState.SERVE);
-        Transform[] side1 = Side(team1);
-        Transform[] side2 = Side(team2);
-        TeamOpponentAI ai = new GameObject("AI").AddComponent<TeamOpponentAI>();
-        ai.Init(grid, teams[0], teams[1], 3);
 
         var serve = new ActionData { actionType = ActionType.ServeKick, curveType = CurveType.StrikeSlow, isStrongAttack = true };
         List<GameCommand> commands = ai.ComputeBallDecision(GameState.Serve, side1, side2, Vector3.zero, 0, 0, 0, new List<ActionData> { serve });
