@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,23 +43,67 @@ public class GameSceneTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    /// <summary>
+    /// Plays the open game to its result board as a player who presses in time: K when the ball rests on the
+    /// player's side (the serve's toss), J as the tossed ball comes down to the tekong and as each ball comes down
+    /// on the player's side. Returns what the game logged.
+    /// </summary>
+    private static string Play()
+    {
+        BallController ball = MenuScene.Find<BallController>();
+        GameObject board = MenuScene.Find<InGameUIManager>().GetResultBoard().gameObject;
+        return MenuScene.Logged(() =>
+        {
+            Trajectory pressed = null;
+            float lastY = 0f;
+            for (int frame = 0; !board.activeSelf && frame < 200000; frame++)
+            {
+                Trajectory path = ball.Trajectory;
+                Vector3 position = ball.Ball.transform.position;
+                if (path == null && position.z < 0f && frame % 30 == 0)
+                {
+                    Engine.PressKey(KeyCode.K);
+                }
+                else if (path != null && path != pressed && path.EndPoint.z < -0.5f && position.z < -0.5f && position.y < lastY
+                    && position.y < (path.EndPoint.y > 0.5f ? 1.5f : 2.6f))
+                {
+                    pressed = path;
+                    Engine.PressKey(KeyCode.J);
+                }
+                lastY = position.y;
+                Engine.Step();
+            }
+            Engine.Run(4f);
+        });
+    }
+
+    private static void Tap(string button)
+    {
+        GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
+        Engine.Run(3f);
+    }
+
     [Fact]
     public void AWin_PaysTheRewardThatTheRewardedVideoDoubles_AndTheSecondWinShowsTheInterstitial()
     {
-        Open(1);
-        // One win since the last interstitial: this second one shows it, which restarts the count.
-        FieldInfo wins = typeof(GameCore).GetField("adWinCounter", BindingFlags.Static | BindingFlags.NonPublic);
-        wins.SetValue(null, 1);
-
-        // The player wins the one match by 6 points.
-        MenuScene.EndGame(PlayerSlot.PLAYER_1, 6, 1, 0);
-        Assert.Equal(0, wins.GetValue(null));
+        // T1 against T2 over one match, won, then replayed and won again.
+        MatchRulesTests.Open("T2", "S1", 1, GamePlayMode.INGAME);
+        Random.InitState(1);
+        string first = Play();
+        Assert.NotNull(GameObject.Find("Win"));
         Assert.Equal(500, GameDataManager.Instance.GameProgress.Coins);
-        GameObject.Find("DoubleButton").GetComponent<Button>().onClick.Invoke();
-        Engine.Run(3f);
-
-        Object.DestroyImmediate(GameDataManager.Instance.gameObject);
+        Tap("DoubleButton");
         Assert.Equal(1000, GameDataManager.Instance.GameProgress.Coins);
+        Tap("ReplayButton");
+        Engine.Run(3f);
+        string second = Play();
+        Assert.NotNull(GameObject.Find("Win"));
+
+        // The interstitial ad follows every second win of the program's run, counted on from any earlier win: so
+        // one of the two wins, and only one, shows it.
+        Assert.NotEqual(first.Contains("[Ads] video ad"), second.Contains("[Ads] video ad"));
+        Object.DestroyImmediate(GameDataManager.Instance.gameObject);
+        Assert.Equal(1500, GameDataManager.Instance.GameProgress.Coins);
         Assert.Empty(Engine.Exceptions);
     }
 }
