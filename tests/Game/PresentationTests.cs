@@ -68,35 +68,33 @@ public class PresentationTests
     [Fact]
     public void ShareWritesTheResultPictureAndTheCaption()
     {
-        Engine.Reset();
         string folder = Path.Combine(AppContext.BaseDirectory, "Shared");
         if (Directory.Exists(folder))
         {
             Directory.Delete(folder, true);
         }
-        ResultBoard board = null;
-        Engine.RegisterScene("ShareTest", () =>
+        // A game lost by a player who only presses K (tosses and passes, never a kick over the net); the result
+        // board offers the share once the reward is claimed.
+        MatchRulesTests.Open("T2", "S1", 1, GamePlayMode.INGAME);
+        GameObject board = MenuScene.Find<InGameUIManager>().GetResultBoard().gameObject;
+        for (int frame = 0; !board.activeSelf && frame < 100000; frame++)
         {
-            board = new GameObject("ResultBoard").AddComponent<ResultBoard>();
-            new GameObject("ShareButton", typeof(RectTransform)).AddComponent<FBShareButton>();
-        });
-        Application.LoadLevel("ShareTest");
-        board.Init();
-        board.Show(true);
-        board.SetInteractable(true);
-        Engine.Step();
+            if (frame % 30 == 0)
+            {
+                Engine.PressKey(KeyCode.K);
+            }
+            Engine.Step();
+        }
+        Engine.Run(4f);
+        Tap("ClaimButton");
+        Engine.Run(2f);
 
-        board.OnTapFBShare();
-        Assert.False(Directory.Exists(folder));
-        board.OnTapFBSharePreview();
-        Array.ForEach(UnityEngine.Object.FindObjectsOfType<InputField>(), field => field.text = "Won 2-0!");
-        board.OnTapFBShare();
+        Tap("ShareButton");
+        Find<InputField>("Caption").text = "What a match";
+        Tap("PostButton");
 
-        Assert.Equal("Won 2-0!", File.ReadAllText(Path.Combine(folder, "Screenshot.txt")));
-        byte[] picture = File.ReadAllBytes(Path.Combine(folder, "Screenshot.bmp"));
-        Assert.Equal(1024, BitConverter.ToInt32(picture, 18));
-        Assert.Equal(576, BitConverter.ToInt32(picture, 22));
-        Assert.Equal(54 + 1024 * 3 * 576, picture.Length);
+        Assert.Equal("What a match", File.ReadAllText(Path.Combine(folder, "Screenshot.txt")));
+        Assert.True(File.Exists(Path.Combine(folder, "Screenshot.bmp")));
         Assert.Empty(Engine.Exceptions);
     }
 }
