@@ -316,7 +316,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour b in scene[i].components.OfType<MonoBehaviour>().Where(b => b.GetType().Assembly != typeof(Object).Assembly).ToArray())
                 {
-                    foreach (FieldInfo f in Serialized(b.GetType()).Where(f => (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))))
+                    foreach (FieldInfo f in Serialized(b.GetType()).Where(f => f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
                     {
                         Object[] found = f.GetValue(b) != null ? null : made.Where(f.FieldType.IsInstanceOfType).Take(2).ToArray();
                         if (found?.Length == 1)

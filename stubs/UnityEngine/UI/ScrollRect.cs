@@ -44,12 +44,7 @@ namespace UnityEngine.UI
             {
                 Vector2 range = ScrollRange();
                 Vector2 old = content.anchoredPosition;
-                Vector2 next = new Vector2(range.x > 0f ? -value.x * range.x : old.x, range.y > 0f ? -value.y * range.y : old.y);
-                if (next != old)
-                {
-                    content.anchoredPosition = next;
-                    onValueChanged.Invoke(normalizedPosition);
-                }
+                MoveContent(new Vector2(range.x > 0f ? -value.x * range.x : old.x, range.y > 0f ? -value.y * range.y : old.y));
             }
         }
 
@@ -58,9 +53,14 @@ namespace UnityEngine.UI
         {
             Vector2 range = ScrollRange();
             Vector2 old = content.anchoredPosition;
-            Vector2 next = new Vector2(horizontal ? Mathf.Clamp(old.x + eventData.delta.x, -Mathf.Max(range.x, 0f), 0f) : old.x,
-                vertical ? Mathf.Clamp(old.y + eventData.delta.y, -Mathf.Max(range.y, 0f), 0f) : old.y);
-            if (next != old)
+            MoveContent(new Vector2(horizontal ? Mathf.Clamp(old.x + eventData.delta.x, -Mathf.Max(range.x, 0f), 0f) : old.x,
+                vertical ? Mathf.Clamp(old.y + eventData.delta.y, -Mathf.Max(range.y, 0f), 0f) : old.y));
+        }
+
+        /// <summary>Puts the content there, raising onValueChanged when it moved.</summary>
+        private void MoveContent(Vector2 next)
+        {
+            if (next != content.anchoredPosition)
             {
                 content.anchoredPosition = next;
                 onValueChanged.Invoke(normalizedPosition);
