@@ -29,6 +29,18 @@ public class XMLSerializerTests
     }
 
     [Fact]
+    public void LoadByStreamingAsset_OnAPathWithASchemeSeparator_ParsesThatFileOnceItsRequestIsDone()
+    {
+        Engine.Reset();
+        Directory.CreateDirectory(Path.Combine(Application.streamingAssetsPath, "net:"));
+        XMLSerializer.SaveXML("lineup.xml", new Roster { Team = "Tigers" });
+        XMLSerializer.SaveXML("net:/lineup.xml", new Roster { Team = "Lions" });
+
+        Assert.Equal("Tigers", XMLSerializer.LoadByStreamingAsset<Roster>("lineup.xml").Team);
+        Assert.Equal("Lions", XMLSerializer.LoadByStreamingAsset<Roster>("net://lineup.xml").Team);
+    }
+
+    [Fact]
     public void SavingNull_EmptiesTheFile_AndEmptyOrForeignXmlOrAMissingResourceThrows()
     {
         Engine.Reset();

@@ -24,6 +24,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Whether the download is complete: always, as the file is read when the WWW is made.</summary>
+        public bool isDone { get { return true; } }
+
         /// <summary>The file's text.</summary>
         public string text { get; private set; }
     }

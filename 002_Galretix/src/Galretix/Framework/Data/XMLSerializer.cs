@@ -31,8 +31,11 @@ namespace Galretix.Framework.Data
 		{
 			string path = Path.Combine( Application.streamingAssetsPath, _path);
 
-			//Call coroutine from static
-			StaticCoroutine.DoCoroutine(LoadTextFromWWW(path));
+			//Run the coroutine here to its end, waiting for each request it yields, so the text is read before it is parsed
+			IEnumerator load = LoadTextFromWWW(path);
+			while (load.MoveNext ()) {
+				while (!((WWW)load.Current).isDone) {}
+			}
 
 			//Load the xml
 			T model = LoadXML<T>(resultText);
@@ -45,7 +48,7 @@ namespace Galretix.Framework.Data
 			//Read the resource from WWW on Demand(memory after clear the ram will be cleared), or from the Hard Disk
 			if (_path.Contains ("://")) {
 				WWW www = new WWW (_path);
-				yield return www.text;
+				yield return www;
 				resultText = www.text;
 			} else {
 				// This branch reads synchronously before the coroutine's first yield.
