@@ -132,6 +132,8 @@ public class UISystemController : MonoBehaviour
 			}
 
 			if (_callback != null) {
+				// Removed first, so a callback given again is held once and the views' removal finds it.
+				OnCompleteTransition[s] -= _callback;
 				OnCompleteTransition[s] += _callback;
 			}
 		}

@@ -130,6 +130,21 @@ public class UISystemControllerTests
         Assert.Equal(3, calls);
     }
 
+    [Fact]
+    public void ActivatingANameAgainWithTheSameCallback_CallsItBackOncePerTransition()
+    {
+        Engine.Reset();
+        UISystemController ui = Single(TransitionType.FADE, out UISystemView view);
+
+        ui.ActivateUI(true, Count, "menu");
+        ui.ActivateUI(true, Count, "menu");
+        Engine.Run(0.6f);
+        Assert.Equal(1, calls);
+        ui.ActivateUI(false, Count, "menu");
+        Engine.Run(0.6f);
+        Assert.Equal(2, calls);
+    }
+
     [Theory]
     [InlineData(SlideInDirection.LEFT, false, -1100f, 300f)]
     [InlineData(SlideInDirection.RIGHT, false, 1900f, 300f)]
@@ -178,6 +193,7 @@ public class UISystemControllerTests
 
     [Theory]
     [InlineData(ActivationType.NONE, TransitionType.FADE, "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r0")]
+    [InlineData(ActivationType.STAY, TransitionType.SLIDE, "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r0")]
     [InlineData(ActivationType.HIDE, TransitionType.SLIDE, "(-1100.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r0")]
     [InlineData(ActivationType.HIDE, TransitionType.FADE, "(-1100.0, 300.0, 0.0) a0 s(1.0, 1.0, 1.0) r0")]
     [InlineData(ActivationType.HIDE, TransitionType.POP, "(-1100.0, 300.0, 0.0) a1 s(0.0, 0.0, 0.0) r0")]

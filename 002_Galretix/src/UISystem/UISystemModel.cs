@@ -158,7 +158,7 @@ namespace UISystem
                     switch (uiSystemView.transitionType)
                     {
                         case TransitionType.SLIDE:
-                            this.BackToStartingPosition();
+                            uiSystemView.myRectTransform.position = uiSystemView.originPos;
                             return;
 
                         case TransitionType.FADE:
