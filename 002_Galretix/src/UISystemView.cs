@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class UISystemView : MonoBehaviour
 {
     /// <summary>
-    /// Runs once when the next animation ends, then UISystemModel clears it.
+    /// Runs once when the next animation ends; UISystemModel clears it as it runs.
     /// </summary>
     public Action OnComplete;
     private UISystemModel uiSystemModel;

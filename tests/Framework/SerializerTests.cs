@@ -35,14 +35,14 @@ public class SerializerTests
     }
 
     [Fact]
-    public void BadData_GivesDefault_ButTextThatIsNotBase64Throws()
+    public void BadData_GivesDefault_ButTextThatIsNotBase64OrAnUnmarkedTypeThrows()
     {
         Engine.Reset();
 
         Assert.Null(Serializer.DeserializeFromByte<Profile>(new byte[] { 1, 2, 3 }));
         Assert.Equal(0, Serializer.DeserializeFromByte<int>(new byte[0]));
         Assert.Null(Serializer.DeserializeFromString<Profile>(Serializer.SerializeToString("another type")));
-        Assert.Null(Serializer.DeserializeFromString<Unmarked>(Serializer.SerializeToString(new Unmarked())));
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => Serializer.SerializeToString(new Unmarked()));
         Assert.Throws<FormatException>(() => Serializer.DeserializeFromString<Profile>("not base64!"));
     }
 

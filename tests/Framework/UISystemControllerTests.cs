@@ -69,7 +69,7 @@ public class UISystemControllerTests
     [InlineData(TransitionType.SLIDE, "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r0", "(-1100.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r0")]
     [InlineData(TransitionType.FADE, "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r0", "(400.0, 300.0, 0.0) a0 s(1.0, 1.0, 1.0) r0")]
     [InlineData(TransitionType.POP, "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 0.0) r0", "(400.0, 300.0, 0.0) a1 s(1.0, 0.0, 0.0) r0")]
-    [InlineData(TransitionType.FLIP, "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r359", "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r358")]
+    [InlineData(TransitionType.FLIP, "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r0", "(400.0, 300.0, 0.0) a1 s(1.0, 1.0, 1.0) r0")]
     public void ActivateUI_ShowsAndHidesWithTheTransition_CallingBackOnceWhenTheTweenEnds(TransitionType type, string shown, string hidden)
     {
         Engine.Reset();

@@ -350,31 +350,32 @@ namespace UISystem
 
         private void FlipIn()
         {
-            // Turns 359 rather than 360 degrees around the up axis, which ends just short of the
-            // start angle. FlipIn and FlipOut do the same motion, so neither one hides the panel.
-            LeanTween.rotateAround(base.gameObject, Vector3.up, 359f, this.SetSpeed()).setEase(uiSystemView.movementType).setDelay(uiSystemView.delayTime).setOnComplete(() => {
+            // Turns a full 360 degrees around the up axis, ending at the start angle. FlipIn and
+            // FlipOut do the same motion, so neither one hides the panel.
+            LeanTween.rotateAround(base.gameObject, Vector3.up, 360f, this.SetSpeed()).setEase(uiSystemView.movementType).setDelay(uiSystemView.delayTime).setOnComplete(() => {
                 this.OnComplete();
             });
         }
 
         private void FlipOut()
         {
-            LeanTween.rotateAround(base.gameObject, Vector3.up, 359f, this.SetSpeed()).setEase(uiSystemView.movementType).setDelay(uiSystemView.delayTime).setOnComplete(() => {
+            LeanTween.rotateAround(base.gameObject, Vector3.up, 360f, this.SetSpeed()).setEase(uiSystemView.movementType).setDelay(uiSystemView.delayTime).setOnComplete(() => {
                 this.OnComplete();
             });
         }
 
         /// <summary>
-        /// The callback is single-use: it is cleared after it fires, so a caller must set it again
-        /// before each transition.
+        /// The callback is single-use: it is cleared as it fires, so a caller must set it again
+        /// before each transition; one it sets for the next transition is kept.
         /// </summary>
         private void OnComplete()
         {
-            if (uiSystemView.OnComplete != null)
-            {
-                uiSystemView.OnComplete();
-            }
+            Action onComplete = uiSystemView.OnComplete;
             uiSystemView.OnComplete = null;
+            if (onComplete != null)
+            {
+                onComplete();
+            }
         }
 
         /// <summary>

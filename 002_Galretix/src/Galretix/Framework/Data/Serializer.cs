@@ -24,11 +24,12 @@ namespace Galretix.Framework.Data
 			BinaryFormatter bf = new BinaryFormatter ();
 			MemoryStream ms = new MemoryStream ();
 
-			// Exceptions are logged, not rethrown, and the caller still gets the stream's bytes.
+			// Exceptions are logged and rethrown, so the caller never gets partial bytes.
 			try {
 				bf.Serialize (ms, data);
 			} catch (Exception e) {
 				Debug.LogException(e);
+				throw;
 			} finally {
 				ms.Close ();
 			}

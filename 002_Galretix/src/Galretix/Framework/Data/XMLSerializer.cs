@@ -84,7 +84,7 @@ namespace Galretix.Framework.Data
 			string s = _path;
 			// FileMode.Create truncates an existing file before the null check, so a null
 			// container leaves it empty.
-			FileStream stream = new FileStream (s, FileMode.Create);
+			using FileStream stream = new FileStream (s, FileMode.Create);
 
 			if (_container != null) {
 				serializer.Serialize (stream, _container);
