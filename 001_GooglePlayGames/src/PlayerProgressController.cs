@@ -232,7 +232,7 @@ public class PlayerProgressController : MonoBehaviour {
 			if (current.type == LevelType.Story) {
 				view.MoveFocusTo (currentId, false, OnViewTransitionComplete);
 			}else {
-				MoveTowardsId (targetId);
+				MoveTowardsId (currentId);
 			}
 		} else {
             MoveTowardsId (targetId);

@@ -227,7 +227,7 @@ public class PlayerProgressModel : MonoBehaviour {
 	}
 
 	public int FirstLevel(LevelType type) {
-		return NextNearestLevelId (0, type);
+		return levels [0].type == type ? 0 : NextNearestLevelId (0, type);
 	}
 
 	/// <summary>

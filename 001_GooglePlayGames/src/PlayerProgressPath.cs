@@ -65,6 +65,9 @@ public class PlayerProgressPath : MonoBehaviour {
 		while (i <= pathComponents.Count) {
 			if (i < pathComponents.Count) {
                 pathComponents [i].Reveal (false);
+				if (onUpdateCallback != null) {
+					onUpdateCallback (pathComponents [i].transform.position);
+				}
 			}
 
 			yield return new WaitForSeconds (REVEAL_INTERVAL);

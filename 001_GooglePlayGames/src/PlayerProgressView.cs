@@ -46,7 +46,7 @@ public class PlayerProgressView : MonoBehaviour {
 		this.onNodeSelectedCallback += onNodeSelectedCallback;
 		this.onRegionChangedCallback += onRegionChangedCallback;
 		eventQueue = new Queue<Action>();
-		scrollRect = scrollRect ?? GetComponent<ScrollRect>();
+		scrollRect = scrollRect != null ? scrollRect : GetComponent<ScrollRect>();
 		scrollRect.onValueChanged.AddListener(OnMapPositionChanged);
 
 		for (int i = 0; i < nodes.Count; i++) {
@@ -319,13 +319,13 @@ public class PlayerProgressView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The head of the queue equals activeEvent only after it has run, so matching it means "just
+	/// The head of the queue is activeEvent itself only after it has run, so matching it means "just
 	/// finished". It is then dequeued and the next action starts. Every queued action must end by
 	/// calling ResolveQueue, or the queue stalls and map interaction stays locked.
 	/// </summary>
 	private void ResolveQueue() {
 		if (eventQueue.Count > 0) {
-			if (eventQueue.Peek() == activeEvent) {
+			if (ReferenceEquals(eventQueue.Peek(), activeEvent)) {
 				eventQueue.Dequeue();
 				ResolveQueue();
 			} else {

@@ -198,10 +198,10 @@ public class StoryMenu : MonoBehaviour
             BackNavigation.Instance.RemoveEvent();
             if (OnCharacterCreate != null)
             {
-                // This handler calls OnCharacterCreate(false) right away, and
-                // CloseCharacterBackToStory calls it again after 1 s, so the callback can run
-                // twice on this path.
+                // This handler calls OnCharacterCreate(false) right away and clears it, so the
+                // call CloseCharacterBackToStory makes after 1 s finds nothing to run.
                 OnCharacterCreate(false);
+                OnCharacterCreate = null;
             }
         });
     }

@@ -106,6 +106,50 @@ public class StoryModeTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void TheMap_FindsTheFirstLevelOfAType_ReportsEachDotAPathReveals_AndRunsACallbackQueuedTwice()
+    {
+        Open();
+        CreateTeam();
+        PlayerProgressModel model = MenuScene.Find<PlayerProgressModel>();
+        Assert.Equal(0, model.FirstLevel(LevelType.Story));
+        Assert.Equal(1, model.FirstLevel(LevelType.Game));
+
+        PlayerProgressView view = MenuScene.Find<PlayerProgressView>();
+        PlayerProgressPath path = view.paths[5];
+        int dots = 0;
+        bool done = false;
+        path.Reveal(() => done = true, position => dots++);
+        Engine.Run(2f);
+        Assert.True(done);
+        Assert.Equal(path.Components.Count, dots);
+
+        int calls = 0;
+        Action call = () => calls++;
+        view.QueuedInvocation(call);
+        view.QueuedInvocation(call);
+        Engine.Run(1f);
+        Assert.Equal(2, calls);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void Back_OnTheCreationPage_LeavesForTheMainMenuOnce()
+    {
+        Open();
+        Assert.True(MenuScene.Find<CharacterCreation>().gameObject.activeSelf);
+
+        string log = MenuScene.Logged(() =>
+        {
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(5f);
+        });
+
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.DoesNotContain("Already loading another level", log);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     /// <summary>
     /// The button that a touch on the level's node reaches: its portrait's, unless something lies over it.
     /// </summary>
