@@ -67,6 +67,10 @@ public class SpecialPurchaseMenu : MonoBehaviour {
     {
         OnContinue = onContinue;
         UnlockIAPEffect.SetActive(true);
+        // A previous Continue left the effect at zero scale with the frame and flash hidden.
+        UnlockIAPEffect.transform.localScale = Vector3.one;
+        TeamFrame.gameObject.SetActive(true);
+        Flash.gameObject.SetActive(true);
         TouchToContinue.gameObject.SetActive(false);
         TeamFramePreview.sprite = _sprite;
         // The frame starts at zero scale, overshoots to 1.2 in 0.5 s, then settles to 1 in 0.15 s;

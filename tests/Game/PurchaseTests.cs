@@ -77,6 +77,25 @@ public class PurchaseTests : IDisposable
     }
 
     [Fact]
+    public void SpecialTeam_Paid_TheUnlockEffectClosesOnContinue_AndShowsWholeAgain()
+    {
+        Start(true);
+        OpenSpecialTeam().OnNext();
+        Engine.Run(3f);
+        SpecialPurchaseMenu special = MenuScene.Find<SpecialPurchaseMenu>();
+        special.TouchToContinue.GetComponent<Button>().onClick.Invoke();
+        Engine.Run(1f);
+        Assert.False(special.UnlockIAPEffect.activeSelf);
+
+        special.UnlockIAPItemEffect(null, "New Team!", null);
+        Engine.Run(1f);
+        Assert.Equal(Vector3.one, special.UnlockIAPEffect.transform.localScale);
+        Assert.Equal(Vector3.one, special.TeamFrame.localScale);
+        Assert.True(special.TeamFrame.gameObject.activeSelf && special.Flash.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void SpecialTeam_Unpaid_StaysLocked_AndNothingIsRestored()
     {
         Start(false);
