@@ -212,8 +212,8 @@ public class DailyRewardManager : MonoBehaviour {
 			RewardData data = rewardDataTable[i];
 			TimeSpan adjustedStart = data.Start;
 			
-			// If current time is later than the target reward start time, add 1 day;
-			if (timeOfDay > data.Start) {
+			// If current time is at or later than the target reward start time, add 1 day;
+			if (timeOfDay >= data.Start) {
 				adjustedStart = adjustedStart.Add(TimeSpan.FromDays(1));
 			}
 			

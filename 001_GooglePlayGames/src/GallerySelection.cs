@@ -289,6 +289,11 @@ public class GallerySelection : MonoBehaviour
     {
         if (bitArray[index] == false)
         {
+            // A tap in a multi-piece mode goes back to single mode first.
+            if (isUnlockAll || isUnlockRemaining)
+            {
+                SinglePieces();
+            }
             GameAudio.Instance.Play(UISoundEffect.SOFT_BUTTON, 0.1f, Singleton<GameDataManager>.Instance.GameData.AudioChannelUISFX);
             if (SelectedIndex != index)
             {

@@ -110,8 +110,7 @@ public void OnCreate(UiScrollEvent ui, string ID, SlotMechineScrolling ss)
     // shows the drawn prize and clears the flag, so only one reel shows it.
     if (ss.uiScrolling.MoveSlot == 3 && isPull)
     {
-        // This slows the final move of this reel. OnDoneRolling sets slotScrollingList[0] back to
-        // 0.5.
+        // This slows the final move of this reel. OnDoneRolling sets every reel back to 0.5.
         ss.uiScrolling.MaxTransitionTime = 1;
         data = LuckyDrawPiece;
         if (data.Type == ItemType.CoinItem)
@@ -202,7 +201,10 @@ public void OnDoneRolling(UiScrollEvent uiEvent)
     // locked, plays the result. The unlock at the end makes later calls skip it.
     if (!stick.IsAbleToPull)
     {
-        slotScrollingList[0].uiScrolling.MaxTransitionTime = 0.5f;
+        foreach (var item in slotScrollingList)
+        {
+            item.uiScrolling.MaxTransitionTime = 0.5f;
+        }
         List<bool> HasReceivedList = new List<bool>();
         BitArray ReceiveArr = LuckyDrawPiece.PiecesProgress;
         if (LuckyDrawPiece.Type != ItemType.CoinItem)

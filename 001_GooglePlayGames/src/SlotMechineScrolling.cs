@@ -31,7 +31,7 @@ public void SetSlotIDList(List<string> slotIdList)
         SlotIdList.Add(item);
     }
     
-    Random rng = new Random();  
+    Random rng = new Random(UnityEngine.Random.Range(0, int.MaxValue));  
     int n = SlotIdList.Count; 
     while (n > 1) {  
         n--;  

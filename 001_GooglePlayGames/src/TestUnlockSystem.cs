@@ -178,9 +178,8 @@ public class TestUnlockSystem : MonoBehaviour
 
         if(Input.GetKeyUp(KeyCode.O))
         {
-            // Dictionary.Add throws when the key already exists, so this works only on the first
-            // press per session.
-            testDict.Add("TEST", 255);
+            // The indexer overwrites an existing key, so every press saves.
+            testDict["TEST"] = 255;
             string s = Serializer.SerializeToString<Dictionary<string, int>>(testDict);
             PlayerPrefs.SetString("SAVE_DICT", s);
             PlayerPrefs.Save();

@@ -156,11 +156,11 @@ public class UnlockSystem : MonoBehaviour
 
 			progressData [itemID] = ItemData.MaxItemProgress; // unlock all pieces for this current team
 
-			// is not IAP
-			if (!item.IAP)
+			// is not IAP, and has pieces still locked
+			if (!item.IAP && counter > 0)
 			{
 				// IAP items still receive full progress above, but both counters stay unchanged
-				// for them.
+				// for them, as they do for an item already complete.
 				GameDataManager.Instance.GameProgress.UnlockPiecesCount [(int)itemType] += counter;
 				GameDataManager.Instance.GameProgress.UnlockItemsCount [(int)itemType] += 1; 
 			}
@@ -210,11 +210,11 @@ public class UnlockSystem : MonoBehaviour
 
 	/// <summary>
 	/// Sets one piece and adds one to the pieces count. The items count grows only when
-	/// LastPieceLeft is true. Default and IAP items are skipped.
+	/// LastPieceLeft is true. Default and IAP items, and a piece already set, are skipped.
 	/// </summary>
 	private void UnlockItem(ItemData item)
 	{
-		if (!item.UnlockDefault && !item.IAP) 
+		if (!item.UnlockDefault && !item.IAP && !item.PiecesProgress [item.PieceIndex]) 
 		{
 			ItemProgressData progressData = GameDataManager.Instance.GameProgress.ItemProgress [(int)item.Type];
 
