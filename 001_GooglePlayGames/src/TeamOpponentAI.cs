@@ -559,10 +559,9 @@ public class TeamOpponentAI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A single roll is compared against each threshold in turn, so the values act as cut points
-	/// rather than separate shares. For example, in the exhibition table at level 1, a roll below
-	/// 0.04 serves out, one below 0.25 serves indirect, and the rest serve direct. SERVE_DIRECT is
-	/// never read here.
+	/// A single roll is compared against the running sum of the shares. For example, in the
+	/// exhibition table at level 1, a roll below 0.04 serves out, one below 0.29 serves indirect,
+	/// and the rest serve direct. SERVE_DIRECT is never read here.
 	/// </summary>
 	private Vector3 ServeAimingArea()
 	{
@@ -585,7 +584,7 @@ public class TeamOpponentAI : MonoBehaviour
 				Debug.Log("Serve: Out");
 			}
 		}
-		else if (chances < GetProbability(AIDecision.SERVE_INDIRECT))
+		else if (chances < GetProbability(AIDecision.SERVE_OUT) + GetProbability(AIDecision.SERVE_INDIRECT))
 		{
 			targetCell = grid.GetCell(team1[activePlayer].position);
 			// The integer Random.Range excludes its upper bound, so the indirect sub-cell is 0, 1
@@ -617,8 +616,8 @@ public class TeamOpponentAI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The thresholds are cut points on a single roll. In the exhibition table at level 1, rolls
-	/// below 0.3 go out and the indirect limit is 0.0, so every other roll is direct.
+	/// The shares are summed along a single roll. In the exhibition table at level 2, rolls below
+	/// 0.2 go out, those below 0.3 go indirect, and every other roll is direct.
 	/// </summary>
 	private Vector3 CounterAttackAimingArea()
 	{
@@ -645,7 +644,7 @@ public class TeamOpponentAI : MonoBehaviour
 				Debug.Log("Counter Attack: Out of court");
 			}
 		}
-		else if (chances < GetProbability(AIDecision.COUNTERATTACK_SHOOT_INDIRECT))
+		else if (chances < GetProbability(AIDecision.COUNTERATTACK_SHOOT_OUT) + GetProbability(AIDecision.COUNTERATTACK_SHOOT_INDIRECT))
 		{
 			// The index is 0-2, so team1 must hold at least three players.
 			int randomIndex = Random.Range(0, 3);

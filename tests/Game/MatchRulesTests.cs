@@ -47,10 +47,10 @@ public class MatchRulesTests
         Application.LoadLevel("GameScene");
     }
 
-    /// <summary>Starts a match with T1 against T2 in the mode, over the rounds, with the AI's dice seeded.</summary>
-    private void Start(GamePlayMode mode, int rounds, int seed)
+    /// <summary>Starts a match with T1 against team2 (T2) in the mode, over the rounds, with the AI's dice seeded.</summary>
+    private void Start(GamePlayMode mode, int rounds, int seed, string team2 = "T2")
     {
-        Open("T2", "S1", rounds, mode);
+        Open(team2, "S1", rounds, mode);
         core = MenuScene.Find<GameCore>();
         ball = MenuScene.Find<BallController>();
         scoreTop = GameObject.Find("ScoreTop").GetComponent<Text>();
@@ -302,6 +302,24 @@ public class MatchRulesTests
             }
         }
         Assert.True(strikes > 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ACounterAttack_AimsOutIndirectOrDirect_ByTheSharesOfTheAIsTable()
+    {
+        // New Zealand's players (intelligence 65 to 68) play the exhibition table's level 2: of the counter-attacks,
+        // 0.2 are aimed out of the court, 0.1 indirect (at a random player of the other side) and 0.7 direct.
+        string log = MenuScene.Logged(() =>
+        {
+            Start(GamePlayMode.INGAME, 1, 1, "T11");
+            Assert.True(PlayUntil(() => Points == 15, KeyCode.J));
+        });
+        string[] lines = log.Split('\n');
+        int outs = lines.Count(line => line.StartsWith("Counter Attack: Out of court"));
+        int indirect = lines.Count(line => line.StartsWith("Counter Attack: Indirect"));
+        int direct = lines.Count(line => line.StartsWith("Counter Attack: Direct"));
+        Assert.True(indirect > 0 && outs > indirect && direct > outs, outs + " out, " + indirect + " indirect, " + direct + " direct");
         Assert.Empty(Engine.Exceptions);
     }
 
