@@ -154,7 +154,7 @@ public class TrajectoryFactory
             Zt = GCollisionVO.HitTime;
 
         return new ParabolicTrajectory(
-            new TrajectoryVO(projectileVo, startPoint, Z, BV, Zt, Zr, Ay, 0.5f * Zt, 0.0f, gy, false),
+            new TrajectoryVO(projectileVo, startPoint, Z, BV, Zt, Zr, Ay, BV1y / g, 0.0f, gy, false),
             GCollisionVO,
             GTimedHitVos);
     }
@@ -353,7 +353,7 @@ public class TrajectoryFactory
                 float tmp17 = (-(tmp8 * tmp3 / (tmp7 * tmp2)) + 4f * tmp3 * tmp4 / tmp7 - 8f * tmp5 / tmp2) / (4f * tmp16);
                 for (var i = 0; i < 4; i++)
                 {
-                    float tmp18 = i < 1 ? C2 - tmp17 : C2 + tmp17;
+                    float tmp18 = i < 2 ? C2 - tmp17 : C2 + tmp17;
                     float ic = 0.0f;
                     if (tmp18 >= 0.0f)
                     {
@@ -456,7 +456,7 @@ public class TrajectoryFactory
                 timeOfFlight, 
                 Zr, 
                 Ay, 
-                timeOfFlight * .5f, 
+                Mathf.Max(0f, By / g), 
                 Ad, 
                 gy,
                 (projectileVo.Drag > 0)),
@@ -756,7 +756,7 @@ public class TrajectoryFactory
         float d = Bs * t - 0.5f * u * g * t * t;
 
         // The roll stays at the start height, and this path is not checked against obstacles.
-        Vector3 Z = new(startPoint.x + BVNorm.x * d, startPoint.y, startPoint.z + BVNorm.z * d);
+        Vector3 Z = new(startPoint.x + BV.normalized.x * d, startPoint.y, startPoint.z + BV.normalized.z * d);
 
         return new FlatGroundRollTrajectory(
             new TrajectoryVO(projectileVo, 
