@@ -8,6 +8,7 @@ public class TouchPad : MonoBehaviour
     public System.Action<string, Vector2> onTouchPad;
     public System.Action onReduceSpeed;
     bool touchingThePad;
+    int padFingerId;
     public Rect TouchPadGUI;
     public Image TouchPadImage;
     float size;
@@ -91,6 +92,7 @@ public class TouchPad : MonoBehaviour
                         if (touch.phase == TouchPhase.Began && !touchingThePad)
                         {
                             touchingThePad = true;
+                            padFingerId = touch.fingerId;
                             point = touch.position;
                             touchList.Add(touch.position);
                             return;
@@ -102,7 +104,7 @@ public class TouchPad : MonoBehaviour
 
         if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
         {
-            if (touchingThePad)
+            if (touchingThePad && touch.fingerId == padFingerId)
             {
                 // distance is measured from the anchor point and capped at maxDistance (50).
                 distance = Vector2.Distance(point, touch.position);
@@ -110,7 +112,7 @@ public class TouchPad : MonoBehaviour
                 if (distance > maxDistance)
                 {
                     distance = maxDistance;
-                    if (debugMode)
+                    if (debugMode && touchList.Count > 1)
                         touchList.RemoveAt(0);
                     point = touchList[0];
                 }
@@ -139,10 +141,10 @@ public class TouchPad : MonoBehaviour
                 return;
             }
         }
-        // Any touch ending releases the pad, not just the one that started it.
+        // Only the finger that took the pad releases it when it ends.
         if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
         {
-            if (touchingThePad)
+            if (touchingThePad && touch.fingerId == padFingerId)
             {
                 touchingThePad = false;
                 touchList.Clear();

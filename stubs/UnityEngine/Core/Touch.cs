@@ -8,6 +8,10 @@ namespace UnityEngine
     {
         private TouchPhase touchPhase;
         private Vector2 touchPosition;
+        private int touchFingerId;
+
+        /// <summary>The finger's id, the same in each frame while it touches.</summary>
+        public int fingerId { get { return touchFingerId; } }
 
         /// <summary>The touch's stage.</summary>
         public TouchPhase phase { get { return touchPhase; } }
