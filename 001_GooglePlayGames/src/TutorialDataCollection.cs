@@ -21,9 +21,8 @@ public class TutorialDataCollection {
 		// Throws if the resource is missing, because data would be null.
 		xmlDocument.LoadXml(data.text);
 
-		// FirstChild has to be the root element. An XML declaration at the top of the file would
-		// be taken as the root instead.
-		XmlNode root = xmlDocument.FirstChild;
+		// The root element, past any XML declaration or comment at the top of the file.
+		XmlNode root = xmlDocument.DocumentElement;
 		if (root.HasChildNodes) {
 			
 			// dataLookup is created only when the root has children. With an empty root, every
@@ -41,6 +40,7 @@ public class TutorialDataCollection {
 				// Every tutorial node needs an "id" attribute, and ids must be unique or Add
 				// throws.
 				idString = tutorialNode.Attributes["id"].Value;
+				nameString = string.Empty;
 
 				// Append data into target
 				if (tutorialNode.HasChildNodes) {

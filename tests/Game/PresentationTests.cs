@@ -66,6 +66,29 @@ public class PresentationTests
     }
 
     [Fact]
+    public void HowToPlay_ReadsTheTutorialData_BehindAnXmlDeclaration()
+    {
+        // The tutorial data written as EffectData.xml is, beginning with the standard XML declaration.
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "Gameplay", "TutorialData.xml");
+        string data = File.ReadAllText(file);
+        File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + data);
+        try
+        {
+            MatchRulesTests.Open("T2", "S1", 1, GamePlayMode.INGAME);
+            Engine.Run(3f);
+            Tap("PauseButton");
+            Tap("HowToPlayButton");
+        }
+        finally
+        {
+            File.WriteAllText(file, data);
+        }
+        Assert.Equal("Serve", Find<Text>("HowToPlayTitle").text);
+        Assert.Equal("01/04", Find<Text>("HowToPlayPage").text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ShareWritesTheResultPictureAndTheCaption()
     {
         string folder = Path.Combine(AppContext.BaseDirectory, "Shared");
