@@ -236,8 +236,7 @@ public class CharacterData
     }
 
     /// <summary>
-    /// Replaces every field but leaves cached materials alone. A material that was already loaded
-    /// keeps its old value even if its name changes.
+    /// Replaces every field and drops the cached materials, so the next gets load the new names.
     /// </summary>
     public void SetCharacterData(string characterID, string characterName, BodyType bodyType, HeadType headType, HairType hairType,
         string bodyMaterial, string headMaterial, string hairMaterial, string jerseyMaterial, string shoeMaterial, int strength, int agility, int intelligent, string remark)
@@ -256,6 +255,7 @@ public class CharacterData
         this.agility = agility;
         this.intelligent = intelligent;
         this.remark = remark;
+        headMat = hairMat = bodyMat = jerseyMat = shoeMat = null;
     }
     /// <summary>
     /// Updates stats only. The look and kit stay as they are.

@@ -105,9 +105,8 @@ public class GenerateCharacter : MonoBehaviour {
 			} else {
 				Debug.LogError ("[CharacterManager] Jersey material is null");
 			}
-			// Shoe material is taken from the character itself, not from UniformData, unlike the
-			// jersey.
-			Material shoeMaterial = _characterData.ShoeMaterial;
+			// Shoes come from UniformData too, as AssignCountryUniform repaints them.
+			Material shoeMaterial = UniformData.ShoeMaterial;
 			if (shoeMaterial != null) {
 				cc.transform.FindChild (LeftShoePath).GetComponent<Renderer> ().material = shoeMaterial;  // shoe left
 				cc.transform.FindChild (RightShoePath).GetComponent<Renderer> ().material = shoeMaterial;  // shoe right

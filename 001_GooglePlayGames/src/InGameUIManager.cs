@@ -53,8 +53,11 @@ public class InGameUIManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Cleared so a later scene's manager can register; a destroyed duplicate also clears this.
-        instance = null;
+        // Cleared so a later scene's manager can register; a destroyed duplicate leaves it.
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
     public ScoreBoard GetScoreboard()

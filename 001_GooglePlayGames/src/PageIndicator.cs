@@ -43,8 +43,7 @@ public class PageIndicator : MonoBehaviour
 
     private void Invalidate()
     {
-        // Visibility is only changed for one page or fewer; with more pages the label keeps its
-        // current active state.
+        // One page or fewer shows the label only with showSinglePage; more pages always show it.
         if(pageCount <= 1)
         {
             if(showSinglePage)
@@ -55,6 +54,10 @@ public class PageIndicator : MonoBehaviour
             {
                 HideCounter();
             }
+        }
+        else
+        {
+            ShowCounter();
         }
 
         pageLabel.text = (currentIndex + 1).ToString("D2") + "/" + pageCount.ToString("D2");

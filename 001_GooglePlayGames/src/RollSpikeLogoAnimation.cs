@@ -50,12 +50,12 @@ public class RollSpikeLogoAnimation : MonoBehaviour
         // outside -1..1 clamp to 0 or 1.
         Vector2 temp = new Vector2(Mathf.InverseLerp(-1.0f, 1.0f, Input.acceleration.x), Mathf.InverseLerp(-1.0f, 1.0f, Input.acceleration.y));
         changeValue = Vector2.Distance(oldAcceration, temp);
-        oldAcceration = temp;
 
-        // Changes of 0.005 or less in normalized tilt are ignored, so sensor jitter does not shake
-        // the layout.
+        // Changes of 0.005 or less in normalized tilt since the last applied one are ignored, so
+        // sensor jitter does not shake the layout, while a slow tilt adds up.
         if (changeValue > 0.005f)
         {
+            oldAcceration = temp;
             var x = temp.x;
             var y = temp.y;
             var dist1 = 20f;

@@ -53,6 +53,7 @@ public class UiShake : MonoBehaviour
                     // three seconds after this one ends.
                     Timer = UnityEngine.Random.Range(MinTimeInterver, MaxTimeInterver);
                     shakeTimer = ShakeDuration;
+                    ui.anchoredPosition = orignalPos;
                 }
                 else
                 {
