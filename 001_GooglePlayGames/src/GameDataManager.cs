@@ -103,7 +103,7 @@ public class GameDataManager : Singleton<GameDataManager>
                         PlayerPrefs.SetInt(gameConfigVersionPrefKey, 0);
                         PlayerPrefs.Save();
                     }
-                    if (PlayerPrefs.GetInt(gameConfigVersionPrefKey) < GameConfig.Version)
+                    if (gameConfig != null && PlayerPrefs.GetInt(gameConfigVersionPrefKey) < GameConfig.Version)
                     {
                         gameConfig.UpgradeData(PlayerPrefs.GetInt(gameConfigVersionPrefKey), GameConfig.Version);
                         // The upgraded data is written before the version key is bumped, so a
@@ -139,7 +139,7 @@ public class GameDataManager : Singleton<GameDataManager>
                         PlayerPrefs.SetInt(gameProgressVersionPrefKey, 0);
                         PlayerPrefs.Save();
                     }
-                    if (PlayerPrefs.GetInt(gameProgressVersionPrefKey) < GameProgress.Version)
+                    if (gameProgress != null && PlayerPrefs.GetInt(gameProgressVersionPrefKey) < GameProgress.Version)
                     {
                         gameProgress.UpgradeData(PlayerPrefs.GetInt(gameProgressVersionPrefKey), GameProgress.Version);
                         Save(GameDataType.GAME_PROGRESS);

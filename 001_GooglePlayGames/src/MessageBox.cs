@@ -248,7 +248,12 @@ public class MessageBox : MonoBehaviour
     /// <returns></returns>
     public static MessageEvent ShowMessageBox(Canvas canvas, string title, string message, List<Action<MessageEvent>> callBackList)
     {
-        // Uses OkPrefab, which is loaded only by ShowMessageOk; before that call it is null.
+        // Uses OkPrefab, loaded here as ShowMessageOk loads it when no call has yet.
+        if (OkPrefab == null)
+        {
+            OkPrefab = (GameObject)Resources.Load(DefualtPath + "MessageBoxOk", typeof(GameObject));
+        }
+
         MessageEvent messageindex = CreateMessageEvent(canvas, OkPrefab, "DEFAULT", title, message, new Vector2(0, 0), callBackList);
 
         return messageindex;
@@ -403,14 +408,17 @@ public class MessageBox : MonoBehaviour
 
             for (int i = MessageEventList.Count - 1; i >= 0; i--)
             {
-                // Also takes the first null entry it meets, and removes at most one entry per
-                // call.
+                // Also removes each null entry it meets on the way, and removes at most one live
+                // entry per call.
                 if (MessageEventList[i].Id == id || MessageEventList[i] == null)
                 {
                     // clear any missed references
                     message = MessageEventList[i];
                     MessageEventList.Remove(message);
-                    break;
+                    if (message != null)
+                    {
+                        break;
+                    }
                 }
             }
 
@@ -431,8 +439,8 @@ public class MessageBox : MonoBehaviour
         {
             for (int i = MessageEventList.Count - 1; i >= 0; i--)
             {
-                // Closes only the most recently added box that has the default id.
-                if (MessageEventList[i].Id == "DEFAULT")
+                // Closes only the most recently added live box that has the default id.
+                if (MessageEventList[i] != null && MessageEventList[i].Id == "DEFAULT")
                 {
                     MessageEvent messageEvent = MessageEventList[i];
                     MessageEventList.Remove(messageEvent);
@@ -453,7 +461,10 @@ public class MessageBox : MonoBehaviour
             for (int i = 0; i < MessageEventList.Count; i++)
             {
                 MessageEvent messageEvent = MessageEventList[i];
-                Destroy(messageEvent.gameObject);
+                if (messageEvent != null)
+                {
+                    Destroy(messageEvent.gameObject);
+                }
             }
 
             // Replacing the list drops all entries after their objects have been queued for

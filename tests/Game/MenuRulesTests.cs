@@ -149,6 +149,21 @@ public class MenuRulesTests
     }
 
     [Fact]
+    public void OldSavesThatReadAsNothing_AreResetToDefaults()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetString("GameConfigSlot", Serializer.SerializeToString("not a config"));
+        PlayerPrefs.SetString("GameProgressSlot", Serializer.SerializeToString("not a progress"));
+        PlayerPrefs.SetInt("GameProgressVersion", 2);
+
+        Assert.True(GameDataManager.Instance.GameConfig.BGMOn);
+        Assert.Equal(0, Progress.Coins);
+        Assert.Equal(1, PlayerPrefs.GetInt("GameConfigVersion"));
+        Assert.Equal(3, PlayerPrefs.GetInt("GameProgressVersion"));
+    }
+
+    [Fact]
     public void DailyReward_NewPlayerGets1000Saved_ThenOncePerWindow()
     {
         DailyRewardManager daily = Open<DailyRewardManager>();
@@ -313,6 +328,21 @@ public class MenuRulesTests
         MessageEvent wrong = MessageBox.ShowMessageOk(canvas, "Prefabs/UI/MessageBox/MessageBoxYesNo", "Bad", "box", e => { });
         Assert.Equal("ERROR", wrong.TitleField.text);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MessageBoxWithItsOwnCallbacks_OpensBeforeAnyOkBoxHasOpened()
+    {
+        Engine.Reset();
+        Canvas canvas = new GameObject("Canvas").AddComponent<Canvas>();
+        MessageBox.OkPrefab = null;
+        string answer = null;
+
+        MessageEvent box = MessageBox.ShowMessageBox(canvas, "Title", "Own", new System.Collections.Generic.List<Action<MessageEvent>> { e => answer = "ok" });
+        box.OkButton.onClick.Invoke();
+
+        Assert.Equal("Own", box.MessageField.text);
+        Assert.Equal("ok", answer);
     }
 
     [Fact]
