@@ -23,10 +23,12 @@ public class CoinData {
         {
             if (coinPreview == null)
             {
-                // Loaded once and cached; a missing resource makes sh null and throws before the
-                // error log is reached.
+                // Loaded once and cached; a missing resource leaves it null for the error log.
                 SpriteHolder sh = Resources.Load<SpriteHolder>(coinPreviewPath + CoinName);
-                coinPreview = sh.sprite;
+                if (sh != null)
+                {
+                    coinPreview = sh.sprite;
+                }
             }
             if (coinPreview == null)
             {

@@ -57,7 +57,10 @@ public class EffectDatabase : MonoBehaviour
 			result = LoadEffectPackages ((EffectPackages)EffectPackageHash [effectPackageID]);
 			
 			SpriteHolder s = Resources.Load<SpriteHolder>(EffectPreviewPath + result.EffectPreview);
-			result.PreviewSprite = s.sprite;
+			if (s != null)
+			{
+				result.PreviewSprite = s.sprite;
+			}
 		
 			return (EffectPackages)EffectPackageHash [effectPackageID];
 		}

@@ -469,7 +469,10 @@ public class EffectEditor : MonoBehaviour
         //Effect Preview
 		SpriteHolder obj = Resources.Load<SpriteHolder>(EffectPreviewPath + package.EffectPreview);
 
-        package.PreviewSprite = obj.sprite;
+        if (obj != null)
+        {
+            package.PreviewSprite = obj.sprite;
+        }
 		Debug.Log("package.EffectPreview: " + package.EffectPreview);
 
 		PreviewSprite = package.PreviewSprite;

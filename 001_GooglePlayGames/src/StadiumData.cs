@@ -54,9 +54,12 @@ public class StadiumData {
             if (stadiumThumbnail == null)
             {
                 // Thumbnail comes from a SpriteHolder asset, unlike the preview, which loads a
-                // Sprite directly; a missing holder throws before the log.
+                // Sprite directly; a missing holder leaves it null for the log.
                 SpriteHolder sh = Resources.Load<SpriteHolder>(stadiumThumbnailPath + stadiumName);
-                stadiumThumbnail = sh.sprite;
+                if (sh != null)
+                {
+                    stadiumThumbnail = sh.sprite;
+                }
             }
             if (stadiumThumbnail == null)
             {
