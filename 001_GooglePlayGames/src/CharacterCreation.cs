@@ -92,6 +92,7 @@ public class CharacterCreation : MonoBehaviour {
 
 	public void NewCharacterSetup(){
 		generateCharacter.Reset();
+		CharacterPresetList.Clear();
 		CharacterData Role1 = characterDatabase.GetCharacterData(CharacterIDList[0]);
 		CharacterData Role2 = characterDatabase.GetCharacterData(CharacterIDList[1]);
 		CharacterData Role3 = characterDatabase.GetCharacterData(CharacterIDList[2]);
@@ -118,13 +119,14 @@ public class CharacterCreation : MonoBehaviour {
 
 	public void NextCharacterSetup(){ 
 		generateCharacter.Reset();
+		CharacterPresetList.Clear();
 
 		TeamData currentTeam = teamCustomizeManager.Team; 
 
 		generateCharacter.CreateCharacter(currentTeam.Tekong,CharacterRole.TEKONG);		
 		// Indexes are added in Tekong, Feeder, Striker order, matching CharacterRole's int values
-		// used as list positions in ChangePreset and OnNext. Entries are appended to the list
-		// without clearing it here.
+		// used as list positions in ChangePreset and OnNext. The list is cleared above, so they
+		// land at positions 0-2.
 		CharacterPresetList.Add(teamCustomizeManager.CustomizeCharacterDatabase.GetCharacterListIndex(currentTeam.Tekong.CharacterID));
 
 		generateCharacter.CreateCharacter(currentTeam.Feeder,CharacterRole.FEEDER);

@@ -165,6 +165,19 @@ public class StoryModeTests
     }
 
     [Fact]
+    public void CharacterCreation_OpenedAgain_SavesTheMembersItShowsThen()
+    {
+        Open();
+        MenuScene.Find<CharacterCreation>().OnChangePreset(0);
+        MenuScene.Find<StoryMenu>().OpenCreateCharacter(true, result => { });
+        Engine.Run(2f);
+
+        CreateTeam();
+
+        Assert.Equal(new[] { "CUS2", "CUS2", "CUS3" }, Progress.CustomizeTeamMembers);
+    }
+
+    [Fact]
     public void Skills_SpendNoMoreThanThePointsAvailable_OnAllThreeMembers()
     {
         Open(p => p.SkillPoints = 3);
