@@ -140,7 +140,7 @@ public class CharacterManager : MonoBehaviour
 		{
 			CreateTeam( l_a, l_b, l_fieldPos, _ball.transform );
 		}
-		AssignTeamData( GameDataManager.Instance.GameData.Team1, GameDataManager.Instance.GameData.Team2);
+		AssignTeamData( Team1Data, Team2Data );
 	}
 
 	/// <summary>
@@ -164,7 +164,7 @@ public class CharacterManager : MonoBehaviour
 			// Team 1 sits half the inner court length behind CenterPoint on z, and team 2 the same
 			// distance ahead. With an inner z size of 6 they are at center.z - 3 and center.z + 3.
 			// The boundary sign passed below matches this side.
-			l_objClone.transform.position -= new Vector3( _fieldPos.x , 0 , halfZ);
+			l_objClone.transform.position -= new Vector3( 0 , 0 , halfZ);
 			l_objClone.name = "Team " + teamManagerList.Count;
 			l_teamManager.SetState(FormationState.SERVE);
 
@@ -182,7 +182,7 @@ public class CharacterManager : MonoBehaviour
 		}
 		else if ( teamManagerList.Count == 2 )
 		{
-			l_objClone.transform.position += new Vector3( _fieldPos.x , 0 , halfZ);
+			l_objClone.transform.position += new Vector3( 0 , 0 , halfZ);
 			// Turned 180 degrees so both teams face each other across the net.
 			l_objClone.transform.eulerAngles = new Vector3(0, 180, 0);
 			l_objClone.name = "Team " + teamManagerList.Count;

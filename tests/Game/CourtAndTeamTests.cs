@@ -56,6 +56,17 @@ public class CourtAndTeamTests
     }
 
     [Fact]
+    public void ACourtAwayFromTheOrigin_HasBothTeamsOnItsCentreLine()
+    {
+        MatchRulesTests.Open("T2", "S1", 1, GamePlayMode.INGAME);
+        GameObject.Find("Grid").transform.position = new Vector3(4f, 0f, 0f);
+        Engine.Run(3f);
+
+        AssertNear(new Vector3(4f, 0f, -3.35f), GameObject.Find("Team 1").transform.position);
+        AssertNear(new Vector3(4f, 0f, 3.35f), GameObject.Find("Team 2").transform.position);
+    }
+
+    [Fact]
     public void ATeam_StandsInItsServeFormation_AndWalksIntoTheDefenceFormation()
     {
         CharacterManager characters = Open();
