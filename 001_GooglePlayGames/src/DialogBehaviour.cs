@@ -91,6 +91,10 @@ public abstract class DialogBehaviour : MonoBehaviour
 		this.overlay.color = overlayColor;
 		this.board.localScale = Vector3.zero;
 		
+		// An out-transition still running from a Close is stopped, so its Hide and dismiss
+		// callbacks do not follow this show.
+		LeanTween.cancel(this.overlay.gameObject);
+		LeanTween.cancel(this.board.gameObject);
 		LeanTween.alpha(this.overlay.rectTransform, 1, this.transitionDuration);
 		LeanTween.scale(this.board, Vector3.one, this.transitionDuration);
 		

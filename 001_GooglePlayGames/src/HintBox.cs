@@ -54,6 +54,10 @@ public class HintBox : MonoBehaviour
 
         board.localScale = Vector3.zero;
 
+        // An out-transition still running from the last Next is stopped, so its Hide does not
+        // follow this show.
+        LeanTween.cancel(overlay.gameObject);
+        LeanTween.cancel(board.gameObject);
         LeanTween.alpha(overlay.rectTransform, 1.0f, transitionDuration)
             .setIgnoreTimeScale(true);
 

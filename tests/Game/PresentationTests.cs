@@ -97,4 +97,31 @@ public class PresentationTests
         Assert.True(File.Exists(Path.Combine(folder, "Screenshot.bmp")));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void AHintOrTheSharePreview_ShownAgainWhileItCloses_StaysShown()
+    {
+        MatchRulesTests.Open("T2", "S1", 1, GamePlayMode.INGAME);
+        Engine.Run(3f);
+        HintBox hints = MenuScene.Find<InGameUIManager>().GetHintBox();
+        hints.Show(InteractiveTutorialAction.ServeToss);
+        Engine.Run(1f);
+        hints.Next();
+        Engine.Step();
+        hints.Show(InteractiveTutorialAction.ServeStrike);
+        Engine.Run(1f);
+        Assert.True(hints.transform.Find("Board/" + InteractiveTutorialAction.ServeStrike).gameObject.activeInHierarchy);
+
+        MenuScene.EndGame(PlayerSlot.PLAYER_2, 5, 1, 0);
+        Tap("ClaimButton");
+        Engine.Run(2f);
+        Tap("ShareButton");
+        Engine.Run(1f);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Step();
+        Tap("ShareButton");
+        Engine.Run(1f);
+        Assert.NotNull(GameObject.Find("SharePreview"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
