@@ -1479,6 +1479,9 @@ public class CloudSaveManager : MonoBehaviour
         {
             if (state)
             {
+                // The suspend time is recorded on every suspension, auto-saved or not, so a resume
+                // pulls only after a suspension longer than 1800 seconds.
+                lastSuspensionTime = Time.realtimeSinceStartup;
                 if (!autoSaveOnSuspension)
                 {
                     yield break;
@@ -1493,9 +1496,6 @@ public class CloudSaveManager : MonoBehaviour
 
                 Log("auto-saving data...", true);
 
-                // The suspend time is recorded only when an auto-save is attempted. It starts at
-                // 0, so the first resume after 1800 seconds of runtime forces a pull.
-                lastSuspensionTime = Time.realtimeSinceStartup;
                 ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
                 SavedGameMetadataUpdate updatedMetadata;
                 updatedMetadata = new SavedGameMetadataUpdate.Builder()
