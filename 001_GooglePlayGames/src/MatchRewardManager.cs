@@ -48,10 +48,11 @@ public class MatchRewardManager : MonoBehaviour
 	#region Callbacks 
 	private void OnTapDoubleRewardCallback()
 	{
-		// When no video can be shown, the ad dialog is closed with back navigation left off.
+		// Back navigation is off while the video plays, until its close. When no video can be
+		// shown, closing the ad dialog restores the state from before the dialog.
+		BackNavigation.Instance.IsOn = false;
 		if (!AdManager.Instance.ShowRewardedVideo(OnCompleteRewardVideo, OnCloseRewardVideo))
 		{
-			BackNavigation.Instance.IsOn = false;
 			adDialog.Close();
 		}
 	}
