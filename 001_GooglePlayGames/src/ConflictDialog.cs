@@ -26,9 +26,9 @@ public class ConflictDialog : DialogBehaviour {
 	public void Show(GameProgress local, GameProgress remote, Action<bool> onResponseCallback, Action onDismissCallback) {
 		PopulateData(local, remote);
 
-		// Removing before adding keeps a repeat Show with the same delegate from firing twice.
-		this.onResponseCallback -= onResponseCallback;
-		this.onResponseCallback += onResponseCallback;
+		// Each Show replaces the callback, so one left by a dismissal without a choice never
+		// fires with the new one.
+		this.onResponseCallback = onResponseCallback;
 		Show(onDismissCallback);
 	}
 
