@@ -68,7 +68,7 @@ public class PresentationTests
     [Fact]
     public void HowToPlay_ReadsTheTutorialData_BehindAnXmlDeclaration()
     {
-        // The tutorial data written as EffectData.xml is, beginning with the standard XML declaration.
+        // The tutorial data begun with the standard XML declaration, as EffectData.xml is.
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "Gameplay", "TutorialData.xml");
         string data = File.ReadAllText(file);
         File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + data);
